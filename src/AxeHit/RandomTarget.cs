@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace AxeHit
+{
+public class RandomTarget : MonoBehaviour {
+
+	public float childCount = 4f;
+
+	void Start () {
+		// The int overload excludes the max, so only children 0 to 2 can be chosen.
+		int randomInt = Random.Range (0, 3);
+		for (int i=0; i < childCount; i++) {
+			if (i != randomInt) {
+				transform.GetChild (i).gameObject.SetActive (false);
+			}
+		}
+		transform.GetChild (randomInt).gameObject.SetActive (true);
+	}
+}
+}

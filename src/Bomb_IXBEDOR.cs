@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no fields or methods of its own.
+/// </summary>
+public class Bomb_IXBEDOR : MonoBehaviour {
+
+
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class CFX_Demo_RotateCamera : MonoBehaviour {
+
+	/// <summary>
+	/// Static, so one flag pauses or resumes every rotating camera.
+	/// </summary>
+	public static bool rotating = true;
+	
+	public Transform rotationCenter;
+	public float speed = 30;
+	
+	// Update is called once per frame
+	void Update () {		
+		if(rotating)
+			transform.RotateAround(rotationCenter.position, Vector3.up, speed * Time.deltaTime);
+	}
+}

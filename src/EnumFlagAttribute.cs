@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker attribute with no data for a property drawer to pick up.
+/// </summary>
+public class EnumFlagAttribute : PropertyAttribute
+{
+}

@@ -1,0 +1,7 @@
+using Caltevia.Utils;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class MenuTool
+{
+}

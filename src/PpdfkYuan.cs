@@ -1,0 +1,31 @@
+using FairyGUI;
+using UnityEngine;
+
+public class PpdfkYuan : BaseSprite
+{
+    public PpdfkYuan()
+    {
+        // Sets the 640×1134 design size before creating the view.
+        GRoot.inst.SetContentScaleFactor(640, 1134, UIContentScaler.ScreenMatchMode.MatchWidthOrHeight);
+        createUIAsync("MainScene", "PpdfkYuan", uiComplete, false,"Sprite");
+
+    }
+    void uiComplete(object _data)
+    {
+        if (SetLanguage.Instance.Language)
+        {
+            Debug.Log("英文的原生广告");
+            // The English layout uses a fixed rectangle. Otherwise size and position come from
+            // image n0; the variables named width and height hold its x and y.
+            ADManager.Instance.NativeADAdapter("yuans", 614, 500, 10, 180, 640, 1136);
+        }
+        else
+        {
+            GImage img = mainView.GetChild("n0").asImage;
+            float width = img.x;
+            float height = img.y;
+            ADManager.Instance.NativeADAdapter("yuans", (int)img.width, (int)img.height, (int)width, (int)height, 640, 1136);
+        }
+
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Marker attribute with no data for a property drawer to pick up.
+/// </summary>
+public class RotationAttribute : PropertyAttribute
+{
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using Newtonsoft.Json;
+
+
+public class TrunkDownTool
+{
+  
+
+}
