@@ -1,0 +1,238 @@
+// Stand-in for UnityEngine.Networking (UnityWebRequest, DownloadHandler) and the legacy WWW/WWWForm:
+// real requests through HttpClient, made when they are sent (a request is done by the next frame), and
+// file:// reads files. Nothing the program runs may reach off this machine: NetworkStandIn points the
+// process's HTTP at a stand-in on this machine before any script runs.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// The stand-in for the network on this machine: a proxy on 127.0.0.1 that every HTTP request of the
+    /// process goes through (HttpClient.DefaultProxy, WebRequest.DefaultWebProxy). It answers plain-HTTP
+    /// requests with an empty 200 and its Date header and refuses the rest (HTTPS CONNECT), so no host the
+    /// code names is ever looked up.
+    /// </summary>
+    public static class NetworkStandIn
+    {
+        public static int Port { get; private set; }
+        /// <summary>The requests it has seen, "METHOD target" each.</summary>
+        public static readonly List<string> Seen = new List<string>();
+
+        [ModuleInitializer]
+        internal static void Start()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            var proxy = new WebProxy("http://127.0.0.1:" + Port) { BypassProxyOnLocal = false };
+            HttpClient.DefaultProxy = proxy;
+#pragma warning disable SYSLIB0014
+            WebRequest.DefaultWebProxy = proxy;
+#pragma warning restore SYSLIB0014
+            client = new HttpClient(new HttpClientHandler { Proxy = proxy, UseProxy = true });
+            new Thread(() => { while (true) { var c = listener.AcceptTcpClient(); ThreadPool.QueueUserWorkItem(_ => Serve(c)); } }) { IsBackground = true, Name = "network stand-in" }.Start();
+        }
+
+        static void Serve(TcpClient client)
+        {
+            using (client)
+            {
+                try
+                {
+                    var stream = client.GetStream();
+                    var head = new StringBuilder();
+                    while (!head.ToString().EndsWith("\r\n\r\n"))
+                    {
+                        int b = stream.ReadByte();
+                        if (b < 0) return;
+                        head.Append((char)b);
+                    }
+                    var lines = head.ToString().Split("\r\n");
+                    var first = lines[0].Split(' ');
+                    lock (Seen) Seen.Add(first[0] + " " + (first.Length > 1 ? first[1] : ""));
+                    if (first[0] == "CONNECT")
+                    {
+                        Write(stream, "HTTP/1.1 502 Bad Gateway\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                        return;
+                    }
+                    var length = lines.FirstOrDefault(l => l.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase));
+                    int n = length == null ? 0 : int.Parse(length.Substring(15).Trim());
+                    for (int i = 0; i < n && stream.ReadByte() >= 0; i++) { }
+                    Write(stream, "HTTP/1.1 200 OK\r\nDate: " + DateTime.UtcNow.ToString("R") + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                }
+                catch (IOException) { }
+            }
+        }
+
+        static void Write(Stream s, string text) { var b = Encoding.ASCII.GetBytes(text); s.Write(b, 0, b.Length); s.Flush(); }
+
+        static HttpClient client;
+
+        /// <summary>One request, made now (file:// reads the file); the answer or the error.</summary>
+        internal static (long code, byte[] body, Dictionary<string, string> headers, string error) Send(string method, string url, byte[] body, string contentType, int timeoutSeconds)
+        {
+            var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            try
+            {
+                var uri = new Uri(url);
+                if (uri.IsFile)
+                    return File.Exists(uri.LocalPath) ? (200, File.ReadAllBytes(uri.LocalPath), headers, null) : (0, new byte[0], headers, "Cannot connect to destination host");
+                using var req = new HttpRequestMessage(new HttpMethod(method), uri);
+                if (body != null)
+                {
+                    req.Content = new ByteArrayContent(body);
+                    if (contentType != null) req.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
+                }
+                using var cts = new CancellationTokenSource(TimeSpan.FromSeconds(timeoutSeconds > 0 ? timeoutSeconds : 100));
+                using var resp = client.Send(req, cts.Token);
+                foreach (var h in resp.Headers.Concat(resp.Content.Headers)) headers[h.Key] = string.Join(", ", h.Value);
+                if (resp.Headers.Date.HasValue) headers["Date"] = resp.Headers.Date.Value.ToString("R");
+                var data = resp.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+                return ((long)resp.StatusCode, data, headers, (int)resp.StatusCode >= 400 ? "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase : null);
+            }
+            catch (OperationCanceledException) { return (0, new byte[0], headers, "Request timeout"); }
+            catch (Exception ex) when (ex is HttpRequestException || ex is UriFormatException || ex is IOException || ex is NotSupportedException)
+            {
+                return (0, new byte[0], headers, "Cannot connect to destination host");
+            }
+        }
+    }
+
+    public class WWWForm
+    {
+        internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+        public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value));
+        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
+        public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value ?? ""))));
+    }
+
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        readonly byte[] body;
+        public WWW(string url) : this(url, (byte[])null) { }
+        public WWW(string url, WWWForm form) : this(url, form?.data) { }
+        public WWW(string url, byte[] postData)
+        {
+            this.url = url;
+            var r = NetworkStandIn.Send(postData == null ? "GET" : "POST", url, postData, "application/x-www-form-urlencoded", 0);
+            body = r.body;
+            error = r.error;
+            responseHeaders = r.headers;
+        }
+        public string url { get; }
+        public string error { get; }
+        public bool isDone => true;
+        public float progress => 1f;
+        public Dictionary<string, string> responseHeaders { get; }
+        public string text => Encoding.UTF8.GetString(body);
+        public byte[] bytes => body;
+        public AssetBundle assetBundle => url.StartsWith("file://") ? AssetBundle.LoadFromFile(new Uri(url).LocalPath) : null;
+        public override bool keepWaiting => false;
+        public void Dispose() { }
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    public class DownloadHandler : IDisposable
+    {
+        internal byte[] bytes = new byte[0];
+        public byte[] data => bytes;
+        public string text => Encoding.UTF8.GetString(bytes);
+        public bool isDone { get; internal set; }
+        public void Dispose() { }
+    }
+    public class DownloadHandlerBuffer : DownloadHandler { }
+    public class DownloadHandlerAssetBundle : DownloadHandler
+    {
+        internal string url;
+        public AssetBundle assetBundle => bytes.Length > 0 && url.StartsWith("file://") ? AssetBundle.LoadFromFile(new Uri(url).LocalPath) : null;
+        public static AssetBundle GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerAssetBundle)?.assetBundle;
+    }
+    public class UploadHandler : IDisposable
+    {
+        internal byte[] bytes;
+        public string contentType;
+        public byte[] data => bytes;
+        public void Dispose() { }
+    }
+    public class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { bytes = data; } }
+
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        public UnityWebRequest webRequest { get; internal set; }
+    }
+
+    public class UnityWebRequest : IDisposable
+    {
+        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST";
+        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
+        public string url, method = "GET";
+        public int timeout;
+        public DownloadHandler downloadHandler;
+        public UploadHandler uploadHandler;
+        readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>();
+        Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
+        public long responseCode { get; private set; }
+        public string error { get; private set; }
+        public bool isDone { get; private set; }
+        public bool isNetworkError => isDone && responseCode == 0 && error != null;
+        public bool isHttpError => responseCode >= 400;
+        public Result result => !isDone ? Result.InProgress : isNetworkError ? Result.ConnectionError : isHttpError ? Result.ProtocolError : Result.Success;
+        public float downloadProgress => isDone ? 1f : 0f;
+        public ulong downloadedBytes => (ulong)(downloadHandler?.bytes.Length ?? 0);
+
+        public UnityWebRequest() { }
+        public UnityWebRequest(string url) { this.url = url; }
+        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
+        public UnityWebRequest(string url, string method, DownloadHandler d, UploadHandler u) { this.url = url; this.method = method; downloadHandler = d; uploadHandler = u; }
+
+        public static UnityWebRequest Get(string url) => new UnityWebRequest(url, "GET", new DownloadHandlerBuffer(), null);
+        public static UnityWebRequest Post(string url, WWWForm form)
+            => new UnityWebRequest(url, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(form.data) { contentType = "application/x-www-form-urlencoded" });
+        public static UnityWebRequest Post(string url, Dictionary<string, string> formFields)
+        {
+            var form = new WWWForm();
+            foreach (var f in formFields) form.AddField(f.Key, f.Value);
+            return Post(url, form);
+        }
+        public static UnityWebRequest Post(string url, string postData)
+            => new UnityWebRequest(url, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? "")) { contentType = "application/x-www-form-urlencoded" });
+
+        public void SetRequestHeader(string name, string value) => requestHeaders[name] = value;
+        public string GetResponseHeader(string name) => responseHeaders.TryGetValue(name, out var v) ? v : null;
+        public Dictionary<string, string> GetResponseHeaders() => responseHeaders;
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            requestHeaders.TryGetValue("Content-Type", out var ct);
+            var r = NetworkStandIn.Send(method, url, uploadHandler?.bytes, ct ?? uploadHandler?.contentType, timeout);
+            responseCode = r.code;
+            responseHeaders = r.headers;
+            error = r.error;
+            if (downloadHandler != null) { downloadHandler.bytes = r.body; downloadHandler.isDone = true; }
+            isDone = true;
+            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            op.MarkDone();
+            return op;
+        }
+        public UnityWebRequestAsyncOperation Send() => SendWebRequest();
+        public void Abort() { }
+        public void Dispose() { }
+    }
+
+    public static class UnityWebRequestAssetBundle
+    {
+        public static UnityWebRequest GetAssetBundle(string uri) => new UnityWebRequest(uri, "GET", new DownloadHandlerAssetBundle { url = uri }, null);
+        public static UnityWebRequest GetAssetBundle(string uri, uint crc) => GetAssetBundle(uri);
+    }
+}

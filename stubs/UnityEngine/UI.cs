@@ -1,0 +1,331 @@
+// Stand-in for UnityEngine.UI (uGUI) and UnityEngine.EventSystems: the components keep their state (a Text
+// its text, an Image its sprite and fill, a Slider its value), a Button's onClick runs its listeners when the
+// host clicks it, and a Graphic's mesh goes through VertexHelper so that mesh effects can change it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+        public Material material;
+        public int depth => canvas == null ? -1 : transform.GetSiblingIndex();
+        public Canvas canvas => GetComponentInParent<Canvas>();
+        public RectTransform rectTransform => transform as RectTransform ?? (RectTransform)gameObject.AddComponent(typeof(RectTransform));
+        public virtual bool Raycast(Vector2 sp, Camera eventCamera) => isActiveAndEnabled;
+        public void SetAllDirty() { }
+        public void SetVerticesDirty() { }
+        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => color.a = alpha;
+
+        /// <summary>The quads this graphic draws, passed through its IMeshModifier components (mesh effects).</summary>
+        public VertexHelper BuildMesh()
+        {
+            var vh = new VertexHelper();
+            OnPopulateMesh(vh);
+            foreach (var m in GetComponents<IMeshModifier>()) m.ModifyMesh(vh);
+            return vh;
+        }
+        protected virtual void OnPopulateMesh(VertexHelper vh)
+        {
+            Rect r = rectTransform.rect;
+            vh.AddUIVertexQuad(Quad(r.xMin, r.yMin, r.xMax, r.yMax, color));
+        }
+        internal static UIVertex[] Quad(float x0, float y0, float x1, float y1, Color c)
+        {
+            var q = new UIVertex[4];
+            var pts = new[] { new Vector3(x0, y0), new Vector3(x0, y1), new Vector3(x1, y1), new Vector3(x1, y0) };
+            var uvs = new[] { new Vector2(0, 0), new Vector2(0, 1), new Vector2(1, 1), new Vector2(1, 0) };
+            for (int i = 0; i < 4; i++) q[i] = new UIVertex { position = pts[i], color = c, uv0 = uvs[i] };
+            return q;
+        }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+        public bool maskable = true;
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+        public Font font;
+        public FontStyle fontStyle;
+        public TextAnchor alignment;
+        public bool supportRichText = true;
+        public float lineSpacing = 1f;
+        public float preferredWidth => text.Length * fontSize;
+
+        // One quad a character (spaces included, newlines not), fontSize wide, each line fontSize lower.
+        protected override void OnPopulateMesh(VertexHelper vh)
+        {
+            var lines = (text ?? "").Split('\n');
+            for (int l = 0; l < lines.Length; l++)
+                for (int i = 0; i < lines[l].Length; i++)
+                    vh.AddUIVertexQuad(Quad(i * fontSize, -(l + 1) * fontSize, (i + 1) * fontSize, -l * fontSize, color));
+        }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+        public Sprite sprite, overrideSprite;
+        public Type type;
+        public FillMethod fillMethod;
+        public float fillAmount = 1f;
+        public bool preserveAspect, fillClockwise = true;
+        public int fillOrigin;
+        public void SetNativeSize()
+        {
+            if (sprite?.texture != null) rectTransform.sizeDelta = new Vector2(sprite.texture.width, sprite.texture.height);
+        }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture;
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+        public Graphic targetGraphic;
+        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        /// <summary>A tap on the button, as the event system delivers it.</summary>
+        public void Press()
+        {
+            if (!isActiveAndEnabled || !interactable) return;
+            EventSystem.current?.SetSelectedGameObject(gameObject);
+            onClick.Invoke();
+        }
+    }
+
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        public ToggleGroup group;
+        bool on;
+        public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(on); } }
+    }
+
+    public class ToggleGroup : UIBehaviour { public bool allowSwitchOff; }
+
+    public class Slider : Selectable
+    {
+        public class SliderEvent : UnityEvent<float> { }
+        public SliderEvent onValueChanged = new SliderEvent();
+        public float minValue, maxValue = 1f;
+        public bool wholeNumbers;
+        float v;
+        public float value
+        {
+            get => v;
+            set
+            {
+                float nv = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue);
+                if (nv == v) return;
+                v = nv;
+                onValueChanged.Invoke(v);
+            }
+        }
+        public float normalizedValue { get => maxValue == minValue ? 0f : (v - minValue) / (maxValue - minValue); set => this.value = minValue + value * (maxValue - minValue); }
+    }
+
+    public class Scrollbar : Selectable { public float value, size; }
+
+    public class ScrollRect : UIBehaviour
+    {
+        public RectTransform content, viewport;
+        public bool horizontal = true, vertical = true;
+        public Vector2 normalizedPosition;
+        public float horizontalNormalizedPosition { get => normalizedPosition.x; set => normalizedPosition.x = value; }
+        public float verticalNormalizedPosition { get => normalizedPosition.y; set => normalizedPosition.y = value; }
+        public Vector2 velocity;
+        public void StopMovement() => velocity = Vector2.zero;
+    }
+
+    public class InputField : Selectable
+    {
+        public delegate char OnValidateInput(string text, int charIndex, char addedChar);
+        public class SubmitEvent : UnityEvent<string> { }
+        public class OnChangeEvent : UnityEvent<string> { }
+        public OnValidateInput onValidateInput;
+        public SubmitEvent onEndEdit = new SubmitEvent();
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public int characterLimit;
+        string t = "";
+        public string text { get => t; set { t = value ?? ""; onValueChanged.Invoke(t); } }
+        /// <summary>Typing: each character passes onValidateInput, as the field does on a device.</summary>
+        public void Type(string s)
+        {
+            foreach (char c in s)
+            {
+                char a = onValidateInput != null ? onValidateInput(t, t.Length, c) : c;
+                if (a != '\0' && (characterLimit == 0 || t.Length < characterLimit)) text = t + a;
+            }
+            onEndEdit.Invoke(t);
+        }
+    }
+
+    public class Mask : UIBehaviour { public bool showMaskGraphic = true; }
+    public class RectMask2D : UIBehaviour { }
+    public class Outline : BaseMeshEffect { public Color effectColor; public override void ModifyMesh(VertexHelper vh) { } }
+    public class Shadow : BaseMeshEffect { public Color effectColor; public override void ModifyMesh(VertexHelper vh) { } }
+    public class LayoutElement : UIBehaviour { public float preferredWidth, preferredHeight, minWidth, minHeight; }
+    public class ContentSizeFitter : UIBehaviour { }
+    public class GridLayoutGroup : UIBehaviour { public Vector2 cellSize, spacing; }
+    public class HorizontalLayoutGroup : UIBehaviour { public float spacing; }
+    public class VerticalLayoutGroup : UIBehaviour { public float spacing; }
+    public class CanvasScaler : UIBehaviour
+    {
+        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+        public ScaleMode uiScaleMode;
+        public Vector2 referenceResolution = new Vector2(800, 600);
+        public float matchWidthOrHeight;
+    }
+    public class GraphicRaycaster : BaseRaycaster
+    {
+        public override Camera eventCamera => null;
+        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) { }
+    }
+
+    public interface IMeshModifier { void ModifyMesh(VertexHelper vh); }
+
+    public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
+    {
+        protected Graphic graphic => GetComponent<Graphic>();
+        public abstract void ModifyMesh(VertexHelper vh);
+    }
+
+    public struct UIVertex
+    {
+        public Vector3 position, normal;
+        public Vector4 tangent;
+        public Color32 color;
+        public Vector2 uv0, uv1, uv2, uv3;
+        public static UIVertex simpleVert => new UIVertex { color = Color.white, normal = Vector3.back, tangent = new Vector4(1, 0, 0, -1) };
+    }
+
+    /// <summary>Vertices and triangle indices of a UI mesh.</summary>
+    public class VertexHelper : IDisposable
+    {
+        readonly List<UIVertex> verts = new List<UIVertex>();
+        readonly List<int> indices = new List<int>();
+        public int currentVertCount => verts.Count;
+        public int currentIndexCount => indices.Count;
+        public void Clear() { verts.Clear(); indices.Clear(); }
+        public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = verts[i];
+        public void SetUIVertex(UIVertex vertex, int i) => verts[i] = vertex;
+        public void AddVert(UIVertex v) => verts.Add(v);
+        public void AddVert(Vector3 position, Color32 color, Vector2 uv0) => verts.Add(new UIVertex { position = position, color = color, uv0 = uv0 });
+        public void AddTriangle(int a, int b, int c) { indices.Add(a); indices.Add(b); indices.Add(c); }
+        public void AddUIVertexQuad(UIVertex[] quad)
+        {
+            int start = verts.Count;
+            verts.AddRange(quad);
+            AddTriangle(start, start + 1, start + 2);
+            AddTriangle(start + 2, start + 3, start);
+        }
+        public void AddUIVertexStream(List<UIVertex> vs, List<int> idx)
+        {
+            int start = verts.Count;
+            verts.AddRange(vs);
+            foreach (int i in idx) indices.Add(start + i);
+        }
+        public void AddUIVertexTriangleStream(List<UIVertex> vs)
+        {
+            int start = verts.Count;
+            verts.AddRange(vs);
+            for (int i = 0; i < vs.Count; i++) indices.Add(start + i);
+        }
+        /// <summary>One vertex per triangle corner, in index order.</summary>
+        public void GetUIVertexStream(List<UIVertex> stream)
+        {
+            stream.Clear();
+            foreach (int i in indices) stream.Add(verts[i]);
+        }
+        public void FillMesh(Mesh mesh)
+        {
+            mesh.vertices = verts.Select(v => v.position).ToArray();
+            mesh.triangles = indices.ToArray();
+        }
+        public void Dispose() { }
+    }
+
+    public static class GraphicRegistry
+    {
+        public static IList<Graphic> GetGraphicsForCanvas(Canvas canvas)
+            => canvas == null ? new List<Graphic>() : canvas.GetComponentsInChildren<Graphic>().Where(g => g.canvas == canvas).ToList();
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive() => isActiveAndEnabled;
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current => FindObjectOfType<EventSystem>();
+        public GameObject currentSelectedGameObject { get; private set; }
+        public void SetSelectedGameObject(GameObject go) => currentSelectedGameObject = go;
+        public bool IsPointerOverGameObject() => false;
+        public bool IsPointerOverGameObject(int pointerId) => false;
+    }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 position, delta, pressPosition;
+        public int pointerId, clickCount;
+        public GameObject pointerPress, pointerEnter;
+        public RaycastResult pointerCurrentRaycast;
+    }
+
+    public struct RaycastResult
+    {
+        public GameObject gameObject;
+        public BaseRaycaster module;
+        public float distance, index;
+        public int depth, sortingLayer, sortingOrder;
+        public Vector3 worldPosition, worldNormal;
+        public Vector2 screenPosition;
+        public bool isValid => module != null && gameObject != null;
+    }
+
+    public abstract class BaseRaycaster : UIBehaviour
+    {
+        public abstract Camera eventCamera { get; }
+        public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
+        public virtual int sortOrderPriority => int.MinValue;
+        public virtual int renderOrderPriority => int.MinValue;
+    }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+}
