@@ -1,0 +1,47 @@
+// Stand-ins for the HyperCasual template's screens that src/ActivePopup.cs and src/AdButtonManager.cs
+// call (global SkinUI, ResultUI, TitleUI). Template code that nothing in the project opens: plain state
+// that lets those files compile and run. SkinUI maps an achievement to the skin it unlocks; ResultUI
+// keeps the result screen's gold (doubled, multiplied by five, paid) and whether its gift button shows;
+// TitleUI keeps whether a rewarded video is ready and counts the videos opened.
+using System.Collections.Generic;
+using HyperCasual;
+using HyperCasual.User;
+using UnityEngine;
+
+public class SkinUI : SingletonMonoBehaviour<SkinUI>
+{
+    public class Skin
+    {
+        public AchievementSystem.Achievement achievement;
+        /// <summary>The preview model shown in the achievement popup.</summary>
+        public GameObject skinUiInstance;
+    }
+
+    public List<Skin> skins = new List<Skin>();
+
+    /// <summary>The skin that the achievement unlocks, or null.</summary>
+    public Skin GetSkinFromAchievement(AchievementSystem.Achievement achievement)
+        => skins.Find(s => s.achievement == achievement);
+}
+
+public class ResultUI : SingletonMonoBehaviour<ResultUI>
+{
+    public int gold;
+    public int paidGold;
+    public bool giftButtonShown;
+
+    public void Doublegoldcoins() { gold *= 2; Debug.Log("ResultUI: gold x2 = " + gold); }
+    public void Fivegoldcoins() { gold *= 5; Debug.Log("ResultUI: gold x5 = " + gold); }
+    /// <summary>Pays the result's gold.</summary>
+    public void SetGold() { paidGold += gold; Debug.Log("ResultUI: gold paid " + gold); }
+    public void SetGiftButton(bool value) => giftButtonShown = value;
+}
+
+public class TitleUI : SingletonMonoBehaviour<TitleUI>
+{
+    public bool adReady;
+    public int videosOpened;
+
+    public bool isAdReady() => adReady;
+    public void OpenVideo() { videosOpened++; Debug.Log("TitleUI: open video"); }
+}
