@@ -12,6 +12,7 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
+        public TextAsset() : this("") { }
         public TextAsset(string text) { data = System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text => System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF');

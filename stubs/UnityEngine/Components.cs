@@ -97,6 +97,7 @@ namespace UnityEngine
             float t = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad), z = Mathf.Max(1E-5f, local.z);
             return new Vector3((local.x / (z * t * aspect) + 1f) * 0.5f * Screen.width, (local.y / (z * t) + 1f) * 0.5f * Screen.height, local.z);
         }
+        public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
         public Vector3 WorldToViewportPoint(Vector3 w) { Vector3 s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
         public Vector3 ViewportToWorldPoint(Vector3 v) => ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z));
         public void Render() { }
@@ -274,7 +275,7 @@ namespace UnityEngine
 
     public static class ScreenCapture
     {
-        public static void CaptureScreenshot(string filename) => Debug.Log("CaptureScreenshot " + filename);
+        public static void CaptureScreenshot(string filename, int superSize = 1) => Debug.Log("CaptureScreenshot " + filename);
     }
 
     public class GUIStyle

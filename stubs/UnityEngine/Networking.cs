@@ -24,22 +24,26 @@ namespace UnityEngine
     public static class NetworkStandIn
     {
         public static int Port { get; private set; }
-        /// <summary>The requests it has seen, "METHOD target" each.</summary>
-        public static readonly List<string> Seen = new List<string>();
 
+        // One stand-in a process: a second copy of this library (a test's fresh player) uses the first one's.
         [ModuleInitializer]
         internal static void Start()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            if (AppDomain.CurrentDomain.GetData("network-stand-in-port") is int port) Port = port;
+            else
+            {
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                AppDomain.CurrentDomain.SetData("network-stand-in-port", Port);
+                new Thread(() => { while (true) { var c = listener.AcceptTcpClient(); ThreadPool.QueueUserWorkItem(_ => Serve(c)); } }) { IsBackground = true, Name = "network stand-in" }.Start();
+            }
             var proxy = new WebProxy("http://127.0.0.1:" + Port) { BypassProxyOnLocal = false };
             HttpClient.DefaultProxy = proxy;
 #pragma warning disable SYSLIB0014
             WebRequest.DefaultWebProxy = proxy;
 #pragma warning restore SYSLIB0014
             client = new HttpClient(new HttpClientHandler { Proxy = proxy, UseProxy = true });
-            new Thread(() => { while (true) { var c = listener.AcceptTcpClient(); ThreadPool.QueueUserWorkItem(_ => Serve(c)); } }) { IsBackground = true, Name = "network stand-in" }.Start();
         }
 
         static void Serve(TcpClient client)
@@ -58,7 +62,6 @@ namespace UnityEngine
                     }
                     var lines = head.ToString().Split("\r\n");
                     var first = lines[0].Split(' ');
-                    lock (Seen) Seen.Add(first[0] + " " + (first.Length > 1 ? first[1] : ""));
                     if (first[0] == "CONNECT")
                     {
                         Write(stream, "HTTP/1.1 502 Bad Gateway\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
