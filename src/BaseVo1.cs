@@ -25,6 +25,7 @@ public class BaseVo1
         else
         {
             arg.CallBack += listener;
+            EventManager.GetInstance.AddEventListener(eventName, listener);
         }
     }
 

@@ -6,7 +6,6 @@ using DG.Tweening;
 using LitJson;
 using FairyGUI;
 using UnityEngine.SceneManagement;
-using UniRx;
 
 /// <summary>
 /// 获得钻石系统UI

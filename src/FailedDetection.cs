@@ -1,4 +1,3 @@
-using ColorRoad;
 using Gravity.ColorRoad;
 using Gravity;
 using UnityEngine;

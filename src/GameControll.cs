@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Easing;
 using UnityEngine;
 using UnityEngine.UI;
 using static EggMove;

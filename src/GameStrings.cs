@@ -14,11 +14,30 @@ internal class LanguageString
             lans[cn.Name] = cn.InnerText;
         }
     }
+
+    public string Get(string language)
+    {
+        string text;
+        return lans.TryGetValue(language, out text) ? text : "";
+    }
 }
 
 public static class GameStrings
 {
     private static Dictionary<string, LanguageString> strings = new Dictionary<string, LanguageString>();
+
+    /// <summary>
+    /// 按语言取文字，第一次用时加载表
+    /// </summary>
+    public static string Get(string key, string language)
+    {
+        if (strings.Count == 0)
+        {
+            Load();
+        }
+        LanguageString texts;
+        return strings.TryGetValue(key, out texts) ? texts.Get(language) : key;
+    }
 
     public static void Load()
     {

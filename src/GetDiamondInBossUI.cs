@@ -174,18 +174,18 @@ public class GetDiamondInBossUI : BaseSprite
     /// </summary>
     private void DoOnceAll()
     {
-        doOnce(delay: doOnceDelay, callFunc: Diamondmove1);
-        doOnce(delay: doOnceDelay * 2, callFunc: Diamondmove2);
-        doOnce(delay: doOnceDelay * 3, callFunc: Diamondmove3);
-        doOnce(delay: doOnceDelay * 4, callFunc: Diamondmove4);
-        doOnce(delay: doOnceDelay * 5, callFunc: Diamondmove5);
-        doOnce(delay: doOnceDelay * 6, callFunc: Diamondmove6);
-        doOnce(delay: doOnceDelay * 7, callFunc: Diamondmove7);
-        doOnce(delay: doOnceDelay * 8, callFunc: Diamondmove8);
-        doOnce(delay: doOnceDelay * 9, callFunc: Diamondmove9);
-        doOnce(delay: doOnceDelay * 10, callFunc: Diamondmove10);
-        doOnce(delay: doOnceDelay * 11, callFunc: Diamondmove11);
-        doOnce(delay: doOnceDelay * 12, callFunc: Diamondmove12);
+        doOnce(delay: doOnceDelay, callback: Diamondmove1);
+        doOnce(delay: doOnceDelay * 2, callback: Diamondmove2);
+        doOnce(delay: doOnceDelay * 3, callback: Diamondmove3);
+        doOnce(delay: doOnceDelay * 4, callback: Diamondmove4);
+        doOnce(delay: doOnceDelay * 5, callback: Diamondmove5);
+        doOnce(delay: doOnceDelay * 6, callback: Diamondmove6);
+        doOnce(delay: doOnceDelay * 7, callback: Diamondmove7);
+        doOnce(delay: doOnceDelay * 8, callback: Diamondmove8);
+        doOnce(delay: doOnceDelay * 9, callback: Diamondmove9);
+        doOnce(delay: doOnceDelay * 10, callback: Diamondmove10);
+        doOnce(delay: doOnceDelay * 11, callback: Diamondmove11);
+        doOnce(delay: doOnceDelay * 12, callback: Diamondmove12);
     }
 
     /// <summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using FairyGUI;
-using GameLogic;
 using HyperCasual.User;
 using LitJson;
 using UnityEngine;

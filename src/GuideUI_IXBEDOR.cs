@@ -1,6 +1,5 @@
 #define WEIXIN
 using FairyGUI;
-using GameLogic;
 using LitJson;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using FairyGUI;
 using System;
 using DG.Tweening;
-using Newtonsoft.Json;
-using Lidgren.Network;
 using DW;
 
 public class IconPushManager : BaseSprite

@@ -3,7 +3,6 @@ using Gravity.DataBinding;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ColorRoad;
 using MK.Glow;
 using System.Collections;
 

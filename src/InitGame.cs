@@ -37,9 +37,9 @@ public class InitGame : MonoBehaviour
     private bool isBegin;
     private Material colorMatObj;
     private LoginUI login;
-    private FightUI fight;
+    private Game.RunBall.Scripts.UI.FightUI fight;
     private HuhuoUI fuhuo;
-    private FailUI fail;
+    private Game.RunBall.Scripts.UI.FailUI fail;
     private int colorCount;
     //初始速度控制
     int topSpeed = 80;
@@ -158,7 +158,7 @@ public class InitGame : MonoBehaviour
 
         login.dispose();
 
-        fight = new FightUI();
+        fight = new Game.RunBall.Scripts.UI.FightUI();
 
         Debug.Log("fffffffffffffffffffffffffff");
         isBegin = true;
@@ -231,7 +231,7 @@ public class InitGame : MonoBehaviour
             fuhuo.dispose();
             fuhuo = null;
         }
-        fail = new FailUI(lastPoint);
+        fail = new Game.RunBall.Scripts.UI.FailUI(lastPoint);
         if (fight != null)
         {
             fight.dispose();

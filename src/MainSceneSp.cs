@@ -905,7 +905,7 @@ public class MainSceneSp : BaseSprite
             path1 = Resources.Load("Language/EN/SaveBallEN").ToString();
         }
 
-        UIPackage.SetStringsSource(new XML(path1));
+        UIPackage.SetStringsSource(new FairyGUI.Utils.XML(path1));
     }
     public void hide()
     {

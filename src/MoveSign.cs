@@ -43,7 +43,7 @@ public class MoveSign : MonoBehaviour
                 }
             }
         }
-        else if (Instance.m_gameMode == GameMode.EngelessMode)
+        else if (Instance.m_gameMode == GameMode.EndlessMode)
         {
             if (collider.name == "Egg")
             {

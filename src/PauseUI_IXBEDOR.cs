@@ -1,4 +1,3 @@
-using Game_Root;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using FairyGUI;

@@ -6,7 +6,6 @@ using System.Collections;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using LitJson;
-using LZ4;
 using System.Text;
 using DG.Tweening;
 using FairyGUI;

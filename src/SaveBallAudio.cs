@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using UniRx;
-using TapTapAdvanceSDKExample;
 
 /// <summary>
 /// 音频状态：

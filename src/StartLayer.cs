@@ -321,7 +321,7 @@ public class StartLayer : MonoBehaviour
                 }
                 else
                 {
-                    ExitLayer.Instance.SetLayerShowOrHide(1);
+                    ExitLayer.Instance.SetLayerShowOrHide(1, true);
                 }
             }
             if (Application.platform == RuntimePlatform.Android)
@@ -332,7 +332,7 @@ public class StartLayer : MonoBehaviour
                 }
                 else
                 {
-                    ExitLayer.Instance.SetLayerShowOrHide(1);
+                    ExitLayer.Instance.SetLayerShowOrHide(1, true);
                     
                     ADManager.Instance.OpenAd("exit_game");
                 }  

@@ -3,7 +3,6 @@ using UnityEngine;
 using FairyGUI;
 using AxeHit;
 using System.Collections.Generic;
-using GameFramework;
 
 public class SuperLuckyChoujiang : BaseComponent
 {

@@ -2,7 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using FairyGUI;
 using UnityEngine.SceneManagement;
-using GameUtils;
 
 public class SuperLuckyWin : BaseWindow1
 {

@@ -1,11 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using XLua;
 using UnityEngine.Networking;
 using FairyGUI;
-using cfg;
-using Newtonsoft.Json;
 using DG.Tweening;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;

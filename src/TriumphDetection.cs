@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using TDTK;
-using UnityEngine.PostProcessing;
 using UnityEngine.UI;
 
 /// <summary>

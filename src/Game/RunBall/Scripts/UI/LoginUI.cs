@@ -58,7 +58,7 @@ namespace Game.RunBall.Scripts.UI
         {
             EventManager.GetInstance.DispatchEvent("OnBackMenu");
             ADManager.Dispose();
-            AndroidManager.FinishLevel("qqkp");
+            AndroidManager.FinishLevel("qqkp", "");
             ADManager.Instance.CloseAd("banner");
             SceneManager.LoadScene("Game/MainScene/AllGaneMainScene");
             Object.Destroy(GameObject.Find("ADManager"));

@@ -33,7 +33,7 @@ namespace Game.RunBall.Scripts.UI
         void uiComplete(object _data)
         {
             mainView.GetChild("closeBtn").onClick.Add(removeSelf);
-            mainView.GetChild("btnYinsi").onClick.Add(delegate { AndroidManager.OpenPrivacyPolicy(); });
+            mainView.GetChild("btnYinsi").onClick.Add(() => { AndroidManager.OpenPrivacyPolicy(); });
 
             _list = mainView.GetChild("list").asList;
             _list.margin = new Margin();
