@@ -133,6 +133,8 @@ public class SuperLuckyAwardWin : BaseWindow1
         Close();
         EventManager.GetInstance.RemoveEventListener("rank_energy_mfzs_ready_success", rank_energy_mfzs_ready_success);
         EventManager.GetInstance.RemoveEventListener("rank_energy_mfzs_video_success", rank_energy_mfzs_video_success);
+        EventManager.GetInstance.RemoveEventListener("rank_energy_mfzs_video_fail", rank_energy_mfzs_video_fail);
+        EventManager.GetInstance.RemoveEventListener("ShowExit2", ShowExit);
     }
 
     void onClickOpen()
