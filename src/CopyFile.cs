@@ -102,6 +102,7 @@ public class CopyFile : MonoBehaviour
         {
             LocalPath.Add(3);
         }
+        AllPathState();
     }
 
     private static List<SaveDownload> saveDownLoad;
