@@ -109,13 +109,26 @@ namespace Host
             ad.SendMessage(evt.Contains("_ready_") ? "AdCheckCallBack" : "VideoCallBack", evt);
         }
 
-        /// <summary>Opens a registered scene as the hub's "LoadScene" names it: "/path/x.unity3d%Scene" loads the bundle first.</summary>
+        /// <summary>
+        /// Opens a registered scene as the hub's "LoadScene" names it ("/path/x.unity3d%Scene" loads the bundle
+        /// first). In the hub the request goes to MainSceneUI, which loads it behind its progress bar.
+        /// </summary>
         public static void Load(string name)
         {
-            int cut = name.IndexOf('%');
-            if (cut > 0 && AssetBundle.LoadFromFile(Application.streamingAssetsPath + name.Substring(0, cut)) is AssetBundle bundle)
-                PayManager.ab = bundle;
-            SceneManager.LoadScene(cut >= 0 ? name.Substring(cut + 1) : name);
+            var before = SceneManager.GetActiveScene();
+            if (UnityEngine.Object.FindObjectOfType<MainSceneUI>() != null && name.Contains('%'))
+            {
+                EventManager.GetInstance.DispatchEvent("LoadScene", name);
+                for (int i = 0; i < 120 && SceneManager.GetActiveScene() == before; i++) Engine.Frame();
+                if (SceneManager.GetActiveScene() == before) throw new InvalidOperationException("the hub did not open " + name);
+            }
+            else
+            {
+                int cut = name.IndexOf('%');
+                if (cut > 0 && AssetBundle.LoadFromFile(Application.streamingAssetsPath + name.Substring(0, cut)) is AssetBundle bundle)
+                    PayManager.ab = bundle;
+                SceneManager.LoadScene(cut >= 0 ? name.Substring(cut + 1) : name);
+            }
             Engine.Frame();
         }
 
@@ -138,7 +151,7 @@ namespace Host
             void Walk(Transform t, string indent)
             {
                 var go = t.gameObject;
-                var comps = go.GetComponents<Component>().Skip(1).Select(c => c.GetType().Name);
+                var comps = go.GetComponents<Component>().Skip(1).Select(c => c.GetType().Name + (c is UnityEngine.UI.Text t ? " \"" + t.text + "\"" : ""));
                 output.WriteLine(indent + go.name + (go.activeSelf ? "" : " [inactive]") + " " + t.position + " " + string.Join(",", comps));
                 foreach (Transform c in t) Walk(c, indent + "  ");
             }

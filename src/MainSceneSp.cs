@@ -779,6 +779,8 @@ public class MainSceneSp : BaseSprite
         mainView.GetChild("bar").asProgress.value = 0;
         EventManager.GetInstance.DispatchEvent("LoadScene", "/" + Platform + "/PianoGameBundle/pianogame.unity3d%ScenesManager");
         EventManager.GetInstance.RemoveAllEvent();
+        // 钢琴方块的主页按钮出现时，显示返回合集的按钮
+        EventManager.GetInstance.AddEventListener("ReturnHomeOpem", (object data) => { new ReturnHome(); });
         AndroidManager.FinishName("gqfk");
         TimeManager.Instance.SetName("gqfk");
         TimeManager.Instance.GetSameDay("gqfk");

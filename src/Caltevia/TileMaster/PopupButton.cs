@@ -24,7 +24,7 @@ namespace Caltevia.TileMaster
             // Listeners are added on every press and removed on either result or when the button
             // is disabled.
             EventManager.GetInstance.AddEventListener("home_mfzs_ready_success", Check_success);//视频准备成功事件
-            EventManager.GetInstance.AddEventListener("home_mfzs__ready_fail", Check_fail);//视频准备失败事件
+            EventManager.GetInstance.AddEventListener("home_mfzs_ready_fail", Check_fail);//视频准备失败事件
             ADManager.Instance.IsAdReady("home_mfzs");
             ButAds = true;
         }
@@ -43,7 +43,7 @@ namespace Caltevia.TileMaster
         {
             IsAds = false;
             EventManager.GetInstance.RemoveEventListener("home_mfzs_ready_success", Check_success);
-            EventManager.GetInstance.RemoveEventListener("home_mfzs__ready_fail", Check_fail);
+            EventManager.GetInstance.RemoveEventListener("home_mfzs_ready_fail", Check_fail);
         }
         private void Check_success(object obj) {
             // This custom event is sent on every success, whether or not a press is pending.
@@ -67,7 +67,7 @@ namespace Caltevia.TileMaster
             }
             //无论结果如何都移除事件
             EventManager.GetInstance.RemoveEventListener("home_mfzs_ready_success", Check_success);
-            EventManager.GetInstance.RemoveEventListener("home_mfzs__ready_fail", Check_fail);
+            EventManager.GetInstance.RemoveEventListener("home_mfzs_ready_fail", Check_fail);
         }
 
         private void Check_fail(object obj)
@@ -79,7 +79,7 @@ namespace Caltevia.TileMaster
             }
             //无论结果如何都移除事件
             EventManager.GetInstance.RemoveEventListener("home_mfzs_ready_success", Check_success);
-            EventManager.GetInstance.RemoveEventListener("home_mfzs__ready_fail", Check_fail);
+            EventManager.GetInstance.RemoveEventListener("home_mfzs_ready_fail", Check_fail);
         }
     }
 }
