@@ -1,0 +1,64 @@
+using System.Reflection;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    // PianoGame and RollBall, opened as the hub's GoPiano and goRollBall open them.
+    public class PianoRollBallTests
+    {
+        static void OpenFromHub(string go)
+        {
+            Player.Boot();
+            var ui = typeof(MainSceneUI).GetField("ui", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<MainSceneUI>());
+            typeof(MainSceneSp).GetMethod(go, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ui, null);
+            Engine.Seconds(0.5f);
+        }
+
+        static Caltevia.SceneManager Screens => Caltevia.MonoSingleton<Caltevia.SceneManager>.Instance;
+
+        [Fact]
+        public void PianoGame_opens_on_its_splash_screen_and_its_home_button_returns_to_the_hub() => Sandbox.Run(() =>
+        {
+            OpenFromHub("GoPiano");
+            Assert.Equal("ScenesManager", SceneManager.GetActiveScene().name);
+            Assert.Equal(Caltevia.ProjectConstants.Scenes.SplashScreen, Screens.CurrentScene);
+
+            Commands.Click("Top/ReturnHome/n0");
+            Engine.Frames(2);
+            Assert.Equal(Player.FirstScene, SceneManager.GetActiveScene().path);
+            Assert.Null(GameObject.Find("ScenesManager"));
+        });
+
+        [Fact]
+        public void A_popup_button_opens_its_popup_only_when_the_home_video_is_ready() => Sandbox.Run(() =>
+        {
+            OpenFromHub("GoPiano");
+            Commands.Click("Canvas/LivesButton");
+            Commands.Sdk("home_mfzs_ready_success");
+            Assert.Equal(new[] { Caltevia.ProjectConstants.Scenes.LivesPopup }, Screens.OpenPopups);
+
+            // A video that is not ready ends the request: a later readiness opens nothing.
+            Commands.Click("Canvas/IAPButton");
+            Commands.Sdk("home_mfzs_ready_fail");
+            Commands.Sdk("home_mfzs_ready_success");
+            Assert.Single(Screens.OpenPopups);
+        });
+
+        [Fact]
+        public void The_back_key_in_RollBall_closes_its_own_exit_panel_and_opens_the_hub_dialog() => Sandbox.Run(() =>
+        {
+            OpenFromHub("goRollBall");
+            Assert.Equal("Main", SceneManager.GetActiveScene().name);
+            var onclick = Object.FindObjectOfType<Onclick>();
+            onclick.UI.SetActive(true);
+            Time.timeScale = 0;
+
+            new Commands(System.IO.TextWriter.Null).Run("key Escape");
+            Assert.False(onclick.UI.activeSelf);
+            Assert.NotNull(Commands.FindUi("ExitUI2"));
+        });
+    }
+}
