@@ -61,13 +61,17 @@ namespace UnityEngine.UI
         public float lineSpacing = 1f;
         public float preferredWidth => text.Length * fontSize;
 
-        // One quad a character (spaces included, newlines not), fontSize wide, each line fontSize lower.
+        // One quad a character, fontSize wide, each line fontSize lower; a line break gets an empty quad at
+        // the end of its line, as the text generator gives.
         protected override void OnPopulateMesh(VertexHelper vh)
         {
-            var lines = (text ?? "").Split('\n');
-            for (int l = 0; l < lines.Length; l++)
-                for (int i = 0; i < lines[l].Length; i++)
-                    vh.AddUIVertexQuad(Quad(i * fontSize, -(l + 1) * fontSize, (i + 1) * fontSize, -l * fontSize, color));
+            int line = 0, col = 0;
+            foreach (char c in text ?? "")
+            {
+                float x0 = col * fontSize, x1 = c == '\n' ? x0 : x0 + fontSize;
+                vh.AddUIVertexQuad(Quad(x0, -(line + 1) * fontSize, x1, -line * fontSize, color));
+                if (c == '\n') { line++; col = 0; } else col++;
+            }
         }
     }
 
