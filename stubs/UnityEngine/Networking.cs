@@ -88,7 +88,11 @@ namespace UnityEngine
             {
                 var uri = new Uri(url);
                 if (uri.IsFile)
-                    return File.Exists(uri.LocalPath) ? (200, File.ReadAllBytes(uri.LocalPath), headers, null) : (0, new byte[0], headers, "Cannot connect to destination host");
+                {
+                    // As in Unity, "file:///" + an absolute path ("file:////work/x") is that path, not a network share.
+                    string local = uri.IsUnc && url.StartsWith("file:////") ? "/" + Uri.UnescapeDataString(url.Substring(5).TrimStart('/')) : uri.LocalPath;
+                    return File.Exists(local) ? (200, File.ReadAllBytes(local), headers, null) : (0, new byte[0], headers, "Cannot connect to destination host");
+                }
                 using var req = new HttpRequestMessage(new HttpMethod(method), uri);
                 if (body != null)
                 {

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine's physics, only as far as the scripts call it: colliders have box or sphere
-// bounds; Raycast, OverlapBox and OverlapSphere answer from those bounds; trigger and collision
-// Enter/Stay/Exit messages are sent when two colliders' bounds start, go on or stop overlapping in a fixed
-// step (one of them with a Rigidbody); a Rigidbody moves by its velocity and gravity. No collision response.
+// bounds; Raycast (which, as in Unity, misses a collider it starts inside), OverlapBox and OverlapSphere
+// answer from those bounds; trigger and collision Enter/Stay/Exit messages are sent when two colliders'
+// bounds start, go on or stop overlapping in a fixed step (one of them with a Rigidbody); a Rigidbody moves
+// by its velocity and gravity. No collision response.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -246,6 +247,9 @@ namespace UnityEngine
             return true;
         }
 
+        // As in Unity, a ray does not hit a collider it starts inside.
+        static bool Inside(Collider c, Vector3 p) => c.IsSphere(out var center, out var r) ? (p - center).sqrMagnitude < r * r : c.WorldBounds().Contains(p);
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
             => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers,
@@ -256,7 +260,7 @@ namespace UnityEngine
             float best = float.MaxValue;
             foreach (var c in All(layerMask, q))
             {
-                if (!Intersect(c, ray, maxDistance, out float d) || d >= best) continue;
+                if (Inside(c, origin) || !Intersect(c, ray, maxDistance, out float d) || d >= best) continue;
                 best = d;
                 Vector3 p = ray.GetPoint(d);
                 hitInfo = new RaycastHit { collider = c, distance = d, point = p, normal = -ray.direction };
@@ -266,7 +270,7 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
             => Raycast(origin, direction, out _, maxDistance, layerMask);
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-            => All(layerMask, QueryTriggerInteraction.UseGlobal).Select(c => Intersect(c, ray, maxDistance, out float d)
+            => All(layerMask, QueryTriggerInteraction.UseGlobal).Select(c => !Inside(c, ray.origin) && Intersect(c, ray, maxDistance, out float d)
                 ? new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) } : default).Where(h => h.collider != null).ToArray();
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
