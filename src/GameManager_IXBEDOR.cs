@@ -301,7 +301,7 @@ public class GameManager_IXBEDOR : MonoBehaviour
                 if (!gamewin)
                 {
                     gamewin = true;
-                    BallMove.Instance.AfterWin();
+                    BallMove.Instance.AfterWin(0);
                 }
             }
         }

@@ -129,14 +129,14 @@ public class UIManager_IXBEDOR : MonoBehaviour {
     public GameUI_IXBEDOR GetGameUI() {
         return gameUI;
     }
-    public void showMainUI(object _data)
+    public void showMainUI(object _data = null)
     {
         Debug.Log("33333333333333333333333333333333333");
         FindObjectOfType<GameManager_IXBEDOR>().CancelAllInvoke();
         disposeAll();
         mainUI = new MainUI_IXBEDOR();
     }
-    public void showGameUI(object _data)
+    public void showGameUI(object _data = null)
     {
         disposeAll();
         gameUI = new GameUI_IXBEDOR();
@@ -175,13 +175,13 @@ public class UIManager_IXBEDOR : MonoBehaviour {
         }
     }
 
-    public void showPauseUI(object _data)
+    public void showPauseUI(object _data = null)
     {
         disposeAll();
         pauseUI = new PauseUI_IXBEDOR();
     }
 
-    public void showRebirthUI(object _data)
+    public void showRebirthUI(object _data = null)
     {
         disposeAll();
         this.rebirthUI = new RebirthUI_IXBEDOR();

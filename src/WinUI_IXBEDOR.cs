@@ -123,7 +123,7 @@ public class WinUI_IXBEDOR : BaseSprite {
     private void btn_rotaPanelLevelOnClick()
     {
         ADManager.Instance.CloseAd("yuans");
-        FindObjectOfType<UIManager_IXBEDOR>().ShowZhuanPanUI();
+        Object.FindObjectOfType<UIManager_IXBEDOR>().ShowZhuanPanUI();
     }
     void BackMenu(object _data)
     {
