@@ -1089,10 +1089,11 @@ public class BallMove : MonoBehaviour
          });
 
         // Input is unlocked after the same time the tween takes. The ball is then placed exactly
-        // on m, so float drift from the tween cannot build up over moves.
+        // on m, so float drift from the tween cannot build up over moves, and the move uses a step.
         yield return new WaitForSeconds(distacem / ballSpeed);
         ismoving = false;
         this.transform.position = m;
+        StepDetection();
     }
     void PlayDiamondEff(Vector3 createPos)
     {

@@ -73,7 +73,7 @@ createUIAsync("MainView_IXBEDOR", "RebirthUI", uiComplete, false, "Sprite", true
     private void home_mfzs_check_success(object _data)
     {
         Debug.Log("aaaaaaaaaaaaaaahome_mfzs_check_success");
-        ADManager.Instance.TJCustomEvent("onVideoShow", "ixbedor_AD_home");
+        ADManager.Instance.TJCustomEvent("onVideoShow", "ixbedor_AD_revive");
     }
 
     private void home_mfzs_check_fail(object _data)
@@ -102,8 +102,8 @@ createUIAsync("MainView_IXBEDOR", "RebirthUI", uiComplete, false, "Sprite", true
 
         UnityEngine.Object.Destroy(GameObject.Find("ballBomb"));
         DestroyAllballBomb();
-        ADManager.Instance.TJCustomEvent("onVideoCompleted", "ixbedor_AD_home");
-        ADManager.Instance.TJCustomEvent("onVideoFinish", "ixbedor_AD_home");
+        ADManager.Instance.TJCustomEvent("onVideoCompleted", "ixbedor_AD_revive");
+        ADManager.Instance.TJCustomEvent("onVideoFinish", "ixbedor_AD_revive");
 
     }
 
@@ -125,7 +125,7 @@ createUIAsync("MainView_IXBEDOR", "RebirthUI", uiComplete, false, "Sprite", true
         Debug.Log("watchFun4");
         // A failed or aborted video leads to the same result flow as skipping.
         BallMove.Instance.AfterWin(1);
-        ADManager.Instance.TJCustomEvent("onVideoFinish", "ixbedor_AD_home");
+        ADManager.Instance.TJCustomEvent("onVideoFinish", "ixbedor_AD_revive");
     }
 
     #region 白嫖
