@@ -12,8 +12,9 @@ namespace Host.Scenes
 {
     public static class IXBEDOR
     {
-        public const string Bundle = "ixbedor.unity3d";
-        // The maze: '.' a path tile, '#' a wall, rows from the top (z = 4) down; the ball starts at x 0, z 0.
+        const string Bundle = "ixbedor.unity3d";
+        // The maze: '.' a path tile, '#' a wall; rows run from z = 5 down to z = -1, columns from x = -1 to 5.
+        // The ball starts at x 0, z 0 (lower left); up, right, down and left paint all 16 tiles.
         static readonly string[] Maze = { "#######", "#.....#", "#.###.#", "#.###.#", "#.###.#", "#.....#", "#######" };
 
         public static void Register()
