@@ -356,12 +356,26 @@ namespace FairyGUI
             else scrollPane.SetPos(scrollPane.posX, c.y - _margin.top);
         }
 
-        // A tap on an item: it becomes the selected one (a button item is selected), then onClickItem with the item.
+        public bool scrollItemToViewOnClick = true;
+
+        // Scrolls the least that shows the whole item: to its start when it begins before the view, so its end
+        // meets the view's end when it ends after it.
+        void ScrollIntoView(GObject c)
+        {
+            float pos = horizontal ? scrollPane.posX : scrollPane.posY, size = horizontal ? viewWidth : viewHeight;
+            float start = horizontal ? c.x - _margin.left : c.y - _margin.top, end = start + (horizontal ? c.width : c.height);
+            float to = start < pos ? start : end > pos + size ? end - size : pos;
+            if (horizontal) scrollPane.SetPos(to, scrollPane.posY); else scrollPane.SetPos(scrollPane.posX, to);
+        }
+
+        // A tap on an item: it becomes the selected one (a button item is selected) and is scrolled into view
+        // (scrollItemToViewOnClick), then onClickItem with the item.
         internal void ClickItem(GObject item)
         {
             selectedIndex = GetChildIndex(item);
             for (int i = 0; i < numChildren; i++)
                 if (GetChildAt(i) is GButton b) b.selected = b == item;
+            if (scrollItemToViewOnClick) ScrollIntoView(item);
             _onClickItem?.Dispatch(item, item);
         }
 
