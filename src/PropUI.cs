@@ -211,7 +211,7 @@ public class PropUI : BaseSprite
     {
         ADManager.Instance.TJCustomEvent("onVideoFinish", "shqq_AD_dj");
       
-        if (SkinIndex == 0)
+        if (PropIndex == 0)
         {
             Debug.Log("钻石购买失败");
             ClosePropUI();

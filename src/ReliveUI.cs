@@ -73,6 +73,8 @@ public class ReliveUI : BaseSprite
     /// </summary>
     private void addTime(object _data)
     {
+        EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_video_success", getReLive);
+        EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_video_fail", addTime);
         EventManager.GetInstance.DispatchEvent("ShowFail", null);
         //复活广告
         ADManager.Instance.TJCustomEvent("onVideoFinish", "shqq_AD_revive");
