@@ -1,6 +1,6 @@
 // SaveBall's scenes, from the bundle saveball.unity3d: "StartScene" (UIManager and the sound object) and
 // the level scenes "Level1".."Level100" (one setup for every number) with the objects MoveScript,
-// TriggerBall and DiamondCollider find; and the diamond burst "bao".
+// TriggerBall and DiamondCollider find. The effects they load ("bao", "CRA/...") are art: blank placeholders.
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -25,7 +25,6 @@ namespace Host.Scenes
                 string name = "Level" + i;
                 SceneManager.Register(name, -1, () => Level(name), Bundle);
             }
-            Resources.RegisterPrefab("bao", () => new GameObject("bao"));
         }
 
         // The road runs along z from Start (0) to Finish (20); a wall (tag Enemy) stands to the right of it at
@@ -41,7 +40,7 @@ namespace Host.Scenes
             new GameObject("Start");
             var finish = new GameObject("Finish");
             finish.transform.position = new Vector3(0, 0, 20);
-            finish.AddComponent<BoxCollider>().isTrigger = true;
+            finish.AddComponent<BoxCollider>();
             new GameObject("suduxian");
             new GameObject("LevelNo").AddComponent<TextMesh>();
 
@@ -56,12 +55,12 @@ namespace Host.Scenes
 
             var wall = new GameObject("Wall") { tag = "Enemy" };
             wall.transform.position = new Vector3(3, 0, 12);
-            wall.AddComponent<BoxCollider>().isTrigger = true;
+            wall.AddComponent<BoxCollider>();
             for (int z = 4; z <= 8; z += 2)
             {
                 var diamond = new GameObject("Diamond") { tag = "Zuanshi" };
                 diamond.transform.position = new Vector3(0, 0, z);
-                diamond.AddComponent<SphereCollider>().isTrigger = true;
+                diamond.AddComponent<SphereCollider>();
                 diamond.AddComponent<DiamondCollider>();
             }
 
