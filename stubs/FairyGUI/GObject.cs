@@ -214,8 +214,17 @@ namespace FairyGUI
         {
             if (!IsShown()) return false;
             for (GObject o = this; o != null; o = o.Up) if (!o.touchable) return false;
-            Bubble(o => o._onTouchBegin);
-            Bubble(o => o._onTouchEnd);
+            TouchBegin();
+            TouchEnd();
+            Click();
+            return true;
+        }
+
+        internal void TouchBegin() => Bubble(o => o._onTouchBegin);
+        internal void TouchEnd() => Bubble(o => o._onTouchEnd);
+
+        internal void Click()
+        {
             if (this is GButton b && b.checkMode) b.selected = !b.selected;
             GObject prev = null;
             for (GObject o = this; o != null && !o.isDisposed; prev = o, o = o.Up)
@@ -223,8 +232,10 @@ namespace FairyGUI
                 if (o is GList list && prev != null && prev.parent == list) list.ClickItem(prev);
                 o._onClick?.Dispatch(null, this);
             }
-            return true;
         }
+
+        // Whether a point in the parent's coordinates is inside this object's rect.
+        internal bool Contains(Vector2 p) => p.x >= _x && p.y >= _y && p.x < _x + _width && p.y < _y + _height;
 
         void Bubble(Func<GObject, EventListener> pick)
         {
@@ -289,6 +300,20 @@ namespace FairyGUI
         }
 
         public int GetChildIndex(GObject child) => children.IndexOf(child);
+
+        // The object a finger at p (in this component's coordinates) lands on: the topmost shown, touchable child
+        // under it (searching into components), else the component itself when p is inside it; else null.
+        internal GObject HitTest(Vector2 p)
+        {
+            for (int i = children.Count - 1; i >= 0; i--)
+            {
+                var c = children[i];
+                if (!c.visible || !c.touchable || c.groupRef != null && !c.groupRef.IsGroupShown()) continue;
+                var hit = c is GComponent com ? com.HitTest(p - c.xy) : c.Contains(p) ? c : null;
+                if (hit != null) return hit;
+            }
+            return p.x >= 0 && p.y >= 0 && p.x < width && p.y < height ? this : null;
+        }
 
         public Controller GetController(string name) => controllers.Find(c => c.name == name);
         public Transition GetTransition(string name) => transitions.Find(t => t.name == name);

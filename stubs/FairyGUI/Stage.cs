@@ -1,6 +1,7 @@
 // Stand-in for FairyGUI's Stage, events, Timers and GTween: one hidden GameObject whose MonoBehaviour ticks
 // timers, tweens, transitions and movie clips each frame on unscaled time (so the UI runs while the game
-// is paused), the "Stage Camera", EventListener/EventContext, Timers.inst and GTweener.
+// is paused) and passes the finger to the object under it, the "Stage Camera", EventListener/EventContext,
+// Timers.inst and GTweener.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -57,6 +58,7 @@ namespace FairyGUI
 
         internal static void Tick(float dt)
         {
+            Touch();
             Timers.current?.Tick(dt);
             foreach (var t in ticking.ToArray())
             {
@@ -68,10 +70,31 @@ namespace FairyGUI
             }
         }
 
+        static GObject touched;
+
+        // The finger (the host's touches, as Input reports them) on the UI: when it goes down, touch begin goes to
+        // the object under it (the screen's y turned to FairyGUI's top-down y, in design units); when it lifts,
+        // touch end goes to that object, and a click too if the finger lifts over it.
+        static void Touch()
+        {
+            bool down = Input.GetMouseButtonDown(0);
+            if (GRoot.current == null || !down && !Input.GetMouseButtonUp(0)) return;
+            Vector3 m = Input.mousePosition;
+            GObject at = GRoot.current.HitTest(new Vector2(m.x, Screen.height - m.y) / GRoot.contentScaleFactor);
+            if (at == GRoot.current) at = null;
+            if (down) { touched = at; at?.TouchBegin(); return; }
+            var target = touched;
+            touched = null;
+            if (target == null || target.isDisposed) return;
+            target.TouchEnd();
+            if (at == target) target.Click();
+        }
+
         // A fresh player: the root, packages and timers are forgotten (Engine.Reset already dropped the objects).
         static void Reset()
         {
             root = camera = null;
+            touched = null;
             ticking.Clear();
             GRoot.Forget();
             UIPackage.Forget();
