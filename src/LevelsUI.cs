@@ -64,9 +64,9 @@ public class LevelsUI : MonoBehaviour {
         }
         else {
             int level;
-            // The displayed number is used as the scene build index, so level N loads scene N.
+            // Level N loads the bundle's scene "Level" + N, as the menu does; bundle scenes have no build index.
             level = GameManager.levelNum = int.Parse(item.GetChild("tex_num").asTextField.text);
-            SceneManager.LoadScene(level);
+            SceneManager.LoadScene("Level" + level);
             this.gComponent.visible = false;
             ADManager.Instance.OpenAd("banner");
             GameManager._gameManager.GameStarted = true;

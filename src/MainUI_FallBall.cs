@@ -115,6 +115,7 @@ public class MainUI_FallBall : MonoBehaviour
         freeCardUI = GetComponent<FreeCardUI>();
         getGiftUI = GetComponent<GetGiftUI>();
         exitGameUI = GetComponent<ExitGameUI>();
+        gComponent.GetChild("btn_levels").onClick.Add(levelsUI.show);
         //监听事件
         
         EventManager.GetInstance.AddEventListener("BackMenu", BackMenu);

@@ -100,7 +100,7 @@ public class Treasure : MonoBehaviour
         }
 
         Debug.Log("kk777777");
-        int ran = DW.MathUtil.GetRandomInt(0, 10);
+        int ran = DW.MathUtil.GetRandomInt(0, 9);
         Debug.Log("ran" + ran);
         Debug.Log("kk888888");
         // With ran in 0..9 the free-card screen is offered on a 40% share when the cooldown is

@@ -222,7 +222,7 @@ public class WinUI : BaseSpriteFallBall
         GameManager.score = 0;
         hide();
 
-        SceneManager.LoadScene("Level" + (PlayerPrefs.GetInt("WinTime")+1));
+        SceneManager.LoadScene("Level" + PlayerPrefs.GetInt("WinTime"));
         GameUI._Instance.showTexLevel(PlayerPrefs.GetInt("WinTime").ToString());
     }
 
