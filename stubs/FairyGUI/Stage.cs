@@ -66,6 +66,7 @@ namespace FairyGUI
                 catch (Exception ex) { Engine.LogException(ex); alive = false; }
                 if (!alive) ticking.Remove(t);
             }
+            Swipe();
         }
 
         // A fresh player: the root, packages and timers are forgotten (Engine.Reset already dropped the objects).
@@ -81,6 +82,37 @@ namespace FairyGUI
         internal static void Call(Action a)
         {
             try { a(); } catch (Exception ex) { Engine.LogException(ex); }
+        }
+
+        // A finger dragged across a list moves its scroll pane with it, as a touch scrolls a FairyGUI list.
+        static GList swiped;
+        static Vector2 lastTouch;
+
+        static void Swipe()
+        {
+            if (!Input.GetMouseButton(0)) { swiped = null; return; }
+            var p = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y) / GRoot.contentScaleFactor;
+            if (Input.GetMouseButtonDown(0)) swiped = ListAt(GRoot.inst, p);
+            else if (swiped != null && !swiped.isDisposed)
+            {
+                var pane = swiped.scrollPane;
+                pane.SetPos(pane.posX - (swiped.horizontal ? p.x - lastTouch.x : 0), pane.posY - (swiped.horizontal ? 0 : p.y - lastTouch.y));
+            }
+            lastTouch = p;
+        }
+
+        // The topmost shown list under a point given in com's own coordinates.
+        static GList ListAt(GComponent com, Vector2 p)
+        {
+            for (int i = com.numChildren - 1; i >= 0; i--)
+            {
+                var c = com.GetChildAt(i);
+                if (!c.visible) continue;
+                var local = p - c.xy;
+                if (c is GList list) { if (local.x >= 0 && local.y >= 0 && local.x <= c.width && local.y <= c.height) return list; }
+                else if (c is GComponent sub && ListAt(sub, local) is GList found) return found;
+            }
+            return null;
         }
     }
 

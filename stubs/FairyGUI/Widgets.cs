@@ -206,13 +206,18 @@ namespace FairyGUI
         public float posX { get => _posX; set => SetPos(value, _posY); }
         public float posY { get => _posY; set => SetPos(_posX, value); }
 
-        // A jump to a new position: onScroll, then onScrollEnd. A looping list has no ends to clamp to.
+        // A jump to a new position: onScroll, then onScrollEnd. A looping list has no ends: it wraps around.
         internal void SetPos(float px, float py)
         {
             if (!owner.isLoop)
             {
                 px = Mathf.Clamp(px, 0, Math.Max(0, owner.contentWidth - owner.viewWidth));
                 py = Mathf.Clamp(py, 0, Math.Max(0, owner.contentHeight - owner.viewHeight));
+            }
+            else
+            {
+                if (owner.contentWidth > 0) px = (px % owner.contentWidth + owner.contentWidth) % owner.contentWidth;
+                if (owner.contentHeight > 0) py = (py % owner.contentHeight + owner.contentHeight) % owner.contentHeight;
             }
             if (px == _posX && py == _posY) return;
             _posX = px; _posY = py;
