@@ -125,7 +125,7 @@ namespace Game.RunBall.Scripts
                 // Kept in a field so the falling half of the jump can reuse it.
                 pos = this.transform.Find("GameObject/Sphere").transform.localPosition;
                 // Jump rises to height 1.5 in 0.1s, then falls back to 0 in another 0.1s.
-                this.transform.Find("GameObject/Sphere").DOLocalMove(new Vector3(pos.x, 1.5f, pos.y), 0.1f).onComplete = OnTriggerEnterWithJumpMid;
+                this.transform.Find("GameObject/Sphere").DOLocalMove(new Vector3(pos.x, 1.5f, pos.z), 0.1f).onComplete = OnTriggerEnterWithJumpMid;
             }
         }
 
@@ -133,7 +133,7 @@ namespace Game.RunBall.Scripts
         {
             if (this.gameObject != null && this.gameObject.transform != null)
             {
-                this.transform.Find("GameObject/Sphere").DOLocalMove(new Vector3(pos.x, 0, pos.y), 0.1f).onComplete = OnTriggerEnterWithJumpEnd;
+                this.transform.Find("GameObject/Sphere").DOLocalMove(new Vector3(pos.x, 0, pos.z), 0.1f).onComplete = OnTriggerEnterWithJumpEnd;
             }
         }
 

@@ -415,7 +415,7 @@ namespace Game.RunBall.Scripts{
                         float leftMax = 10;
                         for (var _i = 0; _i < posTempArr.Count; _i++)
                         {
-                            if (Mathf.Abs(((float)posTempArr[_i] - findValue)) < leftMax)
+                            if (Mathf.Abs(((float)posTempArr[_i] - findValue)) < Mathf.Abs(leftMax - findValue))
                             {
                                 leftMax = ((float)posTempArr[_i]);
                             }
