@@ -487,9 +487,9 @@ public class GameControll : MonoBehaviour
     {
         m_dataLD = GameData.Instance.m_dataLD;
         m_dataID = GameData.Instance.m_dataID;
-        // The max level comes from the item table's length. Levels are read from index m_level,
-        // starting at 1, so both tables need an entry at index m_level.
-        m_maxLevel = m_dataID.Length; ;
+        // Levels are read from index m_level, starting at 1, so the last level is the item table's
+        // last index.
+        m_maxLevel = m_dataID.Length - 1; ;
 
         m_level = PlayerPrefs.GetInt("GameLevel", 1);
         // The configured target is doubled; for example, a targetCount of 15 needs 30 blocks.
