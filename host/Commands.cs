@@ -68,7 +68,7 @@ namespace Host
             Engine.Frame();
         }
 
-        /// <summary>A tap on a FairyGUI object (names under GRoot joined by '/', '#N' for the N-th child) or on a uGUI Button (GameObject path).</summary>
+        /// <summary>A tap on a FairyGUI object (names under GRoot joined by '/', '#N' for the N-th child) or on a uGUI Button or Toggle (GameObject path).</summary>
         public static void Click(string path)
         {
             var g = FindUi(path);
@@ -79,6 +79,7 @@ namespace Host
                 return;
             }
             var go = GameObject.Find(path) ?? throw new ArgumentException("nothing named " + path + " in the UI or the scene");
+            if (go.GetComponent<UnityEngine.UI.Toggle>() is UnityEngine.UI.Toggle toggle) { toggle.Press(); return; }
             var button = go.GetComponent<UnityEngine.UI.Button>() ?? throw new ArgumentException(path + " has no Button");
             button.Press();
         }

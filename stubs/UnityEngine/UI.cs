@@ -119,6 +119,14 @@ namespace UnityEngine.UI
         public ToggleGroup group;
         bool on;
         public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(on); } }
+        /// <summary>A tap on the toggle: it flips; in a group it turns on and the group's others turn off.</summary>
+        public void Press()
+        {
+            if (!isActiveAndEnabled || !interactable) return;
+            if (group == null || isOn) { if (group == null || group.allowSwitchOff) isOn = !isOn; return; }
+            foreach (var t in FindObjectsOfType<Toggle>()) if (t != this && t.group == group) t.isOn = false;
+            isOn = true;
+        }
     }
 
     public class ToggleGroup : UIBehaviour { public bool allowSwitchOff; }
