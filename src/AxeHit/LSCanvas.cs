@@ -56,7 +56,7 @@ public class LSCanvas : MonoBehaviour {
 
 	public void UnlockAll () {
 		for (int i=0; i < allLevels.Length; i++) {
-			GameData.SetInt ((i + 1).ToString (), 1);
+			GameData.SetInt (i.ToString (), 1);
 		}
 	}
 
