@@ -63,10 +63,10 @@ namespace Host.Scenes
         {
             MainCamera();
             new GameObject("ADManager", typeof(ADManager));
-            new GameObject("BGMusic", typeof(AudioSource), typeof(Axe.BGMusic)) { tag = "BGMusic" };
+            new GameObject("BGMusic", typeof(Axe.BGMusic)) { tag = "BGMusic" };
             new GameObject("Crack");
 
-            var canvas = new GameObject("Canvas", typeof(Canvas), typeof(AudioSource)).transform;
+            var canvas = new GameObject("Canvas", typeof(AudioSource)).transform;
             var menu = canvas.gameObject.AddComponent<Axe.MainMenu>();
             menu.txtCoin = Label("Coin", canvas);
             menu.txtCoin.tag = "GoldText";
@@ -74,7 +74,6 @@ namespace Host.Scenes
             menu.stageNow = Label("Stage", canvas);
             menu.bestScore = Label("Best", canvas);
             menu.axeAs = canvas.GetComponent<AudioSource>();
-            menu.axeHitSound = new AudioClip { name = "axeHit" };
             menu.axeSoundAfter = 1f;
             menu.muteButton = Btn("Mute", canvas, menu.MuteUnmute);
             menu.mute = new Sprite { name = "mute" };
@@ -83,7 +82,7 @@ namespace Host.Scenes
             Btn("Play", canvas, menu.Play);
             Btn("Home", canvas, menu.BackHome);
 
-            var levels = new GameObject("LevelSelect", typeof(Canvas));
+            var levels = new GameObject("LevelSelect");
             levels.SetActive(false);
             Btn("Levels", canvas, () => levels.SetActive(true));
             var ls = levels.AddComponent<Axe.LSCanvas>();
@@ -171,10 +170,7 @@ namespace Host.Scenes
                 var script = parent.GetComponent<Axe.BossScript>();
                 script.health = BossHealth;
                 script.damage = 1f;
-                script.noOfAxeRequired = (int)BossHealth;
-                var body = Go("Body", parent.transform);
-                Piece("Head", body.transform, "Boss", new Vector3(0f, 0.75f, 0f), new Vector3(2f, 1.5f, 0.2f));
-                Piece("Belly", body.transform, "Boss", new Vector3(0f, -0.75f, 0f), new Vector3(2f, 1.5f, 0.2f));
+                Piece("Piece", Go("Body", parent.transform).transform, "Boss", Vector3.zero, new Vector3(2f, 3f, 0.2f));
             }
             else
             {
@@ -198,7 +194,7 @@ namespace Host.Scenes
                 Piece("Piece", Go("Board", danger.transform).transform, "Danger", Vector3.zero, new Vector3(2f, 1f, 0.2f));
             }
 
-            var canvas = new GameObject("Canvas", typeof(Canvas)) { tag = "ButtonCanvas" }.transform;
+            var canvas = new GameObject("Canvas") { tag = "ButtonCanvas" }.transform;
             var bc = canvas.gameObject.AddComponent<Axe.ButtonCanvas>();
             bc.axePrefab = Engine.BuildAsset(() => new GameObject("AxeIcon", typeof(Image)));
             bc.axesParent = Go("Axes", canvas);

@@ -158,14 +158,14 @@ namespace Game.Tests
             Assert.Equal(3f, slider.value);
             for (int hit = 1; hit <= 3; hit++)
             {
-                Throw(0f, 0.75f);
+                Throw(0f, 0f);
                 Engine.Seconds(1.2f);
                 Assert.Equal(3f - hit, GameObject.Find("Boss").GetComponent<BossScript>().health);
             }
             Assert.False(slider.gameObject.activeSelf);
             Assert.Empty(GameObject.FindGameObjectsWithTag("BossParent"));
             Assert.Empty(GameObject.FindGameObjectsWithTag("Player"));
-            Assert.True(GameObject.Find("Boss/Body/Head").GetComponent<Rigidbody>().useGravity);
+            Assert.True(GameObject.Find("Boss/Body/Piece").GetComponent<Rigidbody>().useGravity);
 
             Engine.Seconds(2f);
             Assert.Equal(5, PlayerPrefs.GetInt("AXE_HIT_Passed"));
