@@ -1,0 +1,8 @@
+namespace Gravity.ColorRoad
+{
+    [System.Serializable]
+    public class AccountArgs
+    {
+        public string deviceID;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Gravity.ColorRoad
+{
+    public enum AccountResult
+    {
+        Success
+    }
+}

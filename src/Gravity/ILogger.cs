@@ -1,0 +1,9 @@
+namespace Gravity
+{
+    public interface ILogger
+    {
+        void Info(string message);
+
+        void Error(string message);
+    }
+}
