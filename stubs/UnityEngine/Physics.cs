@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine's physics, only as far as the scripts call it: colliders have box or sphere
 // bounds; Raycast, OverlapBox and OverlapSphere answer from those bounds; trigger and collision
 // Enter/Stay/Exit messages are sent when two colliders' bounds start, go on or stop overlapping in a fixed
-// step (one of them with a Rigidbody); a Rigidbody moves by its velocity and gravity. No collision response.
+// step (one of them with a Rigidbody); a Rigidbody moves by its velocity and gravity. The only collision
+// response: a moving ball does not sink into a box without a body (Separate).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -294,6 +295,7 @@ namespace UnityEngine
             var live = Engine.LiveObjects().Where(g => g.activeInHierarchy).ToArray();
             foreach (var rb in live.SelectMany(g => g.GetComponents<Rigidbody>()).ToArray()) if (!rb.destroyed) rb.Integrate(dt);
             var colliders = live.SelectMany(g => g.GetComponents<Collider>()).Where(c => c.Live).ToArray();
+            Separate(colliders);
             var moving = colliders.Where(c => c.attachedRigidbody != null).ToArray();
             var now = new HashSet<(Collider, Collider)>();
             foreach (var a in moving)
@@ -307,6 +309,44 @@ namespace UnityEngine
             foreach (var pair in now) Send(pair, contacts.Contains(pair) ? "Stay" : "Enter");
             foreach (var pair in contacts) if (!now.Contains(pair)) Send(pair, "Exit");
             contacts = now;
+        }
+
+        // The one collision response: a moving ball (a SphereCollider with a non-kinematic Rigidbody) that
+        // sinks into a box without a body of its own (neither a trigger) is put back on the box's surface,
+        // just touching, and loses its speed into it: it rests on, rolls along and slides down what it lands
+        // on, without bounce or friction. Nothing else pushes anything.
+        static void Separate(Collider[] colliders)
+        {
+            foreach (var ball in colliders.OfType<SphereCollider>())
+            {
+                var rb = ball.attachedRigidbody;
+                if (ball.isTrigger || rb == null || rb.isKinematic) continue;
+                foreach (var box in colliders.OfType<BoxCollider>())
+                {
+                    if (box.isTrigger || box.attachedRigidbody != null || !ball.IsSphere(out var c, out var r)) continue;
+                    Transform t = box.transform;
+                    Vector3 local = t.InverseTransformPoint(c) - box.center, h = box.size * 0.5f, q = local;
+                    for (int i = 0; i < 3; i++) q[i] = Mathf.Clamp(local[i], -h[i], h[i]);
+                    Vector3 surface = t.TransformPoint(box.center + q), n = c - surface;
+                    float depth = r - n.magnitude;
+                    if (depth <= 0f) continue;
+                    if (n.sqrMagnitude > 1E-10f) n = n.normalized;
+                    else
+                    {
+                        // The centre is inside: out through the nearest face.
+                        int axis = 0;
+                        for (int i = 1; i < 3; i++) if (h[i] - Mathf.Abs(local[i]) < h[axis] - Mathf.Abs(local[axis])) axis = i;
+                        q[axis] = local[axis] < 0f ? -h[axis] : h[axis];
+                        Vector3 face = Vector3.zero;
+                        face[axis] = local[axis] < 0f ? -1f : 1f;
+                        n = t.TransformDirection(face).normalized;
+                        depth = Vector3.Dot(t.TransformPoint(box.center + q) - c, n) + r;
+                    }
+                    rb.transform.position += n * (depth - 1E-3f);
+                    float into = Vector3.Dot(rb.velocity, n);
+                    if (into < 0f) rb.velocity -= n * into;
+                }
+            }
         }
 
         static void Send((Collider a, Collider b) pair, string phase)
