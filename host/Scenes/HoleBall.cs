@@ -2,6 +2,8 @@
 // Login (StartLogin's loading screen) and MainMenu (the game: menus, levels, settlement), with the objects,
 // components and inspector values the scripts look up.
 using Gravity.ColorRoad;
+using Gravity.DataBinding;
+using MK.Glow;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -30,7 +32,138 @@ namespace Host.Scenes
             }, Bundle);
 
             SceneManager.Register("Game/HoleBall/Scenes/Login", -1, () => new GameObject("StartLogin", typeof(StartLogin)), Bundle);
+
+            SceneManager.Register("Game/HoleBall/Scenes/MainMenu", -1, Game, Bundle);
+            Resources.RegisterPrefab("Player/Player1", Ball);
+            Resources.RegisterPrefab(Bundle + "/Level1", () => Level("Level1"));
+            Resources.RegisterPrefab(Bundle + "/Level2", () => Level("Level2"));
         }
+
+        // The game: the camera, the fail floor under the road, the controllers and the screens; the level
+        // comes from the bundle when InGameController wakes.
+        static void Game()
+        {
+            var levelHolder = new GameObject("LevelHolder");
+            var camera = new GameObject("Main Camera", typeof(Camera), typeof(Skybox), typeof(MKGlowFree), typeof(CameraFollower)) { tag = "MainCamera" };
+            camera.transform.position = new Vector3(0, 12, -14);
+            var floor = new GameObject("FailedFloor", typeof(BoxCollider), typeof(FailedDetection)) { tag = "FailedFloor" };
+            floor.GetComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+            floor.transform.position = new Vector3(0, -10, 0);
+
+            var game = new GameObject("InGameController");
+            var audio = game.AddComponent<GameAudioManager>();
+            audio.loopBgm = game.AddComponent<AudioSource>();
+            audio.loopBgm.clip = Resources.Load<AudioClip>("Audio/bgm");
+            audio.loopBgm.loop = true;
+            audio.loopBgm.volume = 0.7f;
+            game.AddComponent<MainMenuViewModel>();
+            game.AddComponent<InGameLevelController>().levelHolder = levelHolder.transform;
+            var controller = game.AddComponent<InGameController>();
+            controller.settleMentViewModel = game.AddComponent<SettlementViewModel>();
+            controller.levelChooseViewModel = game.AddComponent<LevelChooseViewModel>();
+            controller.cameraFollower = camera.GetComponent<CameraFollower>();
+            controller.failedFloor = floor.GetComponent<FailedDetection>();
+            controller.skyBox = camera.GetComponent<Skybox>();
+            controller.MainCameraMK = camera.GetComponent<MKGlowFree>();
+            controller.UICameraMK = new GameObject("UICamera", typeof(Camera), typeof(MKGlowFree)).GetComponent<MKGlowFree>();
+            controller.TopUICameraMK = new GameObject("TopUICamera", typeof(Camera), typeof(MKGlowFree)).GetComponent<MKGlowFree>();
+            controller.triumphEffect = new GameObject("TriumphEffect", typeof(ParticleSystem));
+            controller.fallingCollideEffect = new GameObject("FallingCollideEffect", typeof(ParticleSystem));
+            controller.collideEffect = new GameObject("CollideEffect", typeof(ParticleSystem));
+            controller.fogMaterial = new Material((Shader)null) { name = "Fog" };
+            controller.lightMaterial = new Material((Shader)null) { name = "Light" };
+
+            var top = new GameObject("TopUICanvas").transform;
+            var ui = new GameObject("UICanvas", typeof(ScreenManagerEx)).transform;
+            ui.GetComponent<ScreenManagerEx>().panelRoot = top;
+            Button(Child(ui, "MainMenu").transform, "Start", "MainMenuViewModel.StartGame");
+            var inGame = Child(ui, "InGameMenu");
+            Child(Child(Child(inGame.transform, "Content").transform, "Level").transform, "Level", typeof(Text));
+            Button(inGame.transform, "Back", "InGameController.BackButtonInGame");
+            Button(inGame.transform, "Skip", "InGameController.SkipLevelButton");
+            var settlement = Child(ui, "SettlementMenu");
+            Button(settlement.transform, "Next", "SettlementViewModel.OnClickNextLevel");
+            Button(settlement.transform, "Replay", "SettlementViewModel.ReplayButton");
+            Button(settlement.transform, "Return", "SettlementViewModel.OnClickReturn");
+            Button(settlement.transform, "DoubleReward", "SettlementViewModel.DoubleRewardButton");
+            var revive = Child(top, "ReviveMessageBox");
+            Button(revive.transform, "Revive", "SettlementViewModel.ReviveButton");
+            Button(revive.transform, "Cancel", "SettlementViewModel.OnClickCancel");
+            var fragment = Child(top, "GetFragmentMessageBox");
+            Button(fragment.transform, "Confirm", "InGameController.FragmentMessageBoxConfirm");
+            var exiting = Child(top, "ExitingToMainMenu");
+            foreach (var screen in new[] { inGame, settlement, revive, fragment, exiting }) screen.SetActive(false);
+        }
+
+        // The ball: tag "Player", a sphere with a body, its trail.
+        static GameObject Ball()
+        {
+            var ball = new GameObject("Player1", typeof(SphereCollider), typeof(Rigidbody), typeof(MeshRenderer)) { tag = "Player" };
+            var move = ball.AddComponent<BallMoveController>();
+            move.ballRigidbody = ball.GetComponent<Rigidbody>();
+            move.trialEffect = Child(ball.transform, "Trail", typeof(TrailRenderer));
+            return ball;
+        }
+
+        // A level: two stages of road, the ball's spawn above the first, a gold and a fragment on it, the
+        // trigger at its end that carries the ball to the second, and the goal at the second's end.
+        static GameObject Level(string name)
+        {
+            var level = new GameObject(name);
+            var holder = Child(level.transform, "PlayerHolder");
+            holder.tag = "PlayerHolder";
+            holder.transform.localPosition = new Vector3(0, 3, -3);
+            var first = Stage(level.transform, "Stage0", Vector3.zero);
+            var second = Stage(level.transform, "Stage1", new Vector3(0, 0, 16));
+            var aim = Child(second, "Aim").transform;
+            aim.localPosition = new Vector3(0, 2, -4);
+            var path = Child(first, "PathFixed", typeof(BoxCollider)).AddComponent<PathFixed>();
+            Box(path.gameObject, new Vector3(0, 1, 5.5f), new Vector3(4, 2, 1)).isTrigger = true;
+            path.nextTransform = aim;
+            path.nextStageTransform = second;
+            Box(Child(second, "Goal", typeof(BoxCollider), typeof(TriumphDetection)), new Vector3(0, 1, 6), new Vector3(4, 2, 1));
+            var collection = Child(level.transform, "CollectionManager").AddComponent<CollectionManager>();
+            collection.golds = new[] { Pickup(first, "Gold1", "Gold", new Vector3(0, 1, 0)) };
+            collection.fragments = new[] { Pickup(first, "Fragment1", "Fragment", new Vector3(0, 1, 2.5f)) };
+            Child(level.transform, "StageManager").AddComponent<StageManager>().stages = new[] { first, second };
+            return level;
+        }
+
+        static Transform Stage(Transform level, string name, Vector3 position)
+        {
+            var stage = Child(level, name).AddComponent<StageController>();
+            stage.transform.localPosition = position;
+            var platform = Child(stage.transform, "Platform", typeof(BoxCollider));
+            Box(platform, Vector3.zero, new Vector3(4, 1, 12));
+            platform.AddComponent<InitialDetection>().stageController = stage;
+            return stage.transform;
+        }
+
+        // A pickup: the object named in the collections, holding the trigger that CollideTest watches.
+        static Transform Pickup(Transform stage, string name, string tag, Vector3 position)
+        {
+            var item = Child(stage, name).transform;
+            item.localPosition = position;
+            var trigger = Child(item, "Pickup", typeof(SphereCollider));
+            trigger.tag = tag;
+            trigger.GetComponent<SphereCollider>().isTrigger = true;
+            var collide = trigger.AddComponent<CollideTest>();
+            collide.collideFx = Child(trigger.transform, "CollideFx", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+            collide.alwaysFx = Child(trigger.transform, "AlwaysFx", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+            collide.duration = 0.3f;
+            return item;
+        }
+
+        static BoxCollider Box(GameObject go, Vector3 localPosition, Vector3 size)
+        {
+            go.transform.localPosition = localPosition;
+            var box = go.GetComponent<BoxCollider>();
+            box.size = size;
+            return box;
+        }
+
+        static void Button(Transform parent, string name, string command)
+            => Child(parent, name, typeof(Button)).AddComponent<CommandBinder>().path = command;
 
         static StartupController.TaskConfig Task(Component worker, float weight)
             => new StartupController.TaskConfig { worker = worker.gameObject, weight = weight };

@@ -82,12 +82,12 @@ namespace Game.Tests
             Host.Player.Boot();
             Host.Commands.Load(Entry);
             UnityEngine.Engine.Frames(30);
-            Assert.Equal("Game/HoleBall/Scenes/Login", ActiveScene);
+            Assert.Equal("Game/HoleBall/Scenes/MainMenu", ActiveScene);
             // Offline play marks the saves with this version, and that version passes the next start.
             Assert.Equal("1.0.0", SaveHelper.Load<Version>(path, EncryptionService.Instance).saveVersion);
             SceneManager.LoadScene("Game/HoleBall/Scenes/Start");
             UnityEngine.Engine.Frames(30);
-            Assert.Equal("Game/HoleBall/Scenes/Login", ActiveScene);
+            Assert.Equal("Game/HoleBall/Scenes/MainMenu", ActiveScene);
 
             SaveHelper.Save(path, new Version { saveVersion = "1.0.1" }, EncryptionService.Instance);
             SceneManager.LoadScene("Game/HoleBall/Scenes/Start");
@@ -96,7 +96,7 @@ namespace Game.Tests
             Assert.Equal(0f, Object.FindObjectOfType<GameLogin>().Progress);
             Assert.Equal("版本错误", GameObject.Find("UICanvas/MessageBoxYesNoPanel/Title").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Null(GameObject.Find("UICanvas/MessageBoxYesNoPanel/No"));
-            Host.Commands.Click("UICanvas/MessageBoxYesNoPanel/Yes");
+            Tap("UICanvas/MessageBoxYesNoPanel/Yes");
             Assert.True(UnityEngine.Engine.QuitRequested);
         });
 
@@ -128,8 +128,8 @@ namespace Game.Tests
                 UnityEngine.Engine.Seconds(2);
                 Assert.True(login.IsDone);
                 Assert.True(ConnectionController.Instance.DisableNetwork);
-                UnityEngine.Engine.Frames(10);
-                Assert.Equal("Game/HoleBall/Scenes/Login", ActiveScene);
+                UnityEngine.Engine.Frames(20);
+                Assert.Equal("Game/HoleBall/Scenes/MainMenu", ActiveScene);
             });
         }
 
@@ -147,6 +147,233 @@ namespace Game.Tests
             Assert.Null(BindingManager.Instance.GetSource("Startup"));
             startup.ShowLoading = true;
             Assert.Equal(new object[] { true, false }, shown.Values);
+        });
+
+        // From the hub through the startup into the game, with level 1 loaded behind the main menu.
+        static InGameController EnterGame()
+        {
+            Host.Player.Boot();
+            Host.Commands.Load(Entry);
+            UnityEngine.Engine.Frames(30);
+            Assert.Equal("Game/HoleBall/Scenes/MainMenu", ActiveScene);
+            return InGameController.Instance;
+        }
+
+        // A finger drawn across the screen: the stages tilt around the ball (right: the road's far end down).
+        static void Drag(int fromX, int toX) => new Host.Commands(TextWriter.Null).Run("drag " + fromX + " 500 " + toX + " 500 20");
+
+        static bool WaitFor(System.Func<bool> done, float seconds)
+        {
+            for (int i = 0; i < seconds * 60 && !done(); i++) UnityEngine.Engine.Frame();
+            return done();
+        }
+
+        // A tap, then the frame it is in (as the host's "click").
+        static void Tap(string path)
+        {
+            Host.Commands.Click(path);
+            UnityEngine.Engine.Frame();
+        }
+
+        static bool Shown(string path) => GameObject.Find(path) != null;
+
+        // Start, tilt the first stage to roll over its gold and fragment to its end, where the ball is carried
+        // to the second; tilt that one to roll into the goal.
+        static void PlayToGoal(InGameController game)
+        {
+            Tap("UICanvas/MainMenu/Start");
+            UnityEngine.Engine.Frames(60);
+            Drag(100, 300);
+            Assert.True(WaitFor(() => game.ballMoveController.currentState == BallState.Normal && Shown("LevelHolder/Level1(Clone)/Stage1"), 8));
+            UnityEngine.Engine.Seconds(1);
+            Drag(100, 300);
+            Assert.True(WaitFor(() => game.CurrentScreenState == ScreenState.Settlement, 8));
+        }
+
+        [Fact]
+        public void Playing_the_ball_drops_onto_the_road_rolls_as_it_tilts_collects_and_the_camera_follows() => Sandbox.Run(() =>
+        {
+            var game = EnterGame();
+            Assert.Equal(0f, Time.timeScale);
+            Tap("UICanvas/MainMenu/Start");
+            Assert.True(Shown("UICanvas/InGameMenu"));
+            Assert.Equal(BallState.Initial, game.ballMoveController.currentState);
+            UnityEngine.Engine.Frames(60);
+            Assert.Equal(BallState.Normal, game.ballMoveController.currentState);
+            Vector3 ball = game.PlayerTransform.position, camera = Camera.main.transform.position;
+            Drag(100, 300);
+            UnityEngine.Engine.Seconds(3);
+            Assert.True(game.PlayerTransform.position.z > ball.z + 4);
+            Assert.True(Camera.main.transform.position.z > camera.z + 3);
+            Assert.Equal(new[] { "Gold1" }, game.tempCollection.GoldNames);
+            Assert.Equal(new[] { "Fragment1" }, game.tempCollection.FragmentNames);
+            Assert.Matches("^00:0[3-4]:\\d\\d$", game.TimeCounter);
+        });
+
+        [Fact]
+        public void Finishing_settles_time_and_gold_credits_records_and_unlocks_then_double_reward_and_next() => Sandbox.Run(() =>
+        {
+            var game = EnterGame();
+            Host.Commands.Sdk("double_fail_mfzs_ready_success");
+            PlayToGoal(game);
+            var settlement = game.settleMentViewModel;
+            Assert.False(Shown("UICanvas/SettlementMenu"));
+            UnityEngine.Engine.Seconds(1.5f);
+            Assert.True(Shown("UICanvas/SettlementMenu"));
+            Assert.True(settlement.WinOrLose);
+            Assert.Equal(game.TimeCounter, settlement.TimeConsume);
+            Assert.Equal("00:08:00", settlement.LimitTime);
+            // First clear: the level's 100 gold and 40 for the gold picked up.
+            Assert.Equal("140", settlement.GoldNum);
+            Assert.Equal(140, PlayerCharacter.Instance.PlayerMsg.Gold);
+            var state = SaveHelper.Load<StateMsg>(Path.Combine(Application.persistentDataPath, "State.json"), EncryptionService.Instance);
+            Assert.Equal(settlement.TimeConsume, state.LevelItems[1].TimeConsume);
+            Assert.Equal((2, 1), (state.CurrentLevelID, state.ChooseLevelID));
+
+            Assert.True(settlement.IsShowDoubleReward);
+            Tap("UICanvas/SettlementMenu/DoubleReward");
+            Host.Commands.Sdk("double_fail_mfzs_video_success");
+            Assert.True(settlement.HaveGetDoubleReward);
+            Assert.Equal(280, SaveHelper.Load<PlayerMsg>(Path.Combine(Application.persistentDataPath, "Player.json"), EncryptionService.Instance).Gold);
+
+            Tap("UICanvas/SettlementMenu/Next");
+            Assert.Equal("2", game.LevelNum);
+            Assert.Equal(2, BagManager.Instance.StateMsg.ChooseLevelID);
+            Assert.True(Shown("UICanvas/InGameMenu"));
+            Assert.True(Shown("LevelHolder/Level2(Clone)/Stage0"));
+        });
+
+        static void StartAndFallOff(InGameController game)
+        {
+            Tap("UICanvas/MainMenu/Start");
+            UnityEngine.Engine.Frames(60);
+            Drag(300, 100);
+            Assert.True(WaitFor(() => game.CurrentScreenState == ScreenState.Settlement, 8));
+        }
+
+        [Fact]
+        public void Falling_loses_the_level_and_with_the_revive_ad_ready_a_revive_puts_the_ball_back() => Sandbox.Run(() =>
+        {
+            var game = EnterGame();
+            StartAndFallOff(game);
+            var settlement = game.settleMentViewModel;
+            Assert.False(settlement.WinOrLose);
+            Assert.True(Shown("UICanvas/SettlementMenu"));
+            Assert.False(Shown("TopUICanvas/ReviveMessageBox"));
+            Assert.Equal("__:__:__", settlement.HistoryPerfectTime);
+            Assert.Equal(0, PlayerCharacter.Instance.PlayerMsg.Gold);
+            Assert.Empty(BagManager.Instance.StateMsg.LevelItems);
+
+            Host.Commands.Sdk("level_fail_mfzs_ready_success");
+            Assert.True(Shown("TopUICanvas/ReviveMessageBox"));
+            Tap("TopUICanvas/ReviveMessageBox/Revive");
+            Assert.False(Shown("TopUICanvas/ReviveMessageBox"));
+            Host.Commands.Sdk("level_fail_mfzs_video_success");
+            Assert.Equal(ScreenState.InGame, game.CurrentScreenState);
+            Assert.True(Shown("UICanvas/InGameMenu"));
+            UnityEngine.Engine.Frames(30);
+            Assert.Equal(BallState.Normal, game.ballMoveController.currentState);
+            Assert.Equal(1f, game.PlayerTransform.position.y, 1);
+        });
+
+        [Fact]
+        public void Collected_pickups_are_kept_on_confirm_hidden_when_the_level_is_played_again_and_fragments_count_toward_their_avatar() => Sandbox.Run(() =>
+        {
+            var game = EnterGame();
+            Tap("UICanvas/MainMenu/Start");
+            UnityEngine.Engine.Frames(60);
+            Drag(100, 300);
+            Assert.True(WaitFor(() => game.ballMoveController.currentState == BallState.Normal && Shown("LevelHolder/Level1(Clone)/Stage1"), 8));
+            // Tilted back, the ball rolls off the second stage's near end: a loss, with both pickups taken.
+            Drag(300, 100);
+            Assert.True(WaitFor(() => game.CurrentScreenState == ScreenState.Settlement, 8));
+            Assert.True(Shown("TopUICanvas/GetFragmentMessageBox"));
+            Tap("TopUICanvas/GetFragmentMessageBox/Confirm");
+            Assert.False(Shown("TopUICanvas/GetFragmentMessageBox"));
+            var collected = PlayerCharacter.Instance.PlayerMsg.CollectionItems.collectionItems[1];
+            Assert.Equal(new[] { "Gold1" }, collected.GoldNames);
+            Assert.Equal(new[] { "Fragment1" }, collected.FragmentNames);
+            Assert.Equal(50, PlayerCharacter.Instance.PlayerMsg.Gold);
+            // The one avatar won by fragments gets this run's one fragment.
+            Assert.Equal("avatar2", game.FragmentName);
+            Assert.Equal(1, SaveHelper.Load<Dictionary<string, int>>(Path.Combine(Application.persistentDataPath, "Inventory.json"), EncryptionService.Instance)["Avatar2"]);
+
+            // Not passed, so Next loads level 1 again, without the pickups already collected.
+            Tap("UICanvas/SettlementMenu/Next");
+            Assert.True(Shown("LevelHolder/Level1(Clone)/Stage0/Platform"));
+            Assert.False(Shown("LevelHolder/Level1(Clone)/Stage0/Gold1"));
+            Assert.False(Shown("LevelHolder/Level1(Clone)/Stage0/Fragment1"));
+        });
+
+        [Fact]
+        public void Settlement_gives_the_level_gold_on_the_first_clear_only_keeps_the_fastest_time_and_the_last_level_opens_no_next() => Sandbox.Run(() =>
+        {
+            var game = EnterGame();
+            var settlement = game.settleMentViewModel;
+            var state = BagManager.Instance.StateMsg;
+            settlement.WinOrLose = true;
+            game.tempCollection.GoldNames.Add("Gold1");
+
+            game.TimeCounter = "00:05:10";
+            game.SettlementShow();
+            Assert.Equal("140", settlement.GoldNum);
+            Assert.Equal("00:05:10", state.LevelItems[1].TimeConsume);
+            Assert.Equal((2, 1), (state.CurrentLevelID, state.ChooseLevelID));
+            Assert.True(settlement.HasPassLevel);
+
+            game.TimeCounter = "00:05:20";
+            game.SettlementShow();
+            Assert.Equal("40", settlement.GoldNum);
+            Assert.Equal("00:05:10", state.LevelItems[1].TimeConsume);
+            Assert.Equal("00:05:10", settlement.HistoryPerfectTime);
+
+            game.TimeCounter = "00:04:90";
+            game.SettlementShow();
+            Assert.Equal("00:04:90", state.LevelItems[1].TimeConsume);
+            Assert.Equal(140 + 40 + 40, PlayerCharacter.Instance.PlayerMsg.Gold);
+
+            ClientService.Instance.ServerService.SetCurrentLevel(2);
+            game.TimeCounter = "00:06:00";
+            game.SettlementShow();
+            Assert.Equal("00:06:00", state.LevelItems[2].TimeConsume);
+            Assert.False(settlement.HasPassLevel);
+            Assert.Equal(2, state.CurrentLevelID);
+
+            settlement.WinOrLose = false;
+            game.SettlementShow();
+            Assert.Equal(140 + 40 + 40 + 140, PlayerCharacter.Instance.PlayerMsg.Gold);
+        });
+
+        [Fact]
+        public void Retry_replays_in_place_home_reloads_behind_the_main_menu_and_the_skip_ad_passes_the_level() => Sandbox.Run(() =>
+        {
+            var game = EnterGame();
+            StartAndFallOff(game);
+            Tap("UICanvas/SettlementMenu/Replay");
+            Assert.Equal(ScreenState.InGame, game.CurrentScreenState);
+            Assert.True(Shown("UICanvas/InGameMenu"));
+            Assert.Equal(-3f, game.PlayerTransform.position.z, 1);
+            Assert.True(game.PlayerTransform.position.y > 2);
+
+            UnityEngine.Engine.Frames(60);
+            Drag(300, 100);
+            Assert.True(WaitFor(() => game.CurrentScreenState == ScreenState.Settlement, 8));
+            Tap("UICanvas/SettlementMenu/Return");
+            Assert.True(Shown("UICanvas/MainMenu"));
+            Assert.False(Shown("UICanvas/SettlementMenu"));
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal(new Vector3(0, 3, -3), game.PlayerTransform.position);
+
+            Host.Commands.Sdk("pass_mfzs_ready_success");
+            Tap("UICanvas/MainMenu/Start");
+            Tap("UICanvas/InGameMenu/Skip");
+            Assert.Equal(1, BagManager.Instance.StateMsg.ChooseLevelID);
+            Host.Commands.Sdk("pass_mfzs_video_success");
+            var state = BagManager.Instance.StateMsg;
+            Assert.Equal("__:__:__", state.LevelItems[1].TimeConsume);
+            Assert.Equal((2, 2), (state.CurrentLevelID, state.ChooseLevelID));
+            Assert.Equal("2", game.LevelNum);
+            Assert.True(Shown("UICanvas/MainMenu"));
         });
 
         sealed class FloatEq : IEqualityComparer<float>

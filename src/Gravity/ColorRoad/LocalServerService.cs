@@ -44,6 +44,72 @@ namespace Gravity.ColorRoad
             BagManager.Instance.StateMsg = Load<StateMsg>(StateFile);
         }
 
+        /// <summary>
+        /// The level being played; the furthest level reached rises to it.
+        /// </summary>
+        public void SetCurrentLevel(int levelID)
+        {
+            StateMsg state = BagManager.Instance.StateMsg;
+            state.ChooseLevelID = levelID;
+            if (levelID > state.CurrentLevelID)
+            {
+                state.CurrentLevelID = levelID;
+            }
+            Save(StateFile, state);
+        }
+
+        /// <summary>
+        /// A passed level, with the time kept as its record.
+        /// </summary>
+        public void UnlockLevel(int levelID, string timeConsume)
+        {
+            StateMsg state = BagManager.Instance.StateMsg;
+            state.LevelItems[levelID] = new LevelItem { TimeConsume = timeConsume };
+            Save(StateFile, state);
+        }
+
+        /// <summary>
+        /// Gold earned.
+        /// </summary>
+        public void SetUserGold(int gold)
+        {
+            PlayerCharacter.Instance.PlayerMsg.Gold += gold;
+            Save(PlayerFile, PlayerCharacter.Instance.PlayerMsg);
+        }
+
+        /// <summary>
+        /// Fragments earned toward an avatar.
+        /// </summary>
+        public void SetUserFragments(string itemID, int count)
+        {
+            Dictionary<string, int> fragments = BagManager.Instance.Fragments;
+            int held;
+            fragments.TryGetValue(itemID, out held);
+            fragments[itemID] = held + count;
+            Save(InventoryFile, fragments);
+        }
+
+        /// <summary>
+        /// A pickup ("Gold" or "Fragment") of the level being played, by the name of its object, now collected.
+        /// </summary>
+        public void SetUserCollectionsItem(string itemType, string itemName)
+        {
+            var collections = PlayerCharacter.Instance.PlayerMsg.CollectionItems.collectionItems;
+            int levelID = BagManager.Instance.StateMsg.ChooseLevelID;
+            CollectionItem item;
+            if (!collections.TryGetValue(levelID, out item))
+            {
+                item = new CollectionItem();
+                collections.Add(levelID, item);
+            }
+            List<string> names = itemType == "Fragment" ? item.FragmentNames : item.GoldNames;
+            if (!names.Contains(itemName))
+            {
+                names.Add(itemName);
+            }
+            Save(PlayerFile, PlayerCharacter.Instance.PlayerMsg);
+        }
+
         private static string PathOf(string file)
         {
             return Path.Combine(Application.persistentDataPath, file);

@@ -1,0 +1,8 @@
+namespace Gravity.ColorRoad
+{
+    public enum ItemType
+    {
+        Currency,
+        Fragment
+    }
+}
