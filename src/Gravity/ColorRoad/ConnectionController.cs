@@ -59,7 +59,8 @@ namespace Gravity.ColorRoad
             {
                 if (Time.realtimeSinceStartup >= deadline)
                 {
-                    Disconnect();
+                    connecting = null;
+                    NetworkCore.Instance.Close();
                     if (ConnectionTimeout != null)
                         ConnectionTimeout();
                     yield break;
