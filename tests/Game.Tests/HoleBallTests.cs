@@ -47,8 +47,9 @@ namespace Game.Tests
                 UnityEngine.Engine.Frame();
                 Assert.True(verify.IsDone || login.Progress == 0f);
             }
-            // Weights 1, 1, 2: nothing yet when the source is added; then the check's share 0.25, the login's at ConnectToServer (1/6 of 0.25), its
-            // share added when the loading starts, the loading's 0.5 at its progress + 0.1, then 1.
+            // Weights 1, 1, 2: nothing when the source is added; the check's share 0.25; the login at
+            // ConnectToServer (1/6 of its 0.25); its share added when the loading starts; the loading's 0.5
+            // at its progress + 0.1; then 1, and the start button replaces the bar.
             Assert.Equal(new[] { 0f, 0.25f, 0.25f + 0.25f / 6, 0.5f, 0.7f, 0.85f, 1f }, progress.Values.ConvertAll(v => (float)v).ToArray(), new FloatEq());
             Assert.Equal(new object[] { false, true }, button.Values);
             Assert.Equal("Game/HoleBall/Scenes/Login", ActiveScene);
@@ -71,7 +72,8 @@ namespace Game.Tests
             UnityEngine.Engine.Frame();
             var progress = Bind("Startup.Progress");
             UnityEngine.Engine.Frames(3);
-            // Shares 0.25, 0.5, 0.25: after A the bar shows its share; the skipped worker's share shows only as the jump to 1.
+            // Shares 0.25, 0.5, 0.25: after A the bar shows its share; the skipped worker's share shows only
+            // in the jump to 1 when the queue is empty.
             Assert.Equal(new object[] { 0.25f, 1f }, progress.Values);
         });
 
