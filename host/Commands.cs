@@ -122,14 +122,12 @@ namespace Host
                 EventManager.GetInstance.DispatchEvent("LoadScene", name);
                 for (int i = 0; i < 120 && SceneManager.GetActiveScene() == before; i++) Engine.Frame();
                 if (SceneManager.GetActiveScene() == before) throw new InvalidOperationException("the hub did not open " + name);
+                return;
             }
-            else
-            {
-                int cut = name.IndexOf('%');
-                if (cut > 0 && AssetBundle.LoadFromFile(Application.streamingAssetsPath + name.Substring(0, cut)) is AssetBundle bundle)
-                    PayManager.ab = bundle;
-                SceneManager.LoadScene(cut >= 0 ? name.Substring(cut + 1) : name);
-            }
+            int cut = name.IndexOf('%');
+            if (cut > 0 && AssetBundle.LoadFromFile(Application.streamingAssetsPath + name.Substring(0, cut)) is AssetBundle bundle)
+                PayManager.ab = bundle;
+            SceneManager.LoadScene(cut >= 0 ? name.Substring(cut + 1) : name);
             Engine.Frame();
         }
 
