@@ -23,7 +23,7 @@ namespace UnityEngine
         static int deferDepth, assetDepth;
         /// <summary>Set by Application.Quit; the host ends when it sees it.</summary>
         public static bool QuitRequested { get; internal set; }
-        /// <summary>Called before every frame, for the stand-ins that tick (FairyGUI, DOTween hook in as MonoBehaviours).</summary>
+        /// <summary>Each exception a script throws (it is logged and the frame goes on); tests listen here.</summary>
         public static event Action<Exception> OnException;
 
         internal static bool BuildingAsset => assetDepth > 0;

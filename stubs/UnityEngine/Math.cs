@@ -457,9 +457,4 @@ namespace UnityEngine
         public Vector3 direction { get => dir; set => dir = value.normalized; }
         public Vector3 GetPoint(float d) => origin + dir * d;
     }
-
-    public struct Matrix4x4
-    {
-        public static Matrix4x4 identity => new Matrix4x4();
-    }
 }
