@@ -5,6 +5,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using FairyGUI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -16,7 +17,7 @@ namespace Host
         readonly TextWriter output;
         public Commands(TextWriter output) { this.output = output; }
 
-        public const string Help = "frames N | wait S | click PATH | touch X Y [FRAMES] | drag X1 Y1 X2 Y2 [FRAMES] | key NAME | sdk EVENT | load [BUNDLE%]SCENE | ui | scene | prefs | quit";
+        public const string Help = "frames N | wait S | click PATH | touch X Y [FRAMES] | drag X1 Y1 X2 Y2 [FRAMES] | key NAME | sdk EVENT | game N|AxeHit | ui | scene | prefs | quit";
 
         public void Run(string line)
         {
@@ -43,7 +44,7 @@ namespace Host
                         }
                     case "key": Input.Enqueue(new Input.State { key = Enum.Parse<KeyCode>(a[1], true) }); Play(); break;
                     case "sdk": Sdk(a[1]); Engine.Frame(); break;
-                    case "load": Load(a[1]); break;
+                    case "game": Game(a[1]); break;
                     case "ui": PrintUi(); break;
                     case "scene": PrintScene(); break;
                     case "prefs": foreach (var p in PlayerPrefs.All().OrderBy(p => p.Key)) output.WriteLine(p.Key + " = " + p.Value.Substring(2)); break;
@@ -111,24 +112,21 @@ namespace Host
         }
 
         /// <summary>
-        /// Opens a registered scene as the hub's "LoadScene" names it ("/path/x.unity3d%Scene" loads the bundle
-        /// first). In the hub the request goes to MainSceneUI, which loads it behind its progress bar.
+        /// The hub's own entry for a game, as the user reaches it: MainSceneSp.SetSceeIndex for id 1..9 (what the
+        /// hub runs when its list holds one game), goAxeHit (the top banner's click) for "AxeHit". Returns when
+        /// the game's scene is in.
         /// </summary>
-        public static void Load(string name)
+        public static void Game(string id)
         {
+            var hub = UnityEngine.Object.FindObjectOfType<MainSceneUI>() ?? throw new InvalidOperationException("not in the hub");
+            object sp = typeof(MainSceneUI).GetField("ui", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(hub)
+                ?? throw new InvalidOperationException("the hub's screen is not up yet");
             var before = SceneManager.GetActiveScene();
-            if (UnityEngine.Object.FindObjectOfType<MainSceneUI>() != null && name.Contains('%'))
-            {
-                EventManager.GetInstance.DispatchEvent("LoadScene", name);
-                for (int i = 0; i < 120 && SceneManager.GetActiveScene() == before; i++) Engine.Frame();
-                if (SceneManager.GetActiveScene() == before) throw new InvalidOperationException("the hub did not open " + name);
-                return;
-            }
-            int cut = name.IndexOf('%');
-            if (cut > 0 && AssetBundle.LoadFromFile(Application.streamingAssetsPath + name.Substring(0, cut)) is AssetBundle bundle)
-                PayManager.ab = bundle;
-            SceneManager.LoadScene(cut >= 0 ? name.Substring(cut + 1) : name);
-            Engine.Frame();
+            bool axeHit = id.Equals("AxeHit", StringComparison.OrdinalIgnoreCase);
+            sp.GetType().GetMethod(axeHit ? "goAxeHit" : "SetSceeIndex", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(sp, BindingFlags.DoNotWrapExceptions, null, axeHit ? null : new object[] { new[] { int.Parse(id).ToString() } }, null);
+            for (int i = 0; i < 120 && SceneManager.GetActiveScene() == before; i++) Engine.Frame();
+            if (SceneManager.GetActiveScene() == before) throw new InvalidOperationException("the hub opened no game " + id);
         }
 
         void PrintUi()

@@ -1,5 +1,5 @@
 // The maze game (IXBEDOR) as the player builds it from its bundle "ixbedor.unity3d": the menu scene
-// "Menu" (the UI manager with the prefab holder, kept across scenes, and the sound manager) and the level
+// "Menu" (the UI manager with the prefab holder, kept across scenes, the sound manager and its ADManager) and the level
 // scenes "0".."148", all one maze: path tiles (Script, painted child mesh) and walls under GameManager,
 // the floor, the camera rig and the ball's start. Which levels have steps, monsters or a countdown is the
 // data's and the code's (LevelCount.txt, curLevel % 6).
@@ -61,6 +61,7 @@ namespace Host.Scenes
             foreach (var name in new[] { "Btn", "Bgm", "PlayLiHua", "Explotion", "ColorIng", "EatDiamondIXBEDOR", "Revive" })
                 sounds.Add(new Sound { name = name, clip = new AudioClip { name = name }, volume = 1f, pitch = 1f, loop = name == "Bgm" });
             sound.sounds = sounds.ToArray();
+            new GameObject("ADManager", typeof(ADManager));
         }
 
         static void BuildLevel()

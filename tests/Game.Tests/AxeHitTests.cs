@@ -1,4 +1,3 @@
-using System.Reflection;
 using AxeHit;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -11,7 +10,6 @@ namespace Game.Tests
     // orthographic camera (size 5); a tap at world (x, y) throws an axe that flies along z at (x, y).
     public class AxeHitTests
     {
-        const string Menu = "%Game/AxeHit/Scenes/MainMenu";
         const float Wood = 1.5f, Target = -0.5f, Danger = -3f, Wall = 3f;
 
         // A finger on the screen point whose thrown axe flies at world (x, y) (GameController lowers it by 0.6).
@@ -42,16 +40,19 @@ namespace Game.Tests
         static string SceneName => SceneManager.GetActiveScene().name;
         static void Click(string path) => Host.Commands.Click(path);
 
+        // The hub's own entry for AxeHit (the host's "game AxeHit": goAxeHit).
         static void OpenMenu()
         {
-            Host.Commands.Load(Menu);
+            Host.Commands.Game("AxeHit");
             Engine.Frames(2);
         }
 
-        static void Stage(string id)
+        // From the program's start, the menu's Play: the stage after the saved AXE_HIT_Passed.
+        static void Stage()
         {
             Host.Player.Boot();
-            Host.Commands.Load(id);
+            OpenMenu();
+            Click("Canvas/Play");
             Engine.Frames(2);
         }
 
@@ -63,9 +64,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt("MainGold", 123456);
             Host.Player.Boot();
             // The hub's AxeHit entry destroys the hub's ADManager before it loads the menu, which brings its own.
-            var sp = typeof(MainSceneUI).GetField("ui", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<MainSceneUI>());
-            sp.GetType().GetMethod("goAxeHit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(sp, null);
-            Engine.Frames(10);
+            OpenMenu();
             Assert.Equal("Game/AxeHit/Scenes/MainMenu", SceneManager.GetActiveScene().path);
             Assert.Single(Object.FindObjectsOfType<ADManager>());
             Assert.Equal("关卡3", Text("Canvas/Stage"));
@@ -86,22 +85,22 @@ namespace Game.Tests
             Assert.Equal(1f, AudioListener.volume);
             Assert.Equal("unmute", Get<Image>("Canvas/Mute").sprite.name);
 
-            Click("Canvas/Play");
-            Engine.Frames(2);
-            Assert.Equal("3", SceneName);
-            Assert.Equal("关卡 3", Text("Canvas/Level"));
-
-            OpenMenu();
             Click("Canvas/Home");
             Engine.Frames(2);
             Assert.Equal("AllGaneMainScene", SceneName);
             Assert.Null(Object.FindObjectOfType<AxeHit.BGMusic>());
+
+            OpenMenu();
+            Click("Canvas/Play");
+            Engine.Frames(2);
+            Assert.Equal("3", SceneName);
+            Assert.Equal("关卡 3", Text("Canvas/Level"));
         });
 
         [Fact]
         public void Stage_axe_sticks_in_wood_drops_off_the_wall_shatters_the_target_and_the_cleared_stage_is_won() => Sandbox.Run(() =>
         {
-            Stage("1");
+            Stage();
             Throw(0f, 4f);
             Assert.Equal("x5", Text("Canvas/AxeNum"));
             Throw(0f, Wood);
@@ -152,7 +151,7 @@ namespace Game.Tests
         {
             PlayerPrefs.SetInt("AXE_HIT_Passed", 4);
             RedpacketMain.isLottery = true;
-            Stage("5");
+            Stage();
             Host.Commands.Sdk("js_new_ready_success");
             var slider = Get<Slider>("Canvas/BossHealth");
             Assert.Equal(3f, slider.value);
@@ -182,7 +181,7 @@ namespace Game.Tests
         public void Floating_red_packet_gives_an_axe_back_opens_the_stage_red_packet_and_holds_the_win_until_dealt_with() => Sandbox.Run(() =>
         {
             RedpacketMain.isLottery = true;
-            Stage("1");
+            Stage();
             Host.Commands.Sdk("level_continue_ready_success");
             Random.InitState(1);
             Throw(2.5f, -1.5f);
@@ -212,7 +211,7 @@ namespace Game.Tests
         [Fact]
         public void Danger_hit_loses_and_the_revive_panel_counts_down_from_10_and_its_video_gives_the_axes_back() => Sandbox.Run(() =>
         {
-            Stage("1");
+            Stage();
             Throw(0f, Danger);
             Engine.Seconds(1.2f);
             Assert.True(Bc.lose);
@@ -243,7 +242,7 @@ namespace Game.Tests
         {
             PlayerPrefs.SetInt("AXE_HIT_Score", 30);
             PlayerPrefs.SetInt("AXE_HIT_BestScore", 20);
-            Stage("1");
+            Stage();
             for (int i = 0; i < 5; i++) Throw(0f, Wood);
             Assert.Equal("x0", Text("Canvas/AxeNum"));
             Assert.True(Bc.axeOver);
@@ -327,52 +326,60 @@ namespace Game.Tests
         });
 
         [Fact]
-        public void Past_the_last_stage_play_picks_a_stage_of_the_same_kind_boss_on_every_fifth() => Sandbox.Run(() =>
+        public void Past_the_last_stage_play_picks_a_stage_of_the_same_kind_boss_on_every_fifth()
         {
-            PlayerPrefs.SetInt("AXE_HIT_Passed", 9);
-            Host.Player.Boot();
-            OpenMenu();
-            Click("Canvas/Play");
-            Engine.Frames(2);
-            Assert.Equal("5", SceneName);
-            Assert.Equal("关卡 10", Text("Canvas/Level"));
-
-            PlayerPrefs.SetInt("AXE_HIT_Passed", 5);
-            OpenMenu();
-            Click("Canvas/Play");
-            Engine.Frames(2);
-            Assert.Contains(SceneName, new[] { "1", "2", "3", "4" });
-        });
+            Sandbox.Run(() =>
+            {
+                PlayerPrefs.SetInt("AXE_HIT_Passed", 9);
+                Stage();
+                Assert.Equal("5", SceneName);
+                Assert.Equal("关卡 10", Text("Canvas/Level"));
+            });
+            Sandbox.Run(() =>
+            {
+                PlayerPrefs.SetInt("AXE_HIT_Passed", 5);
+                Stage();
+                Assert.Contains(SceneName, new[] { "1", "2", "3", "4" });
+            });
+        }
 
         [Fact]
-        public void Stage_red_packet_needs_its_video_ready_and_a_table_entry_and_counts_only_when_opened() => Sandbox.Run(() =>
+        public void Stage_red_packet_needs_its_video_ready_and_a_table_entry_and_counts_only_when_opened()
         {
-            RedpacketMain.isLottery = true;
-            Stage("1");
-            Random.InitState(1);
-            Throw(2.5f, -1.5f);
-            Assert.Null(Object.FindObjectOfType<HongBaoFloat>());
-
-            PlayerPrefs.SetInt("AXE_HIT_StageHongbaoGot", 1);
-            Host.Commands.Load("1");
-            Host.Commands.Sdk("level_continue_ready_success");
-            Random.InitState(1);
-            Throw(2.5f, -1.5f);
-            Assert.Null(Object.FindObjectOfType<HongBaoFloat>());
-
-            PlayerPrefs.SetInt("AXE_HIT_StageHongbaoGot", 0);
-            Host.Commands.Load("1");
-            Host.Commands.Sdk("level_continue_ready_success");
-            Random.InitState(1);
-            Throw(2.5f, -1.5f);
-            var hb = Object.FindObjectOfType<HongBaoFloat>();
-            ThrowAt(hb.transform);
-            Engine.Seconds(1.2f);
-            Click("Top/HongbaoCashUI/btnClose");
-            Engine.Frame();
-            Assert.False(hb);
-            Assert.Equal(0, PlayerPrefs.GetInt("AXE_HIT_StageHongbaoGot"));
-            Assert.Equal(0f, MainManager.Instance.MainCash);
-        });
+            Sandbox.Run(() =>
+            {
+                RedpacketMain.isLottery = true;
+                Stage();
+                Random.InitState(1);
+                Throw(2.5f, -1.5f);
+                Assert.Null(Object.FindObjectOfType<HongBaoFloat>());
+            });
+            Sandbox.Run(() =>
+            {
+                RedpacketMain.isLottery = true;
+                PlayerPrefs.SetInt("AXE_HIT_StageHongbaoGot", 1);
+                Stage();
+                Host.Commands.Sdk("level_continue_ready_success");
+                Random.InitState(1);
+                Throw(2.5f, -1.5f);
+                Assert.Null(Object.FindObjectOfType<HongBaoFloat>());
+            });
+            Sandbox.Run(() =>
+            {
+                RedpacketMain.isLottery = true;
+                Stage();
+                Host.Commands.Sdk("level_continue_ready_success");
+                Random.InitState(1);
+                Throw(2.5f, -1.5f);
+                var hb = Object.FindObjectOfType<HongBaoFloat>();
+                ThrowAt(hb.transform);
+                Engine.Seconds(1.2f);
+                Click("Top/HongbaoCashUI/btnClose");
+                Engine.Frame();
+                Assert.False(hb);
+                Assert.Equal(0, PlayerPrefs.GetInt("AXE_HIT_StageHongbaoGot"));
+                Assert.Equal(0f, MainManager.Instance.MainCash);
+            });
+        }
     }
 }

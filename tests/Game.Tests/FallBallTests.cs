@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // FallBall entered as the hub's goFallBall does it, played with the host's taps, touches and SDK answers.
+    // FallBall entered through the hub's own entry (the host's "game 2"), played with the host's taps, touches and SDK answers.
     // The level layout (host/Scenes/FallBall.cs): tower 0 has 29 obstacles and a diamond, tower 1 three
     // obstacles and the treasure (health 2); a stop block crosses the line of fire 7.3-8.7 s into a level.
     public class FallBallTests
@@ -16,11 +16,8 @@ namespace Game.Tests
         {
             Engine.OnException += ex => ExceptionDispatchInfo.Capture(ex).Throw();
             Host.Player.Boot();
-            Physics.gravity = new Vector3(0, -9.8f, 0);
-            EventManager.GetInstance.DispatchEvent("LoadScene", "/Android/FallBallBundle/fallball.unity3d%Menu");
-            EventManager.GetInstance.RemoveAllEvent();
-            Game.FallBall.Game.Scripts.AdEvent_FallBall.initEvent();
-            Engine.Seconds(1.5f); // the level loads behind the loading screen, the menu shows a second later
+            Host.Commands.Game("2");
+            Engine.Seconds(1.4f); // the level loads behind the loading screen, the menu shows a second later
         }
 
         static GObject Ui(string path) => Host.Commands.FindUi(path);

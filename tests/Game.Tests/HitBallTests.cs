@@ -5,15 +5,13 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // HitBall as the hub enters it (goHitBall: LoadScene, RemoveAllEvent, AdEvent_HitBall.initEvent), played by taps and the ad SDK's answers.
+    // HitBall as the hub enters it (the host's "game 5": goHitBall, which also joins AdEvent_HitBall), played by taps and the ad SDK's answers.
     public class HitBallTests
     {
         static void Enter()
         {
-            EventManager.GetInstance.DispatchEvent("LoadScene", "/Android/HitBallBundle/hitball.unity3d%MainScene");
-            EventManager.GetInstance.RemoveAllEvent();
-            Game.HitBall.Scripts.AdEvent_HitBall.initEvent();
-            Engine.Frames(10);
+            Commands.Game("5");
+            Engine.Frames(2);
             Assert.Equal("MainScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 

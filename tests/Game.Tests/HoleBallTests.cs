@@ -11,12 +11,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // HoleBall, entered from the hub as "holeball.unity3d%Game/HoleBall/Scenes/Start": the startup tasks
+    // HoleBall, entered through the hub's own entry (the host's "game 8"): the startup tasks
     // (save-version check, login, scene loading), then the game.
     public class HoleBallTests
     {
-        const string Entry = "/Android/HoleBallBundle/holeball.unity3d%Game/HoleBall/Scenes/Start";
-
         // A view's end of a binding: records every value the source hands it.
         sealed class Recorder
         {
@@ -37,7 +35,7 @@ namespace Game.Tests
         public void Startup_runs_its_tasks_in_order_merges_their_shares_and_opens_the_next_scene() => Sandbox.Run(() =>
         {
             Host.Player.Boot();
-            Host.Commands.Load(Entry);
+            Host.Commands.Game("8");
             var progress = Bind("Startup.Progress");
             var button = Bind("Startup.ShowStartGameButton");
             var verify = Object.FindObjectOfType<VerifyGameDoc>();
@@ -82,7 +80,7 @@ namespace Game.Tests
         {
             string path = Path.Combine(Application.persistentDataPath, "Version.json");
             Host.Player.Boot();
-            Host.Commands.Load(Entry);
+            Host.Commands.Game("8");
             UnityEngine.Engine.Frames(30);
             Assert.Equal("Game/HoleBall/Scenes/MainMenu", ActiveScene);
             // Offline play marks the saves with this version, and that version passes the next start.
@@ -108,7 +106,7 @@ namespace Game.Tests
             Sandbox.Run(() =>
             {
                 Host.Player.Boot();
-                Host.Commands.Load(Entry);
+                Host.Commands.Game("8");
                 var login = Object.FindObjectOfType<GameLogin>();
                 UnityEngine.Engine.Frames(7);
                 Assert.True(login.IsDone);
@@ -121,7 +119,7 @@ namespace Game.Tests
                 int closedPort = ((IPEndPoint)listener.LocalEndpoint).Port;
                 listener.Stop();
                 Host.Player.Boot();
-                Host.Commands.Load(Entry);
+                Host.Commands.Game("8");
                 typeof(MasterServer).GetField("currentConfig", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(MasterServer.Instance,
                     new MasterServer.Config { enableGameServer = true, gameServer = "127.0.0.1", gameServerPort = closedPort });
                 var login = Object.FindObjectOfType<GameLogin>();
@@ -139,7 +137,7 @@ namespace Game.Tests
         public void A_binding_hears_only_real_changes_and_a_removed_source_no_longer_resolves() => Sandbox.Run(() =>
         {
             Host.Player.Boot();
-            Host.Commands.Load(Entry);
+            Host.Commands.Game("8");
             UnityEngine.Engine.Frame();
             var startup = (StartupController)BindingManager.Instance.GetSource("Startup");
             var shown = Bind("Startup.ShowLoading");
@@ -155,7 +153,7 @@ namespace Game.Tests
         static InGameController EnterGame()
         {
             Host.Player.Boot();
-            Host.Commands.Load(Entry);
+            Host.Commands.Game("8");
             UnityEngine.Engine.Frames(30);
             Assert.Equal("Game/HoleBall/Scenes/MainMenu", ActiveScene);
             return InGameController.Instance;

@@ -50,9 +50,8 @@ namespace Game.Tests
             Player.Boot();
             var hub = MainUI;
             var bar = hub.GetChild("bar").asProgress;
-            EventManager.GetInstance.DispatchEvent("LoadScene", "/Android/SaveBallBundle/saveball.unity3d%StartScene");
+            Commands.Game("1");
             Assert.Equal("saveball.unity3d", PayManager.ab.name);
-            for (int i = 0; i < 60 && SceneManager.GetActiveScene().path == Player.FirstScene; i++) Engine.Frame();
             Assert.Equal("StartScene", SceneManager.GetActiveScene().name);
             Assert.Equal(100, (int)bar.value);
             Engine.Seconds(0.5f);
@@ -60,7 +59,7 @@ namespace Game.Tests
         });
 
         [Fact]
-        public void The_back_key_opens_the_exit_dialog_of_the_scene_and_cancel_closes_it() => Sandbox.Run(() =>
+        public void The_back_key_opens_the_exit_dialog_of_the_scene_and_cancel_closes_it_and_a_game_drops_the_hub_listeners() => Sandbox.Run(() =>
         {
             Player.Boot();
             var commands = new Commands(System.IO.TextWriter.Null);
@@ -71,8 +70,11 @@ namespace Game.Tests
             Assert.Null(Commands.FindUi("Guide/ExitUI"));
             Assert.Equal(1f, Time.timeScale);
 
-            // In a game opened from a hub of several games, the back key gives the second dialog.
-            Commands.Load("%Game/JumpBall/Scenes/MainScene");
+            // In a game opened from a hub of several games, the back key gives the second dialog; the hub's
+            // own listeners went with it (its unlock video pays nothing here).
+            Commands.Game("3");
+            Commands.Sdk("award_video_video_success");
+            Assert.Equal(0, MainManager.Instance.MainGold);
             commands.Run("key Escape");
             Assert.NotNull(Commands.FindUi("ExitUI2"));
             commands.Run("click ExitUI2/cancelBtn");

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The maze game (IXBEDOR), entered as the hub's goIXBEDOR does. The level scenes are one ring maze:
+    // The maze game (IXBEDOR), entered through the hub's own entry (the host's "game 9"). The level scenes are one ring maze:
     // 16 tiles around a block of walls, the ball at its lower left; up, right, down, left paints them all.
     public class IXBEDORTests
     {
@@ -17,9 +17,8 @@ namespace Game.Tests
         {
             Host.Player.Boot();
             PlayerPrefs.SetInt("LevelIXBEDOR", level);
-            EventManager.GetInstance.DispatchEvent("LoadScene", "/Android/IXBEDORBundle/ixbedor.unity3d%Menu");
-            EventManager.GetInstance.RemoveAllEvent();
-            Engine.Seconds(1.5f);
+            Host.Commands.Game("9");
+            Engine.Seconds(1.4f);
         }
 
         static void Play()
@@ -46,9 +45,8 @@ namespace Game.Tests
         {
             Host.Player.Boot();
             PlayerPrefs.SetInt("LevelIXBEDOR", 2);
-            EventManager.GetInstance.DispatchEvent("LoadScene", "/Android/IXBEDORBundle/ixbedor.unity3d%Menu");
-            EventManager.GetInstance.RemoveAllEvent();
-            Engine.Seconds(0.3f);
+            Host.Commands.Game("9");
+            Engine.Seconds(0.2f);
             Assert.NotNull(Ui("Sprite/LoadingUI"));
             Engine.Seconds(1.2f);
             Assert.Null(Ui("Sprite/LoadingUI"));
@@ -294,8 +292,8 @@ namespace Game.Tests
             PlayerPrefs.SetInt("itemIndexIXBEDOR4", 2);
             PlayerPrefs.SetInt("SkinItemClickIXBEDOR", 4);
             PlayerPrefs.SetString("dateLastdayIXBEDOR", "32");
-            EventManager.GetInstance.DispatchEvent("LoadScene", "/Android/IXBEDORBundle/ixbedor.unity3d%Menu");
-            Engine.Seconds(1.5f);
+            Host.Commands.Game("9");
+            Engine.Seconds(1.4f);
             Assert.Equal(0, PlayerPrefs.GetInt("itemIndexIXBEDOR4"));
             Assert.Equal(1, PlayerPrefs.GetInt("itemIndexIXBEDOR1"));
             Assert.Equal(0, PlayerPrefs.GetInt("SkinItemClickIXBEDOR"));

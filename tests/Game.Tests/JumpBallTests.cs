@@ -14,16 +14,12 @@ namespace Game.Tests
     // one way drops the egg on a danger block, the other way brings the star to it.
     public class JumpBallTests
     {
-        // The hub's goJumpBall: its ADManager goes, the scene loads through "LoadScene", the hub's listeners
-        // go and the game's ad events come.
+        // The hub's own entry (the host's "game 3"): goJumpBall.
         static void Enter()
         {
             Host.Player.Boot();
-            Object.Destroy(GameObject.Find("ADManager"));
-            EventManager.GetInstance.DispatchEvent("LoadScene", "%Game/JumpBall/Scenes/MainScene");
-            EventManager.GetInstance.RemoveAllEvent();
-            AdEvent_JumpBall.initEvent();
-            Engine.Frames(10);
+            Host.Commands.Game("3");
+            Engine.Frames(2);
         }
 
         static void Turn(float angle) => GameObject.Find("GameCylinder").transform.Rotate(0, angle, 0);

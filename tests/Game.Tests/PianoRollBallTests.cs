@@ -1,4 +1,3 @@
-using System.Reflection;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -6,15 +5,14 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // PianoGame and RollBall, opened as the hub's GoPiano and goRollBall open them.
+    // PianoGame (7) and RollBall (4), opened through the hub's own entry (the host's "game N").
     public class PianoRollBallTests
     {
-        static void OpenFromHub(string go)
+        static void OpenFromHub(string id)
         {
             Player.Boot();
-            var ui = typeof(MainSceneUI).GetField("ui", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<MainSceneUI>());
-            typeof(MainSceneSp).GetMethod(go, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ui, null);
-            Engine.Seconds(0.5f);
+            Commands.Game(id);
+            Engine.Seconds(0.3f);
         }
 
         static Caltevia.SceneManager Screens => Caltevia.MonoSingleton<Caltevia.SceneManager>.Instance;
@@ -22,7 +20,7 @@ namespace Game.Tests
         [Fact]
         public void PianoGame_opens_on_its_splash_screen_and_its_home_button_returns_to_the_hub() => Sandbox.Run(() =>
         {
-            OpenFromHub("GoPiano");
+            OpenFromHub("7");
             Assert.Equal("ScenesManager", SceneManager.GetActiveScene().name);
             Assert.Equal(Caltevia.ProjectConstants.Scenes.SplashScreen, Screens.CurrentScene);
 
@@ -35,7 +33,7 @@ namespace Game.Tests
         [Fact]
         public void A_popup_button_opens_its_popup_only_when_the_home_video_is_ready() => Sandbox.Run(() =>
         {
-            OpenFromHub("GoPiano");
+            OpenFromHub("7");
             Commands.Click("Canvas/LivesButton");
             Commands.Sdk("home_mfzs_ready_success");
             Assert.Equal(new[] { Caltevia.ProjectConstants.Scenes.LivesPopup }, Screens.OpenPopups);
@@ -50,7 +48,7 @@ namespace Game.Tests
         [Fact]
         public void The_back_key_in_RollBall_closes_its_own_exit_panel_and_opens_the_hub_dialog() => Sandbox.Run(() =>
         {
-            OpenFromHub("goRollBall");
+            OpenFromHub("4");
             Assert.Equal("Main", SceneManager.GetActiveScene().name);
             var onclick = Object.FindObjectOfType<Onclick>();
             onclick.UI.SetActive(true);

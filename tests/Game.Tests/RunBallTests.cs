@@ -91,7 +91,7 @@ namespace Game.Tests
         public void Back_on_the_start_menu_returns_to_the_hub() => Sandbox.Run(() =>
         {
             Boot();
-            Commands.Load("%Game/RunBall/MainScene");
+            Commands.Game("6");
             Engine.Frame();
             Commands.Click("Sprite/LoginUI/backBtn");
             Engine.Frame();

@@ -5,17 +5,15 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // SaveBall, entered as the hub's goSaveBall does: its "LoadScene" with the bundle's StartScene, then
-    // RemoveAllEvent. A finger on the road starts the run; the wall stands to the right at z 12, the finish
+    // SaveBall, entered through the hub's own entry (the host's "game 1"). A finger on the road starts the run; the wall stands to the right at z 12, the finish
     // at z 20, three diamonds on the middle line.
     public class SaveBallTests
     {
         static void Enter()
         {
             Host.Player.Boot();
-            EventManager.GetInstance.DispatchEvent("LoadScene", "/Android/SaveBallBundle/saveball.unity3d%StartScene");
-            EventManager.GetInstance.RemoveAllEvent();
-            Engine.Frames(30);
+            Host.Commands.Game("1");
+            Engine.Frames(25);
         }
 
         static void Do(string command) => new Host.Commands(System.IO.TextWriter.Null).Run(command);
@@ -67,6 +65,20 @@ namespace Game.Tests
 
             Do("drag 320 300 420 300 10");
             Assert.True(Ball.position.x > 1, "steered to " + Ball.position.x);
+        });
+
+        [Fact]
+        public void Back_in_the_hub_and_in_again_the_picked_diamonds_still_count_and_are_saved() => Sandbox.Run(() =>
+        {
+            Enter();
+            Click("Sprite/MainUI/backBtn");
+            Engine.Seconds(0.5f);
+            Host.Commands.Game("1");
+            Engine.Frames(25);
+            Start();
+            Engine.Frames(120);
+            Assert.Equal("3", Ui("Top/Diamond/n5").text);
+            Assert.Equal(3, PlayerPrefs.GetInt("SaveDiamondNum"));
         });
 
         [Fact]
