@@ -536,6 +536,8 @@ public class GameUI_IXBEDOR : BaseSprite
     {
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
         dispose();
+        ADManager.Instance.CloseAd("banner");
+        ADManager.Instance.OpenAd("game_out");
         ADManager.Dispose();
         // The menu scene loads after a 0.15 s delay instead of right away.
         doOnce(0.15f, loadMenu);
@@ -544,9 +546,7 @@ public class GameUI_IXBEDOR : BaseSprite
 
     void loadMenu(object param)
     {
-        ADManager.Instance.CloseAd("banner");
         SceneManager.LoadScene("Game/MainScene/AllGaneMainScene");
-        ADManager.Instance.OpenAd("game_out");
     }
 
     public void initEvent()

@@ -145,6 +145,8 @@ public class GetDiamondInBossUI : BaseSprite
     {
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
         dispose();
+        ADManager.Instance.CloseAd("banner");
+        ADManager.Instance.OpenAd("game_out");
         ADManager.Dispose();
         doOnce(0.15f, loadMenu);
         TimeManager.Instance.GetSaveTime("ixbedor");
@@ -152,9 +154,7 @@ public class GetDiamondInBossUI : BaseSprite
 
     void loadMenu(object param)
     {
-        ADManager.Instance.CloseAd("banner");
         UnityEngine.SceneManagement.SceneManager.LoadScene("Game/MainScene/AllGaneMainScene");
-        ADManager.Instance.OpenAd("game_out");
     }
 
     /// <summary>

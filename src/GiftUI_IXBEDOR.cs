@@ -126,6 +126,8 @@ public class GiftUI_IXBEDOR : BaseSprite
         // twice.
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
         dispose();
+        ADManager.Instance.CloseAd("banner");
+        ADManager.Instance.OpenAd("game_out");
         ADManager.Dispose();
         // The menu scene loads 0.15 after disposal, not in the same call.
         doOnce(0.15f, loadMenu, null);
@@ -134,9 +136,7 @@ public class GiftUI_IXBEDOR : BaseSprite
 
     private void loadMenu(object param)
     {
-        ADManager.Instance.CloseAd("banner");
         SceneManager.LoadScene("Game/MainScene/AllGaneMainScene");
-        ADManager.Instance.OpenAd("game_out");
     }
 
     public GiftUI_IXBEDOR() : base()

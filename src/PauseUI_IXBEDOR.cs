@@ -69,6 +69,8 @@ createUIAsync("MainView_IXBEDOR", "PauseUI", uiComplete, false, "Sprite", false)
     {
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
         this.dispose();
+        ADManager.Instance.CloseAd("banner");
+        ADManager.Instance.OpenAd("game_out");
         ADManager.Dispose();
         // Scene loading is delayed 0.15 s rather than done inline, so it runs after this view and
         // the ads are disposed.
@@ -76,12 +78,9 @@ createUIAsync("MainView_IXBEDOR", "PauseUI", uiComplete, false, "Sprite", false)
         TimeManager.Instance.GetSaveTime("ixbedor");
     }
 
-    //这里面进去还得关一次
     private void loadMenu(object param)
     {
-        ADManager.Instance.CloseAd("banner");
         SceneManager.LoadScene("Game/MainScene/AllGaneMainScene");
-        ADManager.Instance.OpenAd("game_out");
     }
 
     /// <summary>

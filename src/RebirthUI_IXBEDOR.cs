@@ -138,17 +138,16 @@ createUIAsync("MainView_IXBEDOR", "RebirthUI", uiComplete, false, "Sprite", true
     {
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
         this.dispose();
+        ADManager.Instance.CloseAd("banner");
+        ADManager.Instance.OpenAd("game_out");
         ADManager.Dispose();
         doOnce(0.15f, loadMenu);
         TimeManager.Instance.GetSaveTime("ixbedor");
     }
 
-    //这里面进去还得关一次
     private void loadMenu(object param)
     {
-        ADManager.Instance.CloseAd("banner");
         SceneManager.LoadScene("Game/MainScene/AllGaneMainScene");
-        ADManager.Instance.OpenAd("game_out");
     }
 
     #endregion

@@ -136,6 +136,8 @@ public class WinUI_IXBEDOR : BaseSprite {
         }
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
         dispose();
+        ADManager.Instance.CloseAd("banner");
+        ADManager.Instance.OpenAd("game_out");
         ADManager.Dispose();
         // The menu scene loads 0.15 s after this screen is disposed.
         doOnce(0.15f, loadMenu);
@@ -143,10 +145,7 @@ public class WinUI_IXBEDOR : BaseSprite {
     }
 
     void loadMenu(object param) {
-        ADManager.Instance.CloseAd("banner");
         SceneManager.LoadScene("Game/MainScene/AllGaneMainScene");
-       
-        ADManager.Instance.OpenAd("game_out");
     }
     public void initEvent()
     {

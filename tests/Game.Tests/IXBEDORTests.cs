@@ -185,6 +185,29 @@ namespace Game.Tests
         });
 
         [Fact]
+        public void The_back_key_and_exit_during_play_or_on_the_result_screen_go_back_to_the_hub() => Sandbox.Run(() =>
+        {
+            var commands = new Host.Commands(TextWriter.Null);
+            Enter(0);
+            Play();
+            commands.Run("key Escape");
+            commands.Run("click ExitUI2/exitBtn");
+            Engine.Seconds(0.3f);
+            Assert.NotNull(Ui("Sprite/MainUI/n40"));    // the hub's game list
+
+            Host.Commands.Game("9");
+            Engine.Seconds(1.4f);
+            Play();
+            foreach (var swipe in new[] { Up, Right, Down, Left }) Swipe(swipe);
+            Engine.Seconds(3.5f);
+            commands.Run("key Escape");
+            commands.Run("click ExitUI2/exitBtn");
+            Engine.Seconds(0.3f);
+            Assert.NotNull(Ui("Sprite/MainUI/n40"));
+            Assert.Equal(1, PlayerPrefs.GetInt("LevelIXBEDOR"));
+        });
+
+        [Fact]
         public void Pause_freezes_the_game_resume_keeps_the_steps_and_home_goes_to_the_menu() => Sandbox.Run(() =>
         {
             Enter(1);
