@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using FairyGUI;
 using UnityEngine;
 using Xunit;
@@ -36,6 +37,33 @@ namespace Game.Tests
             Engine.Seconds(2f);
             Assert.True(panel.hasDispose);
             Assert.Null(panel.mainView);
+        });
+
+        [Fact]
+        public void Inside_the_campaign_a_later_network_day_renews_the_five_free_envelopes_and_the_sign_in_shows_until_day_seven() => Sandbox.Run(() =>
+        {
+            PlayerPrefs.SetInt("MainRed", 0);
+            PlayerPrefs.SetString("OpenRedSucceed", new DateTime(2019, 12, 19).ToString());
+            PlayerPrefs.SetInt("SignDayNum", 6);
+            Host.Player.Boot();
+            // The network's date, set by the test inside the campaign; the probe keeps the first date it has.
+            typeof(PayManager).GetField("datetimeStart", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new DateTime(2019, 12, 20).AddSeconds(-Time.time));
+            PayManager.hasDetectDateTime = true;
+            var panel = new HongbaoMainUI();
+            Host.Commands.Sdk("buff_mfzs_ready_success");
+            Engine.Seconds(2.1f);
+            Assert.False(panel.hasDispose);
+            Assert.Equal((5, ""), (PlayerPrefs.GetInt("MainRed"), PlayerPrefs.GetString("OpenRedSucceed")));
+            Assert.Equal("今日剩余:5次", panel.mainView.GetChild("n4").asCom.GetChild("n8").text);
+            Assert.True(panel.mainView.GetChild("n3").visible);
+
+            // Opened today: no renewal; seven days signed: no sign-in entry.
+            PlayerPrefs.SetInt("MainRed", 0);
+            PlayerPrefs.SetString("OpenRedSucceed", new DateTime(2019, 12, 20).ToString());
+            PlayerPrefs.SetInt("SignDayNum", 7);
+            Engine.Seconds(2f);
+            Assert.Equal(0, PlayerPrefs.GetInt("MainRed"));
+            Assert.False(panel.mainView.GetChild("n3").visible);
         });
 
         [Fact]

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
-using DW;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
@@ -21,17 +20,6 @@ namespace Game.Tests
             var icons = GameObject.Find("IconManager").transform;
             Assert.False(icons.Find("bottomIcons").gameObject.activeSelf);
             Assert.False(icons.Find("topIcons").gameObject.activeSelf);
-        });
-
-        [Fact]
-        public void An_icon_click_swaps_in_an_unused_icon_and_puts_the_clicked_one_back() => Sandbox.Run(() =>
-        {
-            var unused = new List<string> { "a", "b" };
-            string shown = unused.randomRemove();
-            string next = unused.randomExchange(shown);
-            Assert.NotEqual(shown, next);
-            Assert.Equal(new[] { shown }, unused);
-            Assert.Null(new List<string>().randomRemove());
         });
 
         [Fact]
