@@ -53,6 +53,7 @@ namespace UnityEngine
             else { finger = null; keyDown = KeyCode.None; }
             if (finger.HasValue) mousePosition = finger.Value;
             else if (lastFinger.HasValue) mousePosition = lastFinger.Value;
+            if (!lastFinger.HasValue) lastPosition = mousePosition;   // a finger put down has not moved yet
         }
         internal static void EndFrame() { }
         internal static void Reset() { queue.Clear(); finger = lastFinger = null; keyDown = KeyCode.None; mousePosition = Vector3.zero; lastPosition = Vector2.zero; }
@@ -64,6 +65,8 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => keyDown == key;
         public static bool GetKeyUp(KeyCode key) => false;
         public static bool GetKeyDown(string name) => keyDown.ToString().ToLowerInvariant() == name.ToLowerInvariant();
+        /// <summary>"Mouse X"/"Mouse Y": the pointer's movement since the last frame in pixels times 0.1, the default
+        /// sensitivity of Unity's Input Manager for these axes.</summary>
         public static float GetAxis(string axis)
         {
             Vector2 d = (Vector2)mousePosition - lastPosition;

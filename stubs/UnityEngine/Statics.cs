@@ -73,7 +73,16 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        /// <summary>The setting GAME_PLATFORM names the platform (e.g. WindowsEditor, where JumpBall turns its tower by
+        /// the mouse); LinuxPlayer when unset.</summary>
+        public static RuntimePlatform platform
+        {
+            get
+            {
+                string p = Environment.GetEnvironmentVariable("GAME_PLATFORM");
+                return string.IsNullOrEmpty(p) ? RuntimePlatform.LinuxPlayer : Enum.Parse<RuntimePlatform>(p, true);
+            }
+        }
         public static bool isEditor => false;
         public static bool isMobilePlatform => false;
         public static bool isPlaying => true;
