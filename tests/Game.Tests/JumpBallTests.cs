@@ -9,20 +9,21 @@ namespace Game.Tests
 {
     // JumpBall as the hub opens it. Level 1 is a safe ring (gaps at the back and on the left, a star over the
     // right side), six rings (gap at the back, danger on the left) and the victory ring; the egg falls in
-    // front. A drag turns the tower on a phone only (GameControll reads touches on Android and iOS, not on
-    // this player), so the tests turn it as the drag would: a half turn lines up the gaps, a quarter turn
-    // one way drops the egg on a danger block, the other way brings the star to it.
+    // front. A drag turns the tower through the code's mouse path, which runs in the Windows editor (the
+    // setting GAME_PLATFORM): 180 px to the left is a half turn that lines up the gaps, 90 px to the right
+    // drops the egg on a danger block, 90 px to the left brings the star to it.
     public class JumpBallTests
     {
         // The hub's own entry (the host's "game 3"): goJumpBall.
         static void Enter()
         {
+            System.Environment.SetEnvironmentVariable("GAME_PLATFORM", "WindowsEditor");   // Sandbox.Run clears it
             Host.Player.Boot();
             Host.Commands.Game("3");
             Engine.Frames(2);
         }
 
-        static void Turn(float angle) => GameObject.Find("GameCylinder").transform.Rotate(0, angle, 0);
+        static void Drag(int dx) => new Host.Commands(TextWriter.Null).Run($"drag 320 500 {320 + dx} 500");
         static void Click(string path) { Host.Commands.Click(path); Engine.Frames(2); }
         static void Sdk(string evt) { Host.Commands.Sdk(evt); Engine.Frames(2); }
         static float Alpha(string name) => GameObject.Find(name).GetComponent<CanvasGroup>().alpha;
@@ -64,15 +65,13 @@ namespace Game.Tests
             StartLevel();
             Assert.False(GameData.Instance.m_isGameOver);
             Assert.Equal(0f, Alpha("StartCanvas"));
-            new Host.Commands(TextWriter.Null).Run("drag 100 500 400 500");
-            Assert.Equal(1, PlayerPrefs.GetInt("IsNoviceGuide"));
-            Assert.False(GameControll.Instance.m_noviceGuide.activeSelf);
-
             Engine.Frames(120);   // the egg bounces on the safe ring
             Assert.InRange(GameObject.Find("Egg").transform.position.y, 27f, 29f);
             Assert.Equal(0, GameControll.Instance.m_score);
 
-            Turn(180);
+            Drag(-180);
+            Assert.Equal(1, PlayerPrefs.GetInt("IsNoviceGuide"));
+            Assert.False(GameControll.Instance.m_noviceGuide.activeSelf);
             Engine.Frames(300);
             Assert.Equal(1 + 2 + 3 + 4 + 4 + 4 + 4 + 4, GameControll.Instance.m_score);
             Assert.Equal(1f, Alpha("VictoryPanel"));
@@ -80,7 +79,7 @@ namespace Game.Tests
 
             Click("Canvas/VictoryPanel/nextBtn");
             Assert.Equal((2, 0f, false), (GameControll.Instance.m_level, Alpha("StartCanvas"), GameData.Instance.m_isGameOver));
-            Turn(180);
+            Drag(-180);
             Engine.Frames(300);
             Assert.Equal(2, PlayerPrefs.GetInt("GameLevel"));   // level 2 is the last
             Click("Canvas/VictoryPanel/nextBtn");
@@ -91,7 +90,7 @@ namespace Game.Tests
         public void The_victory_ring_under_the_daily_red_packet_count_pauses_for_the_reward_instead() => Sandbox.Run(() =>
         {
             StartLevel();
-            Turn(180);
+            Drag(-180);
             Engine.Frames(300);
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(1, MainManager.Instance.AdState);
@@ -104,7 +103,7 @@ namespace Game.Tests
         {
             PlayerPrefs.SetInt("guanqia", 50);
             StartLevel();
-            Turn(90);
+            Drag(-90);
             Engine.Frames(300);
             Assert.Equal(8, GameControll.Instance.m_score);   // +1 a ring, the victory ring too
             Assert.Equal((1, 2), (PlayerPrefs.GetInt("GetSatrCount"), PlayerPrefs.GetInt("GameLevel")));
@@ -114,7 +113,7 @@ namespace Game.Tests
         public void A_danger_block_ends_the_run_and_the_revive_video_lets_the_egg_go_on_once() => Sandbox.Run(() =>
         {
             StartLevel();
-            Turn(-90);
+            Drag(90);
             Engine.Frames(120);
             var egg = GameObject.Find("Egg").transform;
             float y = egg.position.y;
@@ -145,7 +144,7 @@ namespace Game.Tests
         public void Without_a_ready_ad_a_failed_video_or_when_the_countdown_ends_the_settle_layer_opens() => Sandbox.Run(() =>
         {
             StartLevel();
-            Turn(-90);
+            Drag(90);
             Engine.Frames(120);
             Sdk("level_fail_mfzs_ready_fail");
             Assert.Equal(1f, Alpha("SettlePanel"));
@@ -153,7 +152,7 @@ namespace Game.Tests
 
             Click("Canvas/SettlePanel/againBtn");
             Assert.Equal((0f, 0f, false), (Alpha("StartCanvas"), Alpha("SettlePanel"), GameData.Instance.m_isGameOver));
-            Turn(-90);
+            Drag(90);
             Engine.Frames(120);
             Sdk("level_fail_mfzs_ready_success");
             Click("Canvas/RevivePanel/freeReviveBtn");
@@ -161,7 +160,7 @@ namespace Game.Tests
             Assert.Equal((0f, 1f), (Alpha("RevivePanel"), Alpha("SettlePanel")));
 
             Click("Canvas/SettlePanel/againBtn");
-            Turn(-90);
+            Drag(90);
             Engine.Frames(120);
             Sdk("level_fail_mfzs_ready_success");
             Engine.Seconds(11);
@@ -182,13 +181,13 @@ namespace Game.Tests
                 .Where(t => t.name.StartsWith("ring")).Select(t => t.name).Distinct());
             Assert.Equal("ring(Clone)", Rings("Cylinder0"));   // up to 20 points only the first ring
 
-            Turn(180);
+            Drag(-180);
             Engine.Frames(300);
             Assert.Equal(22, EndlessGameCtrl.Instance.m_score);
             Assert.Equal((22, 22), (PlayerPrefs.GetInt("HightestScoreEndless"), PlayerPrefs.GetInt("HightestScore")));
             Assert.Equal("ring(Clone)", Rings("Cylinder1"));   // refilled at 10 points
 
-            Turn(180);
+            Drag(-180);
             Engine.Frames(300);
             Assert.Equal("ring_gem(Clone)", Rings("Cylinder0"));   // refilled past 20 points
             Assert.Equal(51, GoldManager.Instance.GetGold());   // the gem on the ring it landed on
@@ -199,7 +198,7 @@ namespace Game.Tests
         {
             Enter();
             Click("Canvas/StartCanvas/StartBtnEndless");
-            Turn(-90);
+            Drag(90);
             Engine.Frames(120);
             Assert.True(GameData.Instance.m_isGameOver);
             Sdk("level_fail_mfzs_ready_success");
@@ -210,7 +209,7 @@ namespace Game.Tests
 
             Click("Canvas/SettlePanel/againBtn");
             Assert.Equal((0, false), (EndlessGameCtrl.Instance.m_score, GameData.Instance.m_isGameOver));
-            Turn(-90);
+            Drag(90);
             Engine.Frames(120);
             Sdk("level_fail_mfzs_ready_success");
             Click("Canvas/RevivePanel/freeReviveBtn");

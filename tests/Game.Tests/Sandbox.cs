@@ -39,6 +39,7 @@ namespace Game.Tests
             finally
             {
                 context.Unload();
+                Environment.SetEnvironmentVariable("GAME_PLATFORM", null);
                 try { Directory.Delete(data, true); } catch (IOException) { }
             }
         }
