@@ -44,7 +44,7 @@ namespace Host
                         }
                     case "key": Input.Enqueue(new Input.State { key = Enum.Parse<KeyCode>(a[1], true) }); Play(); break;
                     case "sdk": Sdk(a[1]); Engine.Frame(); break;
-                    case "game": Game(a[1]); break;
+                    case "game": Game(a[1]); Engine.Frame(); break;
                     case "ui": PrintUi(); break;
                     case "scene": PrintScene(); break;
                     case "prefs": foreach (var p in PlayerPrefs.All().OrderBy(p => p.Key)) output.WriteLine(p.Key + " = " + p.Value.Substring(2)); break;
