@@ -59,6 +59,7 @@ namespace Host.Scenes
             game.AddComponent<MainMenuViewModel>();
             game.AddComponent<InGameLevelController>().levelHolder = levelHolder.transform;
             var controller = game.AddComponent<InGameController>();
+            controller.inGameMenuViewModel = game.AddComponent<InGameMenuViewModel>();
             controller.settleMentViewModel = game.AddComponent<SettlementViewModel>();
             controller.levelChooseViewModel = game.AddComponent<LevelChooseViewModel>();
             controller.cameraFollower = camera.GetComponent<CameraFollower>();
@@ -78,20 +79,31 @@ namespace Host.Scenes
             ui.GetComponent<ScreenManagerEx>().panelRoot = top;
             Button(Child(ui, "MainMenu").transform, "Start", "MainMenuViewModel.StartGame");
             var inGame = Child(ui, "InGameMenu");
-            Child(Child(Child(inGame.transform, "Content").transform, "Level").transform, "Level", typeof(Text));
+            Label(Child(Child(inGame.transform, "Content").transform, "Level").transform, "Level", "InGameController.LevelNum");
             Button(inGame.transform, "Back", "InGameController.BackButtonInGame");
             Button(inGame.transform, "Skip", "InGameController.SkipLevelButton");
+            // The settlement: this run's time, the level's limit, the record (shown when the level has one),
+            // the gold and fragments won; Next once the level is passed, the double reward while it is offered
+            // and not yet taken.
             var settlement = Child(ui, "SettlementMenu");
-            Button(settlement.transform, "Next", "SettlementViewModel.OnClickNextLevel");
+            Label(settlement.transform, "Time", "SettlementViewModel.TimeConsume");
+            Label(settlement.transform, "LimitTime", "SettlementViewModel.LimitTime");
+            Shown(Label(settlement.transform, "HistoryTime", "SettlementViewModel.HistoryPerfectTime"), "SettlementViewModel.IsShowHistoryTime");
+            Label(settlement.transform, "Gold", "SettlementViewModel.GoldNum");
+            Label(settlement.transform, "Fragment", "SettlementViewModel.FragmentNum");
+            Shown(Button(settlement.transform, "Next", "SettlementViewModel.OnClickNextLevel"), "SettlementViewModel.HasPassLevel");
             Button(settlement.transform, "Replay", "SettlementViewModel.ReplayButton");
             Button(settlement.transform, "Return", "SettlementViewModel.OnClickReturn");
-            Button(settlement.transform, "DoubleReward", "SettlementViewModel.DoubleRewardButton");
+            var offer = Shown(Child(settlement.transform, "Double"), "SettlementViewModel.IsShowDoubleReward");
+            Shown(Button(offer.transform, "DoubleReward", "SettlementViewModel.DoubleRewardButton"), "SettlementViewModel.HaveGetDoubleReward", true);
             var revive = Child(top, "ReviveMessageBox");
             Button(revive.transform, "Revive", "SettlementViewModel.ReviveButton");
             Button(revive.transform, "Cancel", "SettlementViewModel.OnClickCancel");
             var fragment = Child(top, "GetFragmentMessageBox");
             Button(fragment.transform, "Confirm", "InGameController.FragmentMessageBoxConfirm");
             var exiting = Child(top, "ExitingToMainMenu");
+            Button(exiting.transform, "Stay", "InGameMenuViewModel.OnClickStay");
+            Button(exiting.transform, "Leave", "InGameMenuViewModel.OnClickLeave");
             foreach (var screen in new[] { inGame, settlement, revive, fragment, exiting }) screen.SetActive(false);
         }
 
@@ -162,8 +174,29 @@ namespace Host.Scenes
             return box;
         }
 
-        static void Button(Transform parent, string name, string command)
-            => Child(parent, name, typeof(Button)).AddComponent<CommandBinder>().path = command;
+        static GameObject Button(Transform parent, string name, string command)
+        {
+            var button = Child(parent, name, typeof(Button));
+            button.AddComponent<CommandBinder>().path = command;
+            return button;
+        }
+
+        // A text showing a property.
+        static GameObject Label(Transform parent, string name, string property)
+        {
+            var label = Child(parent, name, typeof(Text));
+            label.AddComponent<TextBinder>().path = property;
+            return label;
+        }
+
+        // An object shown while a bool property is true (false with invert).
+        static GameObject Shown(GameObject go, string property, bool invert = false)
+        {
+            var binder = go.AddComponent<ActiveBinder>();
+            binder.path = property;
+            binder.invert = invert;
+            return go;
+        }
 
         static StartupController.TaskConfig Task(Component worker, float weight)
             => new StartupController.TaskConfig { worker = worker.gameObject, weight = weight };

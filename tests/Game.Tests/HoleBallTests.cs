@@ -177,6 +177,8 @@ namespace Game.Tests
 
         static bool Shown(string path) => GameObject.Find(path) != null;
 
+        static string TextOf(string path) => GameObject.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+
         // Start, tilt the first stage to roll over its gold and fragment to its end, where the ball is carried
         // to the second; tilt that one to roll into the goal.
         static void PlayToGoal(InGameController game)
@@ -222,25 +224,53 @@ namespace Game.Tests
             Assert.True(Shown("UICanvas/SettlementMenu"));
             Assert.True(settlement.WinOrLose);
             Assert.Equal(game.TimeCounter, settlement.TimeConsume);
-            Assert.Equal("00:08:00", settlement.LimitTime);
+            Assert.Equal(game.TimeCounter, TextOf("UICanvas/SettlementMenu/Time"));
+            Assert.Equal("00:08:00", TextOf("UICanvas/SettlementMenu/LimitTime"));
             // First clear: the level's 100 gold and 40 for the gold picked up.
-            Assert.Equal("140", settlement.GoldNum);
+            Assert.Equal("140", TextOf("UICanvas/SettlementMenu/Gold"));
             Assert.Equal(140, PlayerCharacter.Instance.PlayerMsg.Gold);
             var state = SaveHelper.Load<StateMsg>(Path.Combine(Application.persistentDataPath, "State.json"), EncryptionService.Instance);
             Assert.Equal(settlement.TimeConsume, state.LevelItems[1].TimeConsume);
             Assert.Equal((2, 1), (state.CurrentLevelID, state.ChooseLevelID));
 
-            Assert.True(settlement.IsShowDoubleReward);
-            Tap("UICanvas/SettlementMenu/DoubleReward");
+            // The double reward, offered while its video is ready, credits the gold once and its button goes.
+            Tap("UICanvas/SettlementMenu/Double/DoubleReward");
             Host.Commands.Sdk("double_fail_mfzs_video_success");
-            Assert.True(settlement.HaveGetDoubleReward);
             Assert.Equal(280, SaveHelper.Load<PlayerMsg>(Path.Combine(Application.persistentDataPath, "Player.json"), EncryptionService.Instance).Gold);
+            Assert.False(Shown("UICanvas/SettlementMenu/Double/DoubleReward"));
 
             Tap("UICanvas/SettlementMenu/Next");
-            Assert.Equal("2", game.LevelNum);
+            Assert.Equal("2", TextOf("UICanvas/InGameMenu/Content/Level/Level"));
             Assert.Equal(2, BagManager.Instance.StateMsg.ChooseLevelID);
             Assert.True(Shown("UICanvas/InGameMenu"));
             Assert.True(Shown("LevelHolder/Level2(Clone)/Stage0"));
+        });
+
+        [Fact]
+        public void Back_pauses_behind_the_exit_panel_stay_resumes_the_rolling_ball_and_leave_returns_to_the_main_menu() => Sandbox.Run(() =>
+        {
+            var game = EnterGame();
+            Tap("UICanvas/MainMenu/Start");
+            Assert.Equal("1", TextOf("UICanvas/InGameMenu/Content/Level/Level"));
+            UnityEngine.Engine.Frames(60);
+            Drag(100, 300);
+            Tap("UICanvas/InGameMenu/Back");
+            Assert.True(Shown("TopUICanvas/ExitingToMainMenu"));
+            Vector3 ball = game.PlayerTransform.position;
+            UnityEngine.Engine.Seconds(1);
+            Assert.Equal(ball, game.PlayerTransform.position);
+
+            Tap("TopUICanvas/ExitingToMainMenu/Stay");
+            Assert.False(Shown("TopUICanvas/ExitingToMainMenu"));
+            UnityEngine.Engine.Seconds(1);
+            Assert.True(game.PlayerTransform.position.z > ball.z + 0.3f);
+
+            Tap("UICanvas/InGameMenu/Back");
+            Tap("TopUICanvas/ExitingToMainMenu/Leave");
+            Assert.False(Shown("TopUICanvas/ExitingToMainMenu"));
+            Assert.True(Shown("UICanvas/MainMenu"));
+            Assert.False(Shown("UICanvas/InGameMenu"));
+            Assert.Equal(new Vector3(0, 3, -3), game.PlayerTransform.position);
         });
 
         static void StartAndFallOff(InGameController game)
@@ -298,8 +328,9 @@ namespace Game.Tests
             Assert.Equal("avatar2", game.FragmentName);
             Assert.Equal(1, SaveHelper.Load<Dictionary<string, int>>(Path.Combine(Application.persistentDataPath, "Inventory.json"), EncryptionService.Instance)["Avatar2"]);
 
-            // Not passed, so Next loads level 1 again, without the pickups already collected.
-            Tap("UICanvas/SettlementMenu/Next");
+            // Not passed, so no Next; Return loads level 1 again, without the pickups already collected.
+            Assert.False(Shown("UICanvas/SettlementMenu/Next"));
+            Tap("UICanvas/SettlementMenu/Return");
             Assert.True(Shown("LevelHolder/Level1(Clone)/Stage0/Platform"));
             Assert.False(Shown("LevelHolder/Level1(Clone)/Stage0/Gold1"));
             Assert.False(Shown("LevelHolder/Level1(Clone)/Stage0/Fragment1"));
