@@ -301,8 +301,14 @@ namespace FairyGUI
 
         public int GetChildIndex(GObject child) => children.IndexOf(child);
 
+        // An opaque component takes touches on its empty area; a touch on the empty area of one that is not goes
+        // through to what lies below. A view file's components are opaque unless it says opaque="false"; one made
+        // in code (a layer, the root) is not.
+        internal bool opaque;
+
         // The object a finger at p (in this component's coordinates) lands on: the topmost shown, touchable child
-        // under it (searching into components), else the component itself when p is inside it; else null.
+        // under it (searching into components), else the component itself when it is opaque and p is inside it;
+        // else null.
         internal GObject HitTest(Vector2 p)
         {
             for (int i = children.Count - 1; i >= 0; i--)
@@ -312,7 +318,7 @@ namespace FairyGUI
                 var hit = c is GComponent com ? com.HitTest(p - c.xy) : c.Contains(p) ? c : null;
                 if (hit != null) return hit;
             }
-            return p.x >= 0 && p.y >= 0 && p.x < width && p.y < height ? this : null;
+            return opaque && p.x >= 0 && p.y >= 0 && p.x < width && p.y < height ? this : null;
         }
 
         public Controller GetController(string name) => controllers.Find(c => c.name == name);

@@ -82,7 +82,6 @@ namespace FairyGUI
             if (GRoot.current == null || !down && !Input.GetMouseButtonUp(0)) return;
             Vector3 m = Input.mousePosition;
             GObject at = GRoot.current.HitTest(new Vector2(m.x, Screen.height - m.y) / GRoot.contentScaleFactor);
-            if (at == GRoot.current) at = null;
             if (down) { touched = at; at?.TouchBegin(); return; }
             var target = touched;
             touched = null;

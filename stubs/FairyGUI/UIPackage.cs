@@ -11,7 +11,8 @@
 //       <list name="list" item="item" layout="row"/>    element's own attributes and children are applied
 //     </component>
 //   </package>
-// Attributes: name text title visible touchable grayed x y width height url value max item layout mode selected;
+// Attributes: name text title visible touchable grayed x y width height url value max item layout mode selected
+// opaque (a component's empty area takes touches unless opaque="false");
 // controller pages = a count or comma-separated page names (default 2), selected = first page; transition
 // duration in seconds (default 0.5). A group's children become members placed beside it in its component.
 using System;
@@ -141,6 +142,7 @@ namespace FairyGUI
                     Debug.LogError("FairyGUI: unknown element <" + e.Name.LocalName + "> in package " + name);
                     obj = new GObject(); break;
             }
+            if (obj is GComponent oc) oc.opaque = true;
             if (e.Attribute("src")?.Value is string src)
             {
                 if (depth > 20) Debug.LogError("FairyGUI: src nested too deep at " + src + " in " + name);
@@ -175,6 +177,7 @@ namespace FairyGUI
                     case "height": obj.height = F(v); break;
                     case "visible": obj.visible = B(v); break;
                     case "touchable": obj.touchable = B(v); break;
+                    case "opaque": if (obj is GComponent co) co.opaque = B(v); break;
                     case "grayed": obj.grayed = B(v); break;
                     case "text": obj.text = v; break;
                     case "title": if (obj is GLabel l) l.title = v; break;

@@ -73,12 +73,13 @@ namespace Game.Tests
             Assert.Equal("12.5", Ui("Sprite/LoginUI/maxPoint").text);
             Assert.False(Ui("Sprite/LoginUI/backBtn").visible); // the hub opened the game by itself (SceneIndex 1)
 
-            Commands.Click("Sprite/LoginUI/skinBtn");
+            // Taps reach the start menu through the coin view on top of it.
+            Do("touch 554 155"); // the skin button
             Assert.Equal(21, Ui("Sprite/SkinUI/list").asList.numItems);
             Commands.Click("Sprite/SkinUI/closeBtn");
             Assert.Null(Ui("Sprite/SkinUI"));
 
-            Commands.Click("Sprite/LoginUI/bg");
+            Do("touch 320 600");
             Engine.Frames(60);
             Assert.Null(Ui("Sprite/MainUI")); // the hub's list is gone
             Assert.Null(Ui("Sprite/LoginUI"));
