@@ -74,14 +74,20 @@ namespace Host
             var g = FindUi(path);
             if (g != null)
             {
-                if (!g.visible || !g.touchable) throw new InvalidOperationException(path + " is hidden or not touchable");
-                g.SimulateClick();
+                for (GObject o = g; o != null; o = o.Up)
+                {
+                    string which = o == g ? path + " is" : path + " is under " + o.name + ", which is";
+                    if (!o.visible || !o.touchable) throw new InvalidOperationException(which + " hidden or not touchable");
+                    if (o.group != null && !o.group.IsGroupShown()) throw new InvalidOperationException(which + " hidden with its group " + o.group.name);
+                }
+                if (!g.SimulateClick()) throw new InvalidOperationException(path + " is not on the stage");
                 return;
             }
             var go = GameObject.Find(path) ?? throw new ArgumentException("nothing named " + path + " in the UI or the scene");
-            if (go.GetComponent<UnityEngine.UI.Toggle>() is UnityEngine.UI.Toggle toggle) { toggle.Press(); return; }
-            var button = go.GetComponent<UnityEngine.UI.Button>() ?? throw new ArgumentException(path + " has no Button");
-            button.Press();
+            var tap = (UnityEngine.UI.Selectable)go.GetComponent<UnityEngine.UI.Toggle>() ?? go.GetComponent<UnityEngine.UI.Button>()
+                ?? throw new ArgumentException(path + " has no Button");
+            if (tap.Refusal() is string why) throw new InvalidOperationException(path + " is " + why);
+            if (tap is UnityEngine.UI.Toggle toggle) toggle.Press(); else ((UnityEngine.UI.Button)tap).Press();
         }
 
         public static GObject FindUi(string path)

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.UI (uGUI) and UnityEngine.EventSystems: the components keep their state (a Text
 // its text, an Image its sprite and fill, a Slider its value), a Button's onClick runs its listeners when the
-// host clicks it, and a Graphic's mesh goes through VertexHelper so that mesh effects can change it.
+// host clicks it and the tap can reach it (no CanvasGroup above it refuses it), and a Graphic's mesh goes
+// through VertexHelper so that mesh effects can change it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -101,6 +102,24 @@ namespace UnityEngine.UI
         public bool interactable = true;
         public Graphic targetGraphic;
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+
+        // Why a tap does not reach it, as Unity's event system sees it (null when it does): it is inactive or not
+        // interactable, or a CanvasGroup on it or above it, up to one that ignores its parents, does not block
+        // raycasts or is not interactable.
+        internal string Refusal()
+        {
+            if (!isActiveAndEnabled) return "inactive";
+            if (!interactable) return "not interactable";
+            for (var t = transform; t != null; t = t.parent)
+            {
+                var g = t.GetComponent<CanvasGroup>();
+                if (g == null || !g.enabled) continue;
+                if (!g.blocksRaycasts) return "under " + g.name + ", whose CanvasGroup does not block raycasts";
+                if (!g.interactable) return "under " + g.name + ", whose CanvasGroup is not interactable";
+                if (g.ignoreParentGroups) break;
+            }
+            return null;
+        }
     }
 
     public class Button : Selectable
@@ -110,7 +129,7 @@ namespace UnityEngine.UI
         /// <summary>A tap on the button, as the event system delivers it.</summary>
         public void Press()
         {
-            if (!isActiveAndEnabled || !interactable) return;
+            if (Refusal() != null) return;
             EventSystem.current?.SetSelectedGameObject(gameObject);
             onClick.Invoke();
         }
@@ -126,7 +145,7 @@ namespace UnityEngine.UI
         /// <summary>A tap on the toggle: it flips; in a group it turns on and the group's others turn off.</summary>
         public void Press()
         {
-            if (!isActiveAndEnabled || !interactable) return;
+            if (Refusal() != null) return;
             if (group == null || isOn) { if (group == null || group.allowSwitchOff) isOn = !isOn; return; }
             foreach (var t in FindObjectsOfType<Toggle>()) if (t != this && t.group == group) t.isOn = false;
             isOn = true;

@@ -296,7 +296,8 @@ namespace Game.Tests
             Assert.False(Get<Button>("LevelSelect/Level2").interactable);
             Assert.Equal("locked", Get<Image>("LevelSelect/Level2").sprite.name);
             Assert.False(Get<UnityEngine.UI.Text>("LevelSelect/Level2/Text").enabled);
-            Click("LevelSelect/Level2");
+            var refused = Assert.Throws<System.InvalidOperationException>(() => Click("LevelSelect/Level2"));
+            Assert.Equal("LevelSelect/Level2 is not interactable", refused.Message);
             Engine.Frames(2);
             Assert.Equal("MainMenu", SceneName);
 

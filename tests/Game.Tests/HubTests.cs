@@ -19,6 +19,8 @@ namespace Game.Tests
             Engine.Seconds(0.5f);
             var list = MainUI.GetChild("n40").asCom;
             for (int i = 0; i < list.numChildren; i++) Assert.False(list.GetChildAt(i).visible);
+            var refused = Assert.Throws<System.InvalidOperationException>(() => Commands.Click("Sprite/MainUI/n40/#0/n42"));
+            Assert.Equal("Sprite/MainUI/n40/#0/n42 is under GameItem, which is hidden or not touchable", refused.Message);
             // The platform's default config "1" holds no game the hub's filter keeps.
             Assert.Equal("", PlayerPrefs.GetString("config"));
             Assert.Equal(0, PlayerPrefs.GetInt("SceneIndex", -1));
@@ -89,6 +91,12 @@ namespace Game.Tests
             Assert.False(buy.visible);
             buy.onClick.Call();
             Assert.True(MainUI.GetChild("n34").visible);
+            Commands.Click("Sprite/MainUI/n33");
+            Assert.False(MainUI.GetChild("n34").visible);
+            // The buy button went with the panel.
+            var refused = Assert.Throws<System.InvalidOperationException>(() => Commands.Click("Sprite/MainUI/n30"));
+            Assert.Equal("Sprite/MainUI/n30 is hidden with its group n34", refused.Message);
+            buy.onClick.Call();
             Commands.Click("Sprite/MainUI/n30");
             Engine.Seconds(1);
             Assert.Equal(0, PlayerPrefs.GetInt("IsPay"));

@@ -125,6 +125,10 @@ namespace Game.Tests
             Assert.True(GameData.Instance.m_isGameOver);
             Assert.Equal((1, 1), (GameControll.Instance.m_score, PlayerPrefs.GetInt("MaxStage")));
             Assert.Equal(0f, Alpha("RevivePanel"));
+            // The panel's CanvasGroup keeps taps off its buttons while it is hidden.
+            var refused = Assert.Throws<System.InvalidOperationException>(() => Click("Canvas/RevivePanel/freeReviveBtn"));
+            Assert.Equal("Canvas/RevivePanel/freeReviveBtn is under RevivePanel, whose CanvasGroup does not block raycasts", refused.Message);
+            Assert.Equal(0, PlayerPrefs.GetInt("ReviveCount"));
 
             Sdk("level_fail_mfzs_ready_success");
             Assert.Equal(1f, Alpha("RevivePanel"));
