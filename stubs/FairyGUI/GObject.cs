@@ -120,9 +120,13 @@ namespace FairyGUI
         public void SetPivot(float px, float py, bool asAnchor) => _pivot = new Vector2(px, py);
         public float alpha { get => _alpha; set => _alpha = Mathf.Clamp01(value); }
 
+        internal Controller gear; // a view's gear: shown only on these pages of a controller of its component
+        internal string[] gearPages;
+
+        // Its own flag and, with a gear, whether the controller is on one of the pages it shows on.
         public bool visible
         {
-            get => _visible;
+            get => _visible && (gear == null || Array.IndexOf(gearPages, gear.selectedPage) >= 0);
             set { if (_visible == value) return; _visible = value; (parent as GList)?.Relayout(); }
         }
         public bool touchable { get; set; } = true;
@@ -154,7 +158,7 @@ namespace FairyGUI
         {
             if (!onStage) return false;
             for (GObject o = this; o != null; o = o.Up)
-                if (!o._visible || o.groupRef != null && !o.groupRef.IsGroupShown()) return false;
+                if (!o.visible || o.groupRef != null && !o.groupRef.IsGroupShown()) return false;
             return true;
         }
 

@@ -12,7 +12,8 @@
 //     </component>
 //   </package>
 // Attributes: name text title visible touchable grayed x y width height url value max item layout mode selected
-// opaque (a component's empty area takes touches unless opaque="false");
+// opaque (a component's empty area takes touches unless opaque="false"), gear="c1:0,3" (a child shown only on
+// those pages of its component's controller c1);
 // controller pages = a count or comma-separated page names (default 2), selected = first page; transition
 // duration in seconds (default 0.5). A group's children become members placed beside it in its component.
 using System;
@@ -211,6 +212,13 @@ namespace FairyGUI
             child.groupRef = group;
             if (strings.TryGetValue(owner + "-" + child.name, out var s)) child.text = s;
             com.AddChild(child);
+            if (c.Attribute("gear")?.Value is string gear)
+            {
+                int colon = gear.IndexOf(':');
+                var ctrl = colon > 0 ? com.GetController(gear.Substring(0, colon)) : null;
+                if (ctrl == null) Debug.LogError("FairyGUI: bad gear '" + gear + "' on " + child.name + " in " + owner);
+                else { child.gear = ctrl; child.gearPages = gear.Substring(colon + 1).Split(',').Select(p => p.Trim()).ToArray(); }
+            }
             if (child is GGroup g)
                 foreach (var m in c.Elements()) AddChildElement(com, owner, m, g, depth);
         }

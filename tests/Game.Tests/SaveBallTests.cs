@@ -162,12 +162,17 @@ namespace Game.Tests
             Host.Commands.Sdk("skin_ready_success");
             Click("Sprite/MainUI/n22");
             Assert.Equal(2, Ui("Sprite/SaveSkin").asCom.GetController("SaveSkinCo").selectedIndex);
+            Assert.False(Ui("Sprite/SaveSkin/n110").visible); // no unlock for the skin in use
+            Do("drag 400 600 180 600"); // a swipe to the left turns the carousel to the next skin
+            Assert.Equal("600", Ui("Sprite/SaveSkin/n98").text);
+            Assert.True(Ui("Sprite/SaveSkin/n110").visible);
             Click("Sprite/SaveSkin/n95/#2");
             Assert.Equal("700", Ui("Sprite/SaveSkin/n98").text);
             Assert.Equal(0, Ui("Sprite/SaveSkin").asCom.GetController("SaveSkinCo").selectedIndex);
 
             Click("Sprite/SaveSkin/n110/#0");
             Assert.Equal("0&0&1&0&0&2&0", PlayerPrefs.GetString("SaveSkinData"));
+            Assert.False(Ui("Sprite/SaveSkin/n110").visible);
             Assert.Equal(300, PlayerPrefs.GetInt("SaveDiamondNum"));
             Assert.Equal("300", Ui("Top/Diamond/n5").text);
             Click("Sprite/SaveSkin/n111");
