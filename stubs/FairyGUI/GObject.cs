@@ -120,9 +120,13 @@ namespace FairyGUI
         public void SetPivot(float px, float py, bool asAnchor) => _pivot = new Vector2(px, py);
         public float alpha { get => _alpha; set => _alpha = Mathf.Clamp01(value); }
 
+        internal Controller gear; // a view's gear: shown only on these pages of a controller of its component
+        internal string[] gearPages;
+
+        // Its own flag and, with a gear, whether the controller is on one of the pages it shows on.
         public bool visible
         {
-            get => _visible;
+            get => _visible && (gear == null || Array.IndexOf(gearPages, gear.selectedPage) >= 0);
             set { if (_visible == value) return; _visible = value; (parent as GList)?.Relayout(); }
         }
         public bool touchable { get; set; } = true;
@@ -154,7 +158,7 @@ namespace FairyGUI
         {
             if (!onStage) return false;
             for (GObject o = this; o != null; o = o.Up)
-                if (!o._visible || o.groupRef != null && !o.groupRef.IsGroupShown()) return false;
+                if (!o.visible || o.groupRef != null && !o.groupRef.IsGroupShown()) return false;
             return true;
         }
 
@@ -301,8 +305,14 @@ namespace FairyGUI
 
         public int GetChildIndex(GObject child) => children.IndexOf(child);
 
+        // An opaque component takes touches on its empty area; a touch on the empty area of one that is not goes
+        // through to what lies below. A view file's components are opaque unless it says opaque="false"; one made
+        // in code (a layer, the root) is not.
+        internal bool opaque;
+
         // The object a finger at p (in this component's coordinates) lands on: the topmost shown, touchable child
-        // under it (searching into components), else the component itself when p is inside it; else null.
+        // under it (searching into components), else the component itself when it is opaque and p is inside it;
+        // else null.
         internal GObject HitTest(Vector2 p)
         {
             for (int i = children.Count - 1; i >= 0; i--)
@@ -312,7 +322,7 @@ namespace FairyGUI
                 var hit = c is GComponent com ? com.HitTest(p - c.xy) : c.Contains(p) ? c : null;
                 if (hit != null) return hit;
             }
-            return p.x >= 0 && p.y >= 0 && p.x < width && p.y < height ? this : null;
+            return opaque && p.x >= 0 && p.y >= 0 && p.x < width && p.y < height ? this : null;
         }
 
         public Controller GetController(string name) => controllers.Find(c => c.name == name);
