@@ -141,7 +141,7 @@ namespace Host
             {
                 string text = g.text != null ? " \"" + g.text + "\"" : "";
                 string ctrl = g is GComponent c ? string.Concat(c.Controllers.Select(k => " " + k.name + "=" + k.selectedIndex)) : "";
-                output.WriteLine(indent + (string.IsNullOrEmpty(g.name) ? "(" + g.GetType().Name + ")" : g.name) + (g.visible ? "" : " [hidden]") + text + ctrl);
+                output.WriteLine(indent + (string.IsNullOrEmpty(g.name) ? "(" + g.GetType().Name + ")" : g.name) + (g.visible && (g.group == null || g.group.IsGroupShown()) ? "" : " [hidden]") + text + ctrl);
                 if (g is GComponent com && g.visible)
                     for (int i = 0; i < com.numChildren; i++) Walk(com.GetChildAt(i), indent + "  ");
             }
