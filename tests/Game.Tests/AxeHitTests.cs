@@ -97,6 +97,18 @@ namespace Game.Tests
             Assert.Equal("关卡 3", Text("Canvas/Level"));
         });
 
+        // With the stage red packets on (the channel's lottery switch, "0" off the device), a stage from the
+        // start, the SDK's readiness of the red packet's video if given, and the throw at which one floats out.
+        static HongBaoFloat ThrowForRedPacket(bool videoReady)
+        {
+            RedpacketMain.isLottery = true;
+            Stage();
+            if (videoReady) Host.Commands.Sdk("level_continue_ready_success");
+            Random.InitState(1);
+            Throw(2.5f, -1.5f);
+            return Object.FindObjectOfType<HongBaoFloat>();
+        }
+
         [Fact]
         public void Stage_axe_sticks_in_wood_drops_off_the_wall_shatters_the_target_and_the_cleared_stage_is_won() => Sandbox.Run(() =>
         {
@@ -180,12 +192,7 @@ namespace Game.Tests
         [Fact]
         public void Floating_red_packet_gives_an_axe_back_opens_the_stage_red_packet_and_holds_the_win_until_dealt_with() => Sandbox.Run(() =>
         {
-            RedpacketMain.isLottery = true;
-            Stage();
-            Host.Commands.Sdk("level_continue_ready_success");
-            Random.InitState(1);
-            Throw(2.5f, -1.5f);
-            var hb = Object.FindObjectOfType<HongBaoFloat>();
+            var hb = ThrowForRedPacket(true);
             Assert.NotNull(hb);
             Assert.Equal(0.3f, hb.cash);
             Throw(0f, Target);
@@ -347,32 +354,15 @@ namespace Game.Tests
         [Fact]
         public void Stage_red_packet_needs_its_video_ready_and_a_table_entry_and_counts_only_when_opened()
         {
+            Sandbox.Run(() => Assert.Null(ThrowForRedPacket(false)));
             Sandbox.Run(() =>
             {
-                RedpacketMain.isLottery = true;
-                Stage();
-                Random.InitState(1);
-                Throw(2.5f, -1.5f);
-                Assert.Null(Object.FindObjectOfType<HongBaoFloat>());
-            });
-            Sandbox.Run(() =>
-            {
-                RedpacketMain.isLottery = true;
                 PlayerPrefs.SetInt("AXE_HIT_StageHongbaoGot", 1);
-                Stage();
-                Host.Commands.Sdk("level_continue_ready_success");
-                Random.InitState(1);
-                Throw(2.5f, -1.5f);
-                Assert.Null(Object.FindObjectOfType<HongBaoFloat>());
+                Assert.Null(ThrowForRedPacket(true));
             });
             Sandbox.Run(() =>
             {
-                RedpacketMain.isLottery = true;
-                Stage();
-                Host.Commands.Sdk("level_continue_ready_success");
-                Random.InitState(1);
-                Throw(2.5f, -1.5f);
-                var hb = Object.FindObjectOfType<HongBaoFloat>();
+                var hb = ThrowForRedPacket(true);
                 ThrowAt(hb.transform);
                 Engine.Seconds(1.2f);
                 Click("Top/HongbaoCashUI/btnClose");
