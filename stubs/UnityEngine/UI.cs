@@ -19,9 +19,6 @@ namespace UnityEngine.UI
         public Canvas canvas => GetComponentInParent<Canvas>();
         public RectTransform rectTransform => transform as RectTransform ?? (RectTransform)gameObject.AddComponent(typeof(RectTransform));
         public virtual bool Raycast(Vector2 sp, Camera eventCamera) => isActiveAndEnabled;
-        public void SetAllDirty() { }
-        public void SetVerticesDirty() { }
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => color.a = alpha;
 
         /// <summary>The quads this graphic draws, passed through its IMeshModifier components (mesh effects).</summary>
         public VertexHelper BuildMesh()
@@ -46,21 +43,12 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-        public bool maskable = true;
-    }
+    public abstract class MaskableGraphic : Graphic { }
 
     public class Text : MaskableGraphic
     {
         public string text = "";
         public int fontSize = 14;
-        public Font font;
-        public FontStyle fontStyle;
-        public TextAnchor alignment;
-        public bool supportRichText = true;
-        public float lineSpacing = 1f;
-        public float preferredWidth => text.Length * fontSize;
 
         // One quad a character, fontSize wide, each line fontSize lower; a line break gets an empty quad at
         // the end of its line, as the text generator gives.
@@ -79,13 +67,10 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public Sprite sprite, overrideSprite;
         public Type type;
-        public FillMethod fillMethod;
         public float fillAmount = 1f;
         public bool preserveAspect, fillClockwise = true;
-        public int fillOrigin;
         public void SetNativeSize()
         {
             if (sprite?.texture != null) rectTransform.sizeDelta = new Vector2(sprite.texture.width, sprite.texture.height);
@@ -159,20 +144,18 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         public float minValue, maxValue = 1f;
-        public bool wholeNumbers;
         float v;
         public float value
         {
             get => v;
             set
             {
-                float nv = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue);
+                float nv = Mathf.Clamp(value, minValue, maxValue);
                 if (nv == v) return;
                 v = nv;
                 onValueChanged.Invoke(v);
             }
         }
-        public float normalizedValue { get => maxValue == minValue ? 0f : (v - minValue) / (maxValue - minValue); set => this.value = minValue + value * (maxValue - minValue); }
     }
 
     public class Scrollbar : Selectable { public float value, size; }
@@ -181,22 +164,15 @@ namespace UnityEngine.UI
     {
         public RectTransform content, viewport;
         public bool horizontal = true, vertical = true;
-        public Vector2 normalizedPosition;
-        public float horizontalNormalizedPosition { get => normalizedPosition.x; set => normalizedPosition.x = value; }
-        public float verticalNormalizedPosition { get => normalizedPosition.y; set => normalizedPosition.y = value; }
         public Vector2 velocity;
-        public void StopMovement() => velocity = Vector2.zero;
     }
 
     public class InputField : Selectable
     {
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
-        public class SubmitEvent : UnityEvent<string> { }
         public class OnChangeEvent : UnityEvent<string> { }
         public OnValidateInput onValidateInput;
-        public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public int characterLimit;
         string t = "";
         public string text { get => t; set { t = value ?? ""; onValueChanged.Invoke(t); } }
         /// <summary>Typing: each character passes onValidateInput, as the field does on a device.</summary>
@@ -205,9 +181,8 @@ namespace UnityEngine.UI
             foreach (char c in s)
             {
                 char a = onValidateInput != null ? onValidateInput(t, t.Length, c) : c;
-                if (a != '\0' && (characterLimit == 0 || t.Length < characterLimit)) text = t + a;
+                if (a != '\0') text = t + a;
             }
-            onEndEdit.Invoke(t);
         }
     }
 
@@ -220,13 +195,7 @@ namespace UnityEngine.UI
     public class GridLayoutGroup : UIBehaviour { public Vector2 cellSize, spacing; }
     public class HorizontalLayoutGroup : UIBehaviour { public float spacing; }
     public class VerticalLayoutGroup : UIBehaviour { public float spacing; }
-    public class CanvasScaler : UIBehaviour
-    {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-        public ScaleMode uiScaleMode;
-        public Vector2 referenceResolution = new Vector2(800, 600);
-        public float matchWidthOrHeight;
-    }
+    public class CanvasScaler : UIBehaviour { }
     public class GraphicRaycaster : BaseRaycaster
     {
         public override Camera eventCamera => null;
@@ -247,7 +216,6 @@ namespace UnityEngine.UI
         public Vector4 tangent;
         public Color32 color;
         public Vector2 uv0, uv1, uv2, uv3;
-        public static UIVertex simpleVert => new UIVertex { color = Color.white, normal = Vector3.back, tangent = new Vector4(1, 0, 0, -1) };
     }
 
     /// <summary>Vertices and triangle indices of a UI mesh.</summary>
@@ -256,12 +224,9 @@ namespace UnityEngine.UI
         readonly List<UIVertex> verts = new List<UIVertex>();
         readonly List<int> indices = new List<int>();
         public int currentVertCount => verts.Count;
-        public int currentIndexCount => indices.Count;
         public void Clear() { verts.Clear(); indices.Clear(); }
         public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = verts[i];
         public void SetUIVertex(UIVertex vertex, int i) => verts[i] = vertex;
-        public void AddVert(UIVertex v) => verts.Add(v);
-        public void AddVert(Vector3 position, Color32 color, Vector2 uv0) => verts.Add(new UIVertex { position = position, color = color, uv0 = uv0 });
         public void AddTriangle(int a, int b, int c) { indices.Add(a); indices.Add(b); indices.Add(c); }
         public void AddUIVertexQuad(UIVertex[] quad)
         {
@@ -288,11 +253,6 @@ namespace UnityEngine.UI
             stream.Clear();
             foreach (int i in indices) stream.Add(verts[i]);
         }
-        public void FillMesh(Mesh mesh)
-        {
-            mesh.vertices = verts.Select(v => v.position).ToArray();
-            mesh.triangles = indices.ToArray();
-        }
         public void Dispose() { }
     }
 
@@ -315,8 +275,6 @@ namespace UnityEngine.EventSystems
         public static EventSystem current => FindObjectOfType<EventSystem>();
         public GameObject currentSelectedGameObject { get; private set; }
         public void SetSelectedGameObject(GameObject go) => currentSelectedGameObject = go;
-        public bool IsPointerOverGameObject() => false;
-        public bool IsPointerOverGameObject(int pointerId) => false;
     }
 
     public class BaseEventData
@@ -330,7 +288,6 @@ namespace UnityEngine.EventSystems
         public Vector2 position, delta, pressPosition;
         public int pointerId, clickCount;
         public GameObject pointerPress, pointerEnter;
-        public RaycastResult pointerCurrentRaycast;
     }
 
     public struct RaycastResult
@@ -341,7 +298,6 @@ namespace UnityEngine.EventSystems
         public int depth, sortingLayer, sortingOrder;
         public Vector3 worldPosition, worldNormal;
         public Vector2 screenPosition;
-        public bool isValid => module != null && gameObject != null;
     }
 
     public abstract class BaseRaycaster : UIBehaviour
@@ -352,11 +308,10 @@ namespace UnityEngine.EventSystems
         public virtual int renderOrderPriority => int.MinValue;
     }
 
-    public interface IEventSystemHandler { }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 }
