@@ -14,7 +14,6 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public bool raycastTarget = true;
-        public Material material;
         public int depth => canvas == null ? -1 : transform.GetSiblingIndex();
         public Canvas canvas => GetComponentInParent<Canvas>();
         public RectTransform rectTransform => transform as RectTransform ?? (RectTransform)gameObject.AddComponent(typeof(RectTransform));
@@ -43,9 +42,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
         public int fontSize = 14;
@@ -64,29 +61,19 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public Sprite sprite, overrideSprite;
-        public Type type;
+        public Sprite sprite;
         public float fillAmount = 1f;
-        public bool preserveAspect, fillClockwise = true;
         public void SetNativeSize()
         {
             if (sprite?.texture != null) rectTransform.sizeDelta = new Vector2(sprite.texture.width, sprite.texture.height);
         }
     }
 
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
-    }
-
     public class Selectable : UIBehaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
 
         // Why a tap does not reach it, as Unity's event system sees it (null when it does): it is inactive or not
         // interactable, or a CanvasGroup on it or above it, up to one that ignores its parents, does not block
@@ -131,82 +118,36 @@ namespace UnityEngine.UI
         public void Press()
         {
             if (Refusal() != null) return;
-            if (group == null || isOn) { if (group == null || group.allowSwitchOff) isOn = !isOn; return; }
+            if (group == null || isOn) { if (group == null) isOn = !isOn; return; }
             foreach (var t in FindObjectsOfType<Toggle>()) if (t != this && t.group == group) t.isOn = false;
             isOn = true;
         }
     }
 
-    public class ToggleGroup : UIBehaviour { public bool allowSwitchOff; }
+    public class ToggleGroup : UIBehaviour { }
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float> { }
-        public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue, maxValue = 1f;
+        public float maxValue = 1f;
         float v;
-        public float value
-        {
-            get => v;
-            set
-            {
-                float nv = Mathf.Clamp(value, minValue, maxValue);
-                if (nv == v) return;
-                v = nv;
-                onValueChanged.Invoke(v);
-            }
-        }
+        public float value { get => v; set => v = Mathf.Clamp(value, 0, maxValue); }
     }
-
-    public class Scrollbar : Selectable { public float value, size; }
 
     public class ScrollRect : UIBehaviour
     {
-        public RectTransform content, viewport;
-        public bool horizontal = true, vertical = true;
-        public Vector2 velocity;
+        public RectTransform content;
     }
 
     public class InputField : Selectable
     {
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
-        public class OnChangeEvent : UnityEvent<string> { }
         public OnValidateInput onValidateInput;
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-        string t = "";
-        public string text { get => t; set { t = value ?? ""; onValueChanged.Invoke(t); } }
-        /// <summary>Typing: each character passes onValidateInput, as the field does on a device.</summary>
-        public void Type(string s)
-        {
-            foreach (char c in s)
-            {
-                char a = onValidateInput != null ? onValidateInput(t, t.Length, c) : c;
-                if (a != '\0') text = t + a;
-            }
-        }
-    }
-
-    public class Mask : UIBehaviour { public bool showMaskGraphic = true; }
-    public class RectMask2D : UIBehaviour { }
-    public class Outline : BaseMeshEffect { public Color effectColor; public override void ModifyMesh(VertexHelper vh) { } }
-    public class Shadow : BaseMeshEffect { public Color effectColor; public override void ModifyMesh(VertexHelper vh) { } }
-    public class LayoutElement : UIBehaviour { public float preferredWidth, preferredHeight, minWidth, minHeight; }
-    public class ContentSizeFitter : UIBehaviour { }
-    public class GridLayoutGroup : UIBehaviour { public Vector2 cellSize, spacing; }
-    public class HorizontalLayoutGroup : UIBehaviour { public float spacing; }
-    public class VerticalLayoutGroup : UIBehaviour { public float spacing; }
-    public class CanvasScaler : UIBehaviour { }
-    public class GraphicRaycaster : BaseRaycaster
-    {
-        public override Camera eventCamera => null;
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) { }
     }
 
     public interface IMeshModifier { void ModifyMesh(VertexHelper vh); }
 
     public abstract class BaseMeshEffect : UIBehaviour, IMeshModifier
     {
-        protected Graphic graphic => GetComponent<Graphic>();
         public abstract void ModifyMesh(VertexHelper vh);
     }
 
@@ -215,7 +156,7 @@ namespace UnityEngine.UI
         public Vector3 position, normal;
         public Vector4 tangent;
         public Color32 color;
-        public Vector2 uv0, uv1, uv2, uv3;
+        public Vector2 uv0;
     }
 
     /// <summary>Vertices and triangle indices of a UI mesh.</summary>
@@ -277,17 +218,9 @@ namespace UnityEngine.EventSystems
         public void SetSelectedGameObject(GameObject go) => currentSelectedGameObject = go;
     }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position, delta, pressPosition;
-        public int pointerId, clickCount;
-        public GameObject pointerPress, pointerEnter;
+        public Vector2 position;
     }
 
     public struct RaycastResult
@@ -296,7 +229,6 @@ namespace UnityEngine.EventSystems
         public BaseRaycaster module;
         public float distance, index;
         public int depth, sortingLayer, sortingOrder;
-        public Vector3 worldPosition, worldNormal;
         public Vector2 screenPosition;
     }
 
@@ -307,11 +239,4 @@ namespace UnityEngine.EventSystems
         public virtual int sortOrderPriority => int.MinValue;
         public virtual int renderOrderPriority => int.MinValue;
     }
-
-    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
-    public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
 }
