@@ -57,12 +57,9 @@ namespace FairyGUI
     // Wraps a GameObject (a particle or spine effect) so it can sit in the UI: it becomes a child of the wrapper.
     public class GoWrapper : DisplayObject
     {
-        public GameObject wrapTarget { get; }
-
         public GoWrapper(GameObject go)
         {
             name = "GoWrapper";
-            wrapTarget = go;
             if (go) go.transform.SetParent(gameObject.transform, false);
         }
     }
@@ -95,7 +92,6 @@ namespace FairyGUI
 
         public float width { get => _width; set => SetSize(value, _height); }
         public float height { get => _height; set => SetSize(_width, value); }
-        public Vector2 size { get => new Vector2(_width, _height); set => SetSize(value.x, value.y); }
 
         public virtual void SetSize(float wv, float hv)
         {
@@ -111,13 +107,9 @@ namespace FairyGUI
         }
 
         public float rotation { get => _rotation; set => _rotation = value; }
-        public float scaleX { get => _scale.x; set => _scale.x = value; }
-        public float scaleY { get => _scale.y; set => _scale.y = value; }
         public Vector2 scale { get => _scale; set => _scale = value; }
         public void SetScale(float sx, float sy) => _scale = new Vector2(sx, sy);
-        public Vector2 pivot { get => _pivot; set => _pivot = value; }
-        public void SetPivot(float px, float py) => SetPivot(px, py, false);
-        public void SetPivot(float px, float py, bool asAnchor) => _pivot = new Vector2(px, py);
+        public void SetPivot(float px, float py) => _pivot = new Vector2(px, py);
         public float alpha { get => _alpha; set => _alpha = Mathf.Clamp01(value); }
 
         internal Controller gear; // a view's gear: shown only on these pages of a controller of its component
@@ -257,7 +249,6 @@ namespace FairyGUI
 
         public int numChildren => children.Count;
         public List<Controller> Controllers => controllers;
-        public List<Transition> Transitions => transitions;
         public ScrollPane scrollPane { get; internal set; }
 
         public GObject AddChild(GObject child) => AddChildAt(child, children.Count);
@@ -274,11 +265,10 @@ namespace FairyGUI
             return child;
         }
 
-        public GObject RemoveChild(GObject child) => RemoveChild(child, false);
-        public GObject RemoveChild(GObject child, bool dispose)
+        public GObject RemoveChild(GObject child)
         {
             int i = children.IndexOf(child);
-            if (i >= 0) RemoveChildAt(i, dispose);
+            if (i >= 0) RemoveChildAt(i);
             return child;
         }
 
@@ -292,8 +282,6 @@ namespace FairyGUI
             if (dispose) child.Dispose();
             return child;
         }
-
-        public void RemoveChildren() { for (int i = children.Count - 1; i >= 0; i--) RemoveChildAt(i, false); }
 
         public GObject GetChild(string name) => children.Find(c => c.name == name);
 
@@ -395,18 +383,12 @@ namespace FairyGUI
 
         public string name;
         public GComponent parent { get; internal set; }
-        public EventListener onChanged { get; }
 
         internal Controller(string name, IEnumerable<string> pageNames)
         {
             this.name = name;
             pages.AddRange(pageNames);
-            onChanged = new EventListener(this, "onChanged");
         }
-
-        public int pageCount => pages.Count;
-        public int previousIndex { get; private set; } = -1;
-        public string GetPageName(int i) => pages[i];
 
         public int selectedIndex
         {
@@ -415,10 +397,7 @@ namespace FairyGUI
             {
                 if (value < -1 || value >= pages.Count)
                     throw new ArgumentException("Invalid selected index " + value + " for controller '" + name + "' of " + parent + " (" + pages.Count + " pages)");
-                if (value == index) return;
-                previousIndex = index;
                 index = value;
-                onChanged.Call();
             }
         }
 
