@@ -128,9 +128,9 @@ namespace FairyGUI
 
         public virtual string text { get => null; set { } }
 
-        public EventListener onClick => _onClick ??= new EventListener(this, "onClick");
-        public EventListener onTouchBegin => _onTouchBegin ??= new EventListener(this, "onTouchBegin");
-        public EventListener onTouchEnd => _onTouchEnd ??= new EventListener(this, "onTouchEnd");
+        public EventListener onClick => _onClick ??= new EventListener(this);
+        public EventListener onTouchBegin => _onTouchBegin ??= new EventListener(this);
+        public EventListener onTouchEnd => _onTouchEnd ??= new EventListener(this);
 
         internal GObject Up => (GObject)parent ?? loaderOwner;
 
@@ -226,7 +226,7 @@ namespace FairyGUI
             for (GObject o = this; o != null && !o.isDisposed; prev = o, o = o.Up)
             {
                 if (o is GList list && prev != null && prev.parent == list) list.ClickItem(prev);
-                o._onClick?.Dispatch(null, this);
+                o._onClick?.Call();
             }
         }
 
@@ -235,7 +235,7 @@ namespace FairyGUI
 
         void Bubble(Func<GObject, EventListener> pick)
         {
-            for (GObject o = this; o != null && !o.isDisposed; o = o.Up) pick(o)?.Dispatch(null, this);
+            for (GObject o = this; o != null && !o.isDisposed; o = o.Up) pick(o)?.Call();
         }
 
         public override string ToString() => GetType().Name + " '" + name + "'";

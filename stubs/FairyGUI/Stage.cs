@@ -144,8 +144,6 @@ namespace FairyGUI
     public class EventContext
     {
         public object sender { get; internal set; }
-        public object initiator { get; internal set; }
-        public string type { get; internal set; }
         public object data;
     }
 
@@ -154,29 +152,23 @@ namespace FairyGUI
         readonly object owner;
         readonly List<Delegate> callbacks = new List<Delegate>();
 
-        public EventListener(object owner, string type) { this.owner = owner; this.type = type; }
-
-        public string type { get; }
-        public bool isEmpty => callbacks.Count == 0;
+        public EventListener(object owner) { this.owner = owner; }
 
         // Adding a callback that is already there does not add it twice.
         public void Add(EventCallback0 callback) => AddDelegate(callback);
         public void Add(EventCallback1 callback) => AddDelegate(callback);
         public void Remove(EventCallback0 callback) => callbacks.Remove(callback);
-        public void Remove(EventCallback1 callback) => callbacks.Remove(callback);
         public void Set(EventCallback0 callback) { callbacks.Clear(); AddDelegate(callback); }
-        public void Set(EventCallback1 callback) { callbacks.Clear(); AddDelegate(callback); }
         public void Clear() => callbacks.Clear();
 
         void AddDelegate(Delegate d) { if (d != null && !callbacks.Contains(d)) callbacks.Add(d); }
 
-        public bool Call() => Call(null);
-        public bool Call(object data) => Dispatch(data, owner);
+        public bool Call() => Dispatch(null);
 
-        internal bool Dispatch(object data, object initiator)
+        internal bool Dispatch(object data)
         {
             if (callbacks.Count == 0) return false;
-            var context = new EventContext { sender = owner, initiator = initiator, type = type, data = data };
+            var context = new EventContext { sender = owner, data = data };
             foreach (var d in callbacks.ToArray())
             {
                 if (d is EventCallback1 c1) c1(context);
@@ -217,9 +209,7 @@ namespace FairyGUI
             item.addedFrame = Time.frameCount;
         }
 
-        public void AddUpdate(TimerCallback callback) => Add(0, 0, callback, null);
         public void AddUpdate(TimerCallback callback, object callbackParam) => Add(0, 0, callback, callbackParam);
-        public bool Exists(TimerCallback callback) => items.Exists(i => i.callback.Equals(callback));
         public void Remove(TimerCallback callback) => items.RemoveAll(i => i.callback.Equals(callback));
 
         // Fires each timer at most once a frame; a timer added during a frame starts counting on the next one.

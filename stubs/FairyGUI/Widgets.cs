@@ -18,7 +18,7 @@ namespace FairyGUI
     public class GTextInput : GTextField
     {
         EventListener _onChanged;
-        public EventListener onChanged => _onChanged ??= new EventListener(this, "onChanged");
+        public EventListener onChanged => _onChanged ??= new EventListener(this);
 
         // What typing does: the text changes, then onChanged fires.
         public void SimulateInput(string value)
@@ -99,7 +99,7 @@ namespace FairyGUI
         bool _playing = true, ended;
         EventListener _onPlayEnd;
 
-        public EventListener onPlayEnd => _onPlayEnd ??= new EventListener(this, "onPlayEnd");
+        public EventListener onPlayEnd => _onPlayEnd ??= new EventListener(this);
         public int frame { get; set; }
 
         public bool playing
@@ -199,8 +199,8 @@ namespace FairyGUI
 
         internal ScrollPane(GList owner) { this.owner = owner; }
 
-        public EventListener onScroll => _onScroll ??= new EventListener(this, "onScroll");
-        public EventListener onScrollEnd => _onScrollEnd ??= new EventListener(this, "onScrollEnd");
+        public EventListener onScroll => _onScroll ??= new EventListener(this);
+        public EventListener onScrollEnd => _onScrollEnd ??= new EventListener(this);
         public float viewWidth => owner.viewWidth;
         public float viewHeight => owner.viewHeight;
         public float posX { get => _posX; set => SetPos(value, _posY); }
@@ -246,7 +246,7 @@ namespace FairyGUI
         internal UIPackage package;
         internal float contentWidth, contentHeight;
 
-        public EventListener onClickItem => _onClickItem ??= new EventListener(this, "onClickItem");
+        public EventListener onClickItem => _onClickItem ??= new EventListener(this);
         public Margin margin { get => _margin; set { _margin = value; Relayout(); } }
         public bool foldInvisibleItems { get => _fold; set { _fold = value; Relayout(); } }
         public int selectedIndex { get; set; } = -1;
@@ -381,7 +381,7 @@ namespace FairyGUI
             for (int i = 0; i < numChildren; i++)
                 if (GetChildAt(i) is GButton b) b.selected = b == item;
             if (scrollItemToViewOnClick) ScrollIntoView(item);
-            _onClickItem?.Dispatch(item, item);
+            _onClickItem?.Dispatch(item);
         }
 
         public override void Dispose()
