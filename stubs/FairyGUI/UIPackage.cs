@@ -34,11 +34,10 @@ namespace FairyGUI
         readonly Dictionary<string, XElement> items = new Dictionary<string, XElement>();
 
         public string name { get; }
-        public string assetPath { get; }
 
-        UIPackage(string name, string assetPath, XElement root)
+        UIPackage(string name, XElement root)
         {
-            this.name = name; this.assetPath = assetPath;
+            this.name = name;
             foreach (var e in root.Elements())
                 if (e.Attribute("name")?.Value is string n && !items.ContainsKey(n)) items[n] = e;
         }
@@ -56,7 +55,7 @@ namespace FairyGUI
             try { root = XDocument.Parse(asset.text).Root; }
             catch (XmlException ex) { Debug.LogError("FairyGUI: bad package file '" + assetPath + "': " + ex.Message); return null; }
             string name = root.Attribute("name")?.Value ?? System.IO.Path.GetFileName(assetPath);
-            if (!byName.TryGetValue(name, out var pkg)) byName[name] = pkg = new UIPackage(name, assetPath, root);
+            if (!byName.TryGetValue(name, out var pkg)) byName[name] = pkg = new UIPackage(name, root);
             byPath[assetPath] = pkg;
             return pkg;
         }
@@ -259,8 +258,6 @@ namespace FairyGUI.Utils
         }
 
         public string GetAttribute(string attrName) => attributes.TryGetValue(attrName, out var v) ? v : null;
-        public string GetAttribute(string attrName, string defValue) => GetAttribute(attrName) ?? defValue;
-        public List<XML> Elements() => new List<XML>(children);
         public List<XML> Elements(string selector) => children.FindAll(c => c.name == selector);
     }
 }
