@@ -272,14 +272,12 @@ namespace FairyGUI
             return child;
         }
 
-        public GObject RemoveChildAt(int index) => RemoveChildAt(index, false);
-        public virtual GObject RemoveChildAt(int index, bool dispose)
+        public virtual GObject RemoveChildAt(int index)
         {
             if (index < 0 || index >= children.Count) throw new ArgumentOutOfRangeException(nameof(index), "Invalid child index");
             var child = children[index];
             children.RemoveAt(index);
             child.parent = null;
-            if (dispose) child.Dispose();
             return child;
         }
 

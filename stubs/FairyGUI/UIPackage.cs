@@ -11,7 +11,7 @@
 //       <list name="list" item="item" layout="row"/>    element's own attributes and children are applied
 //     </component>
 //   </package>
-// Attributes: name text title visible touchable grayed x y width height url value max item layout mode selected
+// Attributes: name text title visible touchable grayed x y width height url value item layout mode selected
 // opaque (a component's empty area takes touches unless opaque="false"), gear="c1:0,3" (a child shown only on
 // those pages of its component's controller c1);
 // controller pages = a count or comma-separated page names (default 2), selected = first page; transition
@@ -183,7 +183,6 @@ namespace FairyGUI
                     case "title": if (obj is GLabel l) l.title = v; break;
                     case "url": if (obj is GLoader ld) ld.url = v; break;
                     case "value": if (obj is GProgressBar p) p.value = F(v); break;
-                    case "max": if (obj is GProgressBar pm) pm.max = F(v); break;
                     case "mode": if (obj is GButton bm) bm.checkMode = v == "check"; break;
                     case "selected": if (obj is GButton bs) bs.selected = B(v); break;
                     case "item": if (obj is GList li) li.defaultItem = NormalizeURL(v, this); break;

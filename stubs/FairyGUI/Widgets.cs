@@ -19,13 +19,6 @@ namespace FairyGUI
     {
         EventListener _onChanged;
         public EventListener onChanged => _onChanged ??= new EventListener(this);
-
-        // What typing does: the text changes, then onChanged fires.
-        public void SimulateInput(string value)
-        {
-            text = value;
-            _onChanged?.Call();
-        }
     }
 
     // A component whose title mirrors its "title" child when it has one.
@@ -49,8 +42,6 @@ namespace FairyGUI
 
     public class GProgressBar : GComponent
     {
-        public double max = 100;
-        public double min;
         public double value { get; set; }
 
         public GTweener TweenValue(double endValue, float duration)
@@ -64,15 +55,12 @@ namespace FairyGUI
     {
         public NTexture(Texture texture) { nativeTexture = texture; }
         public Texture nativeTexture { get; }
-        public int width => nativeTexture ? nativeTexture.width : 0;
-        public int height => nativeTexture ? nativeTexture.height : 0;
     }
 
     public class GImage : GObject
     {
         public NTexture texture { get; set; }
         public float fillAmount { get; set; } = 1f;
-        public Color color { get; set; } = Color.white;
     }
 
     public class GGraph : GObject
@@ -201,8 +189,6 @@ namespace FairyGUI
 
         public EventListener onScroll => _onScroll ??= new EventListener(this);
         public EventListener onScrollEnd => _onScrollEnd ??= new EventListener(this);
-        public float viewWidth => owner.viewWidth;
-        public float viewHeight => owner.viewHeight;
         public float posX { get => _posX; set => SetPos(value, _posY); }
         public float posY { get => _posY; set => SetPos(_posX, value); }
 
@@ -242,19 +228,17 @@ namespace FairyGUI
         public string defaultItem;
         public ListItemRenderer itemRenderer;
         internal bool horizontal;
-        internal bool isVirtual, isLoop;
+        internal bool isLoop;
         internal UIPackage package;
         internal float contentWidth, contentHeight;
 
         public EventListener onClickItem => _onClickItem ??= new EventListener(this);
         public Margin margin { get => _margin; set { _margin = value; Relayout(); } }
         public bool foldInvisibleItems { get => _fold; set { _fold = value; Relayout(); } }
-        public int selectedIndex { get; set; } = -1;
         public float viewWidth => Math.Max(0, width - _margin.left - _margin.right);
         public float viewHeight => Math.Max(0, height - _margin.top - _margin.bottom);
 
-        public void SetVirtual() => isVirtual = true;
-        public void SetVirtualAndLoop() { isVirtual = true; isLoop = true; }
+        public void SetVirtualAndLoop() => isLoop = true;
 
         // Setting it adds items from the pool or returns the extra ones so there are exactly n, then renders each.
         public int numItems
@@ -293,16 +277,13 @@ namespace FairyGUI
             stack.Push(obj);
         }
 
-        public GObject AddItemFromPool() => AddItemFromPool(null);
-        public GObject AddItemFromPool(string url)
+        public GObject AddItemFromPool()
         {
-            var obj = GetFromPool(url);
+            var obj = GetFromPool(null);
             return obj == null ? null : AddChild(obj);
         }
 
-        public void RemoveChildToPool(GObject child) { RemoveChild(child); ReturnToPool(child); }
         public void RemoveChildToPoolAt(int index) { var c = RemoveChildAt(index); ReturnToPool(c); }
-        public void RemoveChildrenToPool() { while (numChildren > 0) RemoveChildToPoolAt(numChildren - 1); }
 
         public override GObject AddChildAt(GObject child, int index)
         {
@@ -311,10 +292,9 @@ namespace FairyGUI
             return child;
         }
 
-        public override GObject RemoveChildAt(int index, bool dispose)
+        public override GObject RemoveChildAt(int index)
         {
-            var c = base.RemoveChildAt(index, dispose);
-            if (selectedIndex >= numChildren) selectedIndex = -1;
+            var c = base.RemoveChildAt(index);
             Relayout();
             return c;
         }
@@ -350,9 +330,8 @@ namespace FairyGUI
         }
 
         // Scrolls so the item starts the view (a looping list wraps the index around).
-        public void ScrollToView(int index) => ScrollToView(index, false, false);
-        public void ScrollToView(int index, bool ani) => ScrollToView(index, ani, false);
-        public void ScrollToView(int index, bool ani, bool setFirst)
+        public void ScrollToView(int index) => ScrollToView(index, false);
+        public void ScrollToView(int index, bool ani)
         {
             if (numChildren == 0) return;
             if (isLoop) index = ((index % numChildren) + numChildren) % numChildren;
@@ -360,8 +339,6 @@ namespace FairyGUI
             if (horizontal) scrollPane.SetPos(c.x - _margin.left, scrollPane.posY);
             else scrollPane.SetPos(scrollPane.posX, c.y - _margin.top);
         }
-
-        public bool scrollItemToViewOnClick = true;
 
         // Scrolls the least that shows the whole item: to its start when it begins before the view, so its end
         // meets the view's end when it ends after it.
@@ -373,14 +350,13 @@ namespace FairyGUI
             if (horizontal) scrollPane.SetPos(to, scrollPane.posY); else scrollPane.SetPos(scrollPane.posX, to);
         }
 
-        // A tap on an item: it becomes the selected one (a button item is selected) and is scrolled into view
-        // (scrollItemToViewOnClick), then onClickItem with the item.
+        // A tap on an item: a button item becomes the selected one and the item is scrolled into view, then
+        // onClickItem with the item.
         internal void ClickItem(GObject item)
         {
-            selectedIndex = GetChildIndex(item);
             for (int i = 0; i < numChildren; i++)
                 if (GetChildAt(i) is GButton b) b.selected = b == item;
-            if (scrollItemToViewOnClick) ScrollIntoView(item);
+            ScrollIntoView(item);
             _onClickItem?.Dispatch(item);
         }
 
