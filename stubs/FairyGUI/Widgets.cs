@@ -53,8 +53,7 @@ namespace FairyGUI
 
     public class NTexture
     {
-        public NTexture(Texture texture) { nativeTexture = texture; }
-        public Texture nativeTexture { get; }
+        public NTexture(Texture texture) { }
     }
 
     public class GImage : GObject
