@@ -11,7 +11,7 @@
 //       <list name="list" item="item" layout="row"/>    element's own attributes and children are applied
 //     </component>
 //   </package>
-// Attributes: name text title visible touchable grayed x y width height url value max item layout mode selected
+// Attributes: name text title visible touchable grayed x y width height url value item layout mode selected
 // opaque (a component's empty area takes touches unless opaque="false"), gear="c1:0,3" (a child shown only on
 // those pages of its component's controller c1);
 // controller pages = a count or comma-separated page names (default 2), selected = first page; transition
@@ -34,11 +34,10 @@ namespace FairyGUI
         readonly Dictionary<string, XElement> items = new Dictionary<string, XElement>();
 
         public string name { get; }
-        public string assetPath { get; }
 
-        UIPackage(string name, string assetPath, XElement root)
+        UIPackage(string name, XElement root)
         {
-            this.name = name; this.assetPath = assetPath;
+            this.name = name;
             foreach (var e in root.Elements())
                 if (e.Attribute("name")?.Value is string n && !items.ContainsKey(n)) items[n] = e;
         }
@@ -56,7 +55,7 @@ namespace FairyGUI
             try { root = XDocument.Parse(asset.text).Root; }
             catch (XmlException ex) { Debug.LogError("FairyGUI: bad package file '" + assetPath + "': " + ex.Message); return null; }
             string name = root.Attribute("name")?.Value ?? System.IO.Path.GetFileName(assetPath);
-            if (!byName.TryGetValue(name, out var pkg)) byName[name] = pkg = new UIPackage(name, assetPath, root);
+            if (!byName.TryGetValue(name, out var pkg)) byName[name] = pkg = new UIPackage(name, root);
             byPath[assetPath] = pkg;
             return pkg;
         }
@@ -184,7 +183,6 @@ namespace FairyGUI
                     case "title": if (obj is GLabel l) l.title = v; break;
                     case "url": if (obj is GLoader ld) ld.url = v; break;
                     case "value": if (obj is GProgressBar p) p.value = F(v); break;
-                    case "max": if (obj is GProgressBar pm) pm.max = F(v); break;
                     case "mode": if (obj is GButton bm) bm.checkMode = v == "check"; break;
                     case "selected": if (obj is GButton bs) bs.selected = B(v); break;
                     case "item": if (obj is GList li) li.defaultItem = NormalizeURL(v, this); break;
@@ -259,8 +257,6 @@ namespace FairyGUI.Utils
         }
 
         public string GetAttribute(string attrName) => attributes.TryGetValue(attrName, out var v) ? v : null;
-        public string GetAttribute(string attrName, string defValue) => GetAttribute(attrName) ?? defValue;
-        public List<XML> Elements() => new List<XML>(children);
         public List<XML> Elements(string selector) => children.FindAll(c => c.name == selector);
     }
 }
