@@ -20,31 +20,18 @@ namespace UnityEngine
         public override string ToString() => text;
     }
 
-    public enum TextureFormat { ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
 
     public class Texture : Object
     {
         public virtual int width { get; set; } = 1;
         public virtual int height { get; set; } = 1;
-        public FilterMode filterMode;
-        public TextureWrapMode wrapMode;
     }
 
     public class Texture2D : Texture
     {
         Color[] pixels;
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
-        public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-        public void SetPixel(int x, int y, Color c) => pixels[y * width + x] = c;
-        public Color[] GetPixels() => (Color[])pixels.Clone();
-        public void SetPixels(Color[] colors) => pixels = (Color[])colors.Clone();
-        public void Apply() { }
         public bool LoadImage(byte[] data) => data != null && data.Length > 0;
-        public byte[] EncodeToPNG() => new byte[0];
-        public void ReadPixels(Rect source, int destX, int destY) { }
     }
 
     public class RenderTexture : Texture
@@ -74,18 +61,6 @@ namespace UnityEngine
     {
         public Vector3[] vertices = new Vector3[0];
         public int[] triangles = new int[0];
-        public Vector2[] uv = new Vector2[0];
-        public Color[] colors = new Color[0];
-        public Bounds bounds;
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
-        public void RecalculateNormals() { }
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = default; return; }
-            var b = new Bounds(vertices[0], Vector3.zero);
-            foreach (var v in vertices) b.Encapsulate(v);
-            bounds = b;
-        }
     }
 
     public class Material : Object
@@ -96,8 +71,6 @@ namespace UnityEngine
         public Shader shader;
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => props.TryGetValue("_MainTex_ST", out var v) ? (Vector2)v : Vector2.zero; set => props["_MainTex_ST"] = value; }
-        public int renderQueue;
         public void SetColor(string name, Color c) => props[name] = c;
         public Color GetColor(string name) => props.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
         public void SetFloat(string name, float f) => props[name] = f;
@@ -105,10 +78,6 @@ namespace UnityEngine
         public void SetInt(string name, int i) => props[name] = (float)i;
         public void SetTexture(string name, Texture t) => props[name] = t;
         public Texture GetTexture(string name) => props.TryGetValue(name, out var v) ? v as Texture : null;
-        public void SetVector(string name, Vector4 v) => props[name] = v;
-        public bool HasProperty(string name) => true;
-        public void EnableKeyword(string k) { }
-        public void DisableKeyword(string k) { }
     }
 
     public class ResourceRequest : AsyncOperation
@@ -175,7 +144,6 @@ namespace UnityEngine
             return o;
         }
 
-        public static AsyncOperation UnloadUnusedAssets() => AsyncOperation.Done();
         internal static void Reset() { cache.Clear(); }
     }
 
@@ -198,22 +166,12 @@ namespace UnityEngine
             loaded.Add(bundle);
             return bundle;
         }
-        public static AssetBundle LoadFromMemory(byte[] binary) => binary == null ? null : new AssetBundle { fileName = "memory", name = "memory" };
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest(LoadFromFile(path));
 
         public Object LoadAsset(string name) => LoadAsset(name, typeof(GameObject));
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
         public Object LoadAsset(string name, Type type)
             => Resources.IsRegistered(fileName + "/" + name) ? Resources.Load(fileName + "/" + name, type) : Resources.Load(name, type);
-        public string[] GetAllScenePaths() => SceneManagement.SceneManager.ScenesOfBundle(fileName);
         public void Unload(bool unloadAllLoadedObjects) { loaded.Remove(this); destroyed = true; }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in loaded.ToArray()) b.Unload(unloadAllObjects); }
-    }
-
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        public AssetBundle assetBundle { get; }
-        internal AssetBundleCreateRequest(AssetBundle b) { assetBundle = b; MarkDone(); }
     }
 
     public class AsyncOperation : YieldInstruction
@@ -221,9 +179,6 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation = true;
-        public int priority;
-        public event Action<AsyncOperation> completed;
-        internal void MarkDone() { progress = 1f; isDone = true; completed?.Invoke(this); }
-        internal static AsyncOperation Done() { var op = new AsyncOperation(); op.MarkDone(); return op; }
+        internal void MarkDone() { progress = 1f; isDone = true; }
     }
 }

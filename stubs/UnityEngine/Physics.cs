@@ -96,13 +96,8 @@ namespace UnityEngine
 
     public class MeshCollider : Collider
     {
-        public Mesh sharedMesh;
         public bool convex;
-        internal override Bounds WorldBounds()
-        {
-            Mesh m = sharedMesh ?? GetComponent<MeshFilter>()?.sharedMesh;
-            return m != null && m.vertices.Length > 0 ? BoxBounds(transform, m.bounds.center, m.bounds.size) : BoxBounds(transform, Vector3.zero, Vector3.one);
-        }
+        internal override Bounds WorldBounds() => BoxBounds(transform, Vector3.zero, Vector3.one);
     }
 
     public class Rigidbody : Component

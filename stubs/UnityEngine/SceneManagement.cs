@@ -55,7 +55,6 @@ namespace UnityEngine.SceneManagement
             scenes.Add(new Def { Path = path, BuildIndex = buildIndex, Build = build, Bundle = bundle });
         }
         internal static void Reset() { scenes.Clear(); active = pending = null; asyncOps.Clear(); AssetBundle.loaded.Clear(); Resources.Reset(); }
-        internal static string[] ScenesOfBundle(string bundle) => scenes.Where(s => s.Bundle == bundle).Select(s => s.Path).ToArray();
 
         static bool Matches(Def d, string name) => d.Path == name || d.Name == name || d.Path == name + ".unity";
         static Def Resolve(string name)

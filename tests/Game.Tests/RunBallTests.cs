@@ -269,7 +269,7 @@ namespace Game.Tests
             Assert.Equal(1, shop.GetController("c1").selectedIndex);
             Commands.Click("Sprite/SkinUI/selectBtn");
             Assert.Equal(2, shop.GetController("c1").selectedIndex);
-            Assert.Equal("skin_1", Ball.transform.Find("GameObject/Sphere").GetComponent<MeshRenderer>().material.GetTexture("_MainTex").name);
+            Assert.Equal("skin_1", Ball.transform.Find("GameObject/Sphere").GetComponent<MeshRenderer>().material.mainTexture.name);
 
             Do("drag 200 600 456 600 5"); // two items back: the list loops round to skin 21
             Assert.Equal("4500", Ui("Sprite/SkinUI/buyItem/txt").text);
