@@ -34,12 +34,6 @@ namespace UnityEngine
         public bool LoadImage(byte[] data) => data != null && data.Length > 0;
     }
 
-    public class RenderTexture : Texture
-    {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-        public static RenderTexture active;
-    }
-
     public class Sprite : Object
     {
         public Texture2D texture { get; internal set; }
