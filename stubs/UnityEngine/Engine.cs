@@ -373,7 +373,6 @@ namespace UnityEngine
             {
                 foreach (var mb in ActiveBehaviours()) if (mb.isActiveAndEnabled) Call(mb, "FixedUpdate");
                 Physics.Simulate(Time.fixedDeltaTime);
-                ResumeCoroutines(Coroutine.Wait.FixedUpdate);
             }
             foreach (var mb in ActiveBehaviours()) if (mb.isActiveAndEnabled && mb.started) Call(mb, "Update");
             ResumeCoroutines(Coroutine.Wait.Update);
@@ -424,7 +423,7 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Update, FixedUpdate, EndOfFrame }
+        internal enum Wait { Update, EndOfFrame }
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator root;
         internal readonly string methodName;
@@ -446,7 +445,6 @@ namespace UnityEngine
         {
             switch (current)
             {
-                case WaitForFixedUpdate _: return phase == Wait.FixedUpdate;
                 case WaitForEndOfFrame _: return phase == Wait.EndOfFrame;
                 default:
                     if (phase != Wait.Update || Time.frameCount < readyFrame) return false;
@@ -489,7 +487,6 @@ namespace UnityEngine
 
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -498,16 +495,4 @@ namespace UnityEngine
         public void Reset() { }
     }
     public sealed class WaitForSecondsRealtime : YieldInstruction { internal readonly float seconds; public WaitForSecondsRealtime(float time) { seconds = time; } }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
 }

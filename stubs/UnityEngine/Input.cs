@@ -9,11 +9,9 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -33,8 +31,6 @@ namespace UnityEngine
         public static bool multiTouchEnabled = true;
         public static Vector3 mousePosition { get; private set; }
         public static Vector3 acceleration => Vector3.zero;
-        public static bool touchSupported => true;
-        public static bool anyKeyDown => keyDown != KeyCode.None || GetMouseButtonDown(0);
 
         /// <summary>The host's way in: each queued state is one frame.</summary>
         public static void Enqueue(State s) => queue.Enqueue(s);
@@ -62,9 +58,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && finger.HasValue && !lastFinger.HasValue;
         public static bool GetMouseButtonUp(int button) => button == 0 && !finger.HasValue && lastFinger.HasValue;
         public static bool GetKeyDown(KeyCode key) => keyDown == key;
-        public static bool GetKey(KeyCode key) => keyDown == key;
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool GetKeyDown(string name) => keyDown.ToString().ToLowerInvariant() == name.ToLowerInvariant();
         /// <summary>"Mouse X"/"Mouse Y": the pointer's movement since the last frame in pixels times 0.1, the default
         /// sensitivity of Unity's Input Manager for these axes.</summary>
         public static float GetAxis(string axis)
@@ -72,17 +65,15 @@ namespace UnityEngine
             Vector2 d = (Vector2)mousePosition - lastPosition;
             return axis == "Mouse X" ? d.x * 0.1f : axis == "Mouse Y" ? d.y * 0.1f : 0f;
         }
-        public static float GetAxisRaw(string axis) => GetAxis(axis);
 
         public static int touchCount => finger.HasValue || lastFinger.HasValue ? 1 : 0;
-        public static Touch[] touches => touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) };
         public static Touch GetTouch(int index)
         {
             if (touchCount == 0) throw new System.ArgumentException("Index out of bounds.");
             var phase = !lastFinger.HasValue ? TouchPhase.Began : !finger.HasValue ? TouchPhase.Ended
                 : finger.Value == lastFinger.Value ? TouchPhase.Stationary : TouchPhase.Moved;
             Vector2 pos = finger ?? lastFinger.Value;
-            return new Touch { fingerId = 0, position = pos, deltaPosition = lastFinger.HasValue ? pos - lastFinger.Value : Vector2.zero, phase = phase, tapCount = 1 };
+            return new Touch { position = pos, deltaPosition = lastFinger.HasValue ? pos - lastFinger.Value : Vector2.zero, phase = phase };
         }
     }
 }
