@@ -21,11 +21,6 @@ namespace UnityEngine
             using var doc = JsonDocument.Parse(json);
             return Read(doc.RootElement, type);
         }
-        public static void FromJsonOverwrite(string json, object target)
-        {
-            using var doc = JsonDocument.Parse(json);
-            Fill(doc.RootElement, target);
-        }
 
         static IEnumerable<FieldInfo> Fields(Type t)
             => t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
@@ -62,8 +57,7 @@ namespace UnityEngine
             return o;
         }
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             var sb = new StringBuilder();
             Write(sb, obj);
@@ -97,16 +91,13 @@ namespace UnityEngine
         }
     }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) => default;
         public T Get<T>(string fieldName) => default;
         public T GetStatic<T>(string fieldName) => default;
-        public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) => default;
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
@@ -122,27 +113,18 @@ namespace UnityEngine.AI
 {
     public class NavMeshAgent : Behaviour, ITicking
     {
-        public float speed = 3.5f, angularSpeed = 120f, acceleration = 8f, stoppingDistance, radius = 0.5f, height = 2f;
-        public bool isStopped, updatePosition = true, updateRotation = true, autoBraking = true;
+        public float speed = 3.5f, angularSpeed = 120f;
+        public bool isStopped, updatePosition = true;
         Vector3? target;
         public Vector3 destination { get => target ?? transform.position; set => target = value; }
-        public bool SetDestination(Vector3 p) { target = p; return true; }
-        public bool hasPath => target.HasValue;
-        public float remainingDistance => target.HasValue ? Vector3.Distance(transform.position, target.Value) : 0f;
-        public Vector3 velocity { get; private set; }
-        public void Warp(Vector3 p) => transform.position = p;
-        public void ResetPath() => target = null;
 
         void ITicking.Tick(float dt)
         {
-            velocity = Vector3.zero;
             if (!isActiveAndEnabled || isStopped || !target.HasValue || !updatePosition) return;
             Vector3 p = transform.position, to = target.Value;
             to.y = p.y;
-            if (Vector3.Distance(p, to) <= stoppingDistance) return;
             Vector3 next = Vector3.MoveTowards(p, to, speed * dt);
-            velocity = (next - p) / dt;
-            if (updateRotation && (to - p).sqrMagnitude > 1E-6f) transform.rotation = Quaternion.LookRotation(to - p);
+            if ((to - p).sqrMagnitude > 1E-6f) transform.rotation = Quaternion.LookRotation(to - p);
             transform.position = next;
         }
     }
