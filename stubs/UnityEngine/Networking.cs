@@ -118,30 +118,23 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
         public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value ?? ""))));
     }
 
     public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly byte[] body;
-        public WWW(string url) : this(url, (byte[])null) { }
-        public WWW(string url, WWWForm form) : this(url, form?.data) { }
-        public WWW(string url, byte[] postData)
+        public WWW(string url)
         {
             this.url = url;
-            var r = NetworkStandIn.Send(postData == null ? "GET" : "POST", url, postData, "application/x-www-form-urlencoded", 0);
+            var r = NetworkStandIn.Send("GET", url, null, null, 0);
             body = r.body;
             error = r.error;
-            responseHeaders = r.headers;
         }
         public string url { get; }
         public string error { get; }
         public bool isDone => true;
-        public float progress => 1f;
-        public Dictionary<string, string> responseHeaders { get; }
         public string text => Encoding.UTF8.GetString(body);
-        public byte[] bytes => body;
         public AssetBundle assetBundle => url.StartsWith("file://") ? AssetBundle.LoadFromFile(new Uri(url).LocalPath) : null;
         public override bool keepWaiting => false;
         public void Dispose() { }
@@ -150,57 +143,41 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-    public class DownloadHandler : IDisposable
+    public class DownloadHandler
     {
         internal byte[] bytes = new byte[0];
         public byte[] data => bytes;
         public string text => Encoding.UTF8.GetString(bytes);
-        public bool isDone { get; internal set; }
-        public void Dispose() { }
     }
     public class DownloadHandlerBuffer : DownloadHandler { }
     public class DownloadHandlerAssetBundle : DownloadHandler
     {
         internal string url;
         public AssetBundle assetBundle => bytes.Length > 0 && url.StartsWith("file://") ? AssetBundle.LoadFromFile(new Uri(url).LocalPath) : null;
-        public static AssetBundle GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerAssetBundle)?.assetBundle;
     }
-    public class UploadHandler : IDisposable
+    public class UploadHandler
     {
         internal byte[] bytes;
         public string contentType;
-        public byte[] data => bytes;
-        public void Dispose() { }
     }
     public class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { bytes = data; } }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-    }
+    public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
     public class UnityWebRequest : IDisposable
     {
-        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST";
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
         public string url, method = "GET";
         public int timeout;
         public DownloadHandler downloadHandler;
         public UploadHandler uploadHandler;
-        readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>();
         Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public bool isDone { get; private set; }
         public bool isNetworkError => isDone && responseCode == 0 && error != null;
         public bool isHttpError => responseCode >= 400;
-        public Result result => !isDone ? Result.InProgress : isNetworkError ? Result.ConnectionError : isHttpError ? Result.ProtocolError : Result.Success;
-        public float downloadProgress => isDone ? 1f : 0f;
-        public ulong downloadedBytes => (ulong)(downloadHandler?.bytes.Length ?? 0);
 
-        public UnityWebRequest() { }
         public UnityWebRequest(string url) { this.url = url; }
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler d, UploadHandler u) { this.url = url; this.method = method; downloadHandler = d; uploadHandler = u; }
 
         public static UnityWebRequest Get(string url) => new UnityWebRequest(url, "GET", new DownloadHandlerBuffer(), null);
@@ -212,34 +189,26 @@ namespace UnityEngine.Networking
             foreach (var f in formFields) form.AddField(f.Key, f.Value);
             return Post(url, form);
         }
-        public static UnityWebRequest Post(string url, string postData)
-            => new UnityWebRequest(url, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? "")) { contentType = "application/x-www-form-urlencoded" });
 
-        public void SetRequestHeader(string name, string value) => requestHeaders[name] = value;
         public string GetResponseHeader(string name) => responseHeaders.TryGetValue(name, out var v) ? v : null;
-        public Dictionary<string, string> GetResponseHeaders() => responseHeaders;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            requestHeaders.TryGetValue("Content-Type", out var ct);
-            var r = NetworkStandIn.Send(method, url, uploadHandler?.bytes, ct ?? uploadHandler?.contentType, timeout);
+            var r = NetworkStandIn.Send(method, url, uploadHandler?.bytes, uploadHandler?.contentType, timeout);
             responseCode = r.code;
             responseHeaders = r.headers;
             error = r.error;
-            if (downloadHandler != null) { downloadHandler.bytes = r.body; downloadHandler.isDone = true; }
+            if (downloadHandler != null) downloadHandler.bytes = r.body;
             isDone = true;
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var op = new UnityWebRequestAsyncOperation();
             op.MarkDone();
             return op;
         }
-        public UnityWebRequestAsyncOperation Send() => SendWebRequest();
-        public void Abort() { }
         public void Dispose() { }
     }
 
     public static class UnityWebRequestAssetBundle
     {
         public static UnityWebRequest GetAssetBundle(string uri) => new UnityWebRequest(uri, "GET", new DownloadHandlerAssetBundle { url = uri }, null);
-        public static UnityWebRequest GetAssetBundle(string uri, uint crc) => GetAssetBundle(uri);
     }
 }
