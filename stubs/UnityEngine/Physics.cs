@@ -11,8 +11,6 @@ namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
     [System.Flags]
     public enum RigidbodyConstraints
     {
@@ -20,20 +18,15 @@ namespace UnityEngine
         FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
     }
 
-    public class PhysicMaterial : Object
-    {
-        public float bounciness, dynamicFriction, staticFriction;
-    }
+    public class PhysicMaterial : Object { }
 
     public abstract class Collider : Component
     {
         bool enabledFlag = true;
         public bool enabled { get => enabledFlag; set => enabledFlag = value; }
         public bool isTrigger;
-        public PhysicMaterial material, sharedMaterial;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal bool Live => !destroyed && enabledFlag && gameObject.activeInHierarchy;
-        public Bounds bounds => WorldBounds();
         internal abstract Bounds WorldBounds();
         internal virtual bool IsSphere(out Vector3 center, out float radius) { center = default; radius = 0; return false; }
 
@@ -46,7 +39,6 @@ namespace UnityEngine
             return b;
         }
 
-        public Vector3 ClosestPoint(Vector3 p) => WorldBounds().ClosestPoint(p);
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = default;
@@ -103,14 +95,10 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f;
-        public bool useGravity = true, isKinematic, freezeRotation, detectCollisions = true;
+        public float mass = 1f, drag;
+        public bool useGravity = true, isKinematic, freezeRotation;
         public RigidbodyConstraints constraints;
-        public RigidbodyInterpolation interpolation;
-        public CollisionDetectionMode collisionDetectionMode;
         bool sleeping;
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -125,8 +113,6 @@ namespace UnityEngine
                 case ForceMode.VelocityChange: velocity += force; break;
             }
         }
-        public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += torque * (mode == ForceMode.Force ? Time.fixedDeltaTime / mass : 1f); }
         public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddTorque(new Vector3(x, y, z), mode);
         /// <summary>A push away from the blast, falling off linearly to nothing at the radius (0 radius: no falloff).</summary>
@@ -141,7 +127,6 @@ namespace UnityEngine
             AddForce((dist > 1E-5f ? d / dist : Vector3.up) * explosionForce * scale, mode);
         }
         public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion r) => transform.rotation = r;
         public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
         public void WakeUp() => sleeping = false;
         public bool IsSleeping() => sleeping;
@@ -163,9 +148,6 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
     }
 
     public class Collision
@@ -173,32 +155,24 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
-        public Vector3 relativeVelocity { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
-        public ContactPoint GetContact(int index) => contacts[index];
-        public int contactCount => contacts.Length;
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public struct LayerMask
     {
         int mask;
-        public int value { get => mask; set => mask = value; }
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int i) => new LayerMask { mask = i };
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
         public static int NameToLayer(string name) => System.Array.IndexOf(names, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
         public static int GetMask(params string[] layerNames) { int m = 0; foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
     }
 
@@ -259,15 +233,12 @@ namespace UnityEngine
                 if (Inside(c, origin) || !Intersect(c, ray, maxDistance, out float d) || d >= best) continue;
                 best = d;
                 Vector3 p = ray.GetPoint(d);
-                hitInfo = new RaycastHit { collider = c, distance = d, point = p, normal = -ray.direction };
+                hitInfo = new RaycastHit { collider = c, distance = d, point = p };
             }
             return best < float.MaxValue;
         }
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
             => Raycast(origin, direction, out _, maxDistance, layerMask);
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-            => All(layerMask, QueryTriggerInteraction.UseGlobal).Select(c => !Inside(c, ray.origin) && Intersect(c, ray, maxDistance, out float d)
-                ? new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) } : default).Where(h => h.collider != null).ToArray();
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
             => All(layerMask, q).Where(c => c.IsSphere(out var cc, out var r) ? (cc - position).magnitude <= r + radius
@@ -366,8 +337,7 @@ namespace UnityEngine
                 arg = new Collision
                 {
                     collider = other,
-                    relativeVelocity = (other.attachedRigidbody?.velocity ?? Vector3.zero) - (self.attachedRigidbody?.velocity ?? Vector3.zero),
-                    contacts = new[] { new ContactPoint { point = p, normal = (self.transform.position - p).normalized, thisCollider = self, otherCollider = other } }
+                    contacts = new[] { new ContactPoint { point = p } }
                 };
             }
             string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
@@ -384,11 +354,7 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
         public float fraction { get; internal set; }
-        public Transform transform => collider?.transform;
-        public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
     public class Collider2D : Component { }
