@@ -9,22 +9,13 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
         internal SceneManager.Def def;
         public string name => def?.Name ?? "";
         public string path => def?.Path ?? "";
         public int buildIndex => def == null ? -1 : def.BuildIndex;
-        public bool isLoaded => def != null;
-        public bool IsValid() => def != null;
         public int handle => def?.GetHashCode() ?? 0;
-        public GameObject[] GetRootGameObjects()
-        {
-            var d = def;
-            return Engine.RootObjects().Where(g => g.scene.def == d && !g.persistent).ToArray();
-        }
         public static bool operator ==(Scene a, Scene b) => a.def == b.def;
         public static bool operator !=(Scene a, Scene b) => a.def != b.def;
         public override bool Equals(object o) => o is Scene s && s.def == def;
@@ -46,8 +37,6 @@ namespace UnityEngine.SceneManagement
         static Def pending;
         static readonly List<(AsyncOperation op, Def def, int frames)> asyncOps = new List<(AsyncOperation, Def, int)>();
 
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-
         /// <summary>The host registers each scene: its path, build index (-1 in a bundle), the bundle file that holds it, and the code that builds its objects.</summary>
         public static void Register(string path, int buildIndex, Action build, string bundle = null)
         {
@@ -66,12 +55,8 @@ namespace UnityEngine.SceneManagement
         static Def Resolve(int index) => scenes.FirstOrDefault(s => s.Bundle == null && s.BuildIndex == index);
 
         public static Scene GetActiveScene() => new Scene { def = active };
-        public static int sceneCount => active == null ? 0 : 1;
-        public static int sceneCountInBuildSettings => scenes.Count(s => s.Bundle == null);
-        public static Scene GetSceneByName(string name) => new Scene { def = active != null && Matches(active, name) ? active : null };
 
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => Queue(Resolve(sceneName), sceneName);
+        public static void LoadScene(string sceneName) => Queue(Resolve(sceneName), sceneName);
         public static void LoadScene(int sceneBuildIndex) => Queue(Resolve(sceneBuildIndex), "#" + sceneBuildIndex);
         static void Queue(Def d, string asked)
         {
@@ -79,9 +64,7 @@ namespace UnityEngine.SceneManagement
             pending = d;
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Async(Resolve(sceneName), sceneName);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Async(Resolve(sceneBuildIndex), "#" + sceneBuildIndex);
+        public static AsyncOperation LoadSceneAsync(string sceneName) => Async(Resolve(sceneName), sceneName);
         static AsyncOperation Async(Def d, string asked)
         {
             if (d == null) { Queue(null, asked); return null; }
@@ -129,7 +112,6 @@ namespace UnityEngine.SceneManagement
             active = d;
             Time.levelLoadTime = Time.time;
             Engine.BuildDeferred(() => d.Build?.Invoke());
-            sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
         }
     }
 }
@@ -138,7 +120,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public abstract class UnityEventBase { }
 
@@ -156,7 +137,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
         public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 arg) { foreach (var l in listeners.ToArray()) l(arg); }
     }
 }
