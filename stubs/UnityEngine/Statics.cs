@@ -18,7 +18,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime = Engine.Step;
-        public static float fixedTime => time;
         public static float realtimeSinceStartup => unscaledTime;
         public static float timeSinceLevelLoad => time - levelLoadTime;
         public static int frameCount { get; private set; }
@@ -35,7 +34,6 @@ namespace UnityEngine
         internal static void Reset() { timeScale = 1f; time = deltaTime = unscaledTime = unscaledDeltaTime = levelLoadTime = 0f; frameCount = 0; }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public class Logger
     {
@@ -52,24 +50,17 @@ namespace UnityEngine
             if (unityLogger.logEnabled) Output.WriteLine(prefix + (message ?? "Null"));
         }
         public static void Log(object message) => Write("", message);
-        public static void Log(object message, Object context) => Write("", message);
         public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
         public static void LogWarning(object message) => Write("Warning: ", message);
-        public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
         public static void LogError(object message) => Write("Error: ", message);
         public static void LogError(object message, Object context) => Write("Error: ", message);
         public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
         public static void LogException(Exception ex) => Write("Exception: ", ex);
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
-        public static void Assert(bool condition) { if (!condition) Write("Assertion failed", null); }
-        public static bool isDebugBuild => false;
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
 
     public static class Application
     {
@@ -83,15 +74,8 @@ namespace UnityEngine
                 return string.IsNullOrEmpty(p) ? RuntimePlatform.LinuxPlayer : Enum.Parse<RuntimePlatform>(p, true);
             }
         }
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
-        public static bool isPlaying => true;
         public static int targetFrameRate = -1;
-        public static bool runInBackground;
         public static string productName => "Game";
-        public static string version => "1.0";
-        public static string identifier => "com.game.hub";
-        public static SystemLanguage systemLanguage => SystemLanguage.ChineseSimplified;
         public static ThreadPriority backgroundLoadingPriority = ThreadPriority.Normal;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         /// <summary>The setting GAME_PERSISTENT_DATA_PATH names the folder; the default is "persistent" beside the program.</summary>
@@ -106,24 +90,16 @@ namespace UnityEngine
             }
         }
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        public static string dataPath => AppContext.BaseDirectory.TrimEnd('/');
         public static void Quit() { Debug.Log("Application.Quit"); Engine.QuitRequested = true; }
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
 
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
     public static class Screen
     {
         public static int width => 640;
         public static int height => 1136;
-        public static float dpi => 326f;
-        public static ScreenOrientation orientation = ScreenOrientation.Portrait;
-        public static int sleepTimeout;
-        public static void SetResolution(int w, int h, bool fullscreen) { }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
     public static class SystemInfo
     {
@@ -137,8 +113,6 @@ namespace UnityEngine
                 return File.ReadAllText(f);
             }
         }
-        public static string deviceModel => "Linux";
-        public static string operatingSystem => Environment.OSVersion.ToString();
     }
 
     public static class Random
@@ -147,17 +121,6 @@ namespace UnityEngine
         public static void InitState(int seed) => rng = new System.Random(seed);
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-        public static float value => (float)rng.NextDouble();
-        public static Vector3 insideUnitSphere => onUnitSphere * Mathf.Pow(value, 1f / 3f);
-        public static Vector3 onUnitSphere
-        {
-            get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f || v.sqrMagnitude < 1E-4f); return v.normalized; }
-        }
-        public static Vector2 insideUnitCircle
-        {
-            get { Vector2 v; do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; }
-        }
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
     }
 
     public static class PlayerPrefs
@@ -180,7 +143,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string v ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => Get(key, 'f') is string v ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));

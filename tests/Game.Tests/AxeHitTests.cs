@@ -312,12 +312,12 @@ namespace Game.Tests
             OpenMenu();
             Click("Canvas/Levels");
             new Host.Commands(System.IO.TextWriter.Null).Run("key D");
-            Assert.False(PlayerPrefs.HasKey("AXE_HIT_0"));
+            Assert.False(PlayerPrefs.All().ContainsKey("AXE_HIT_0"));
             Assert.False(Get<Button>("LevelSelect/Level1").interactable);
             Click("LevelSelect/UnlockAll");
             Engine.Frame();
             for (int i = 1; i <= 5; i++) Assert.True(Get<Button>("LevelSelect/Level" + i).interactable);
-            Assert.False(PlayerPrefs.HasKey("AXE_HIT_5"));
+            Assert.False(PlayerPrefs.All().ContainsKey("AXE_HIT_5"));
 
             Click("LevelSelect/Back");
             Engine.Frames(2);
