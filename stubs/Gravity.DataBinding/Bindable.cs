@@ -44,7 +44,6 @@ namespace Gravity.DataBinding
 
     public interface ICommand
     {
-        bool CanExecute(object parameter);
         void Execute(object parameter);
     }
 
@@ -59,7 +58,6 @@ namespace Gravity.DataBinding
             this.canExecute = canExecute;
         }
 
-        public bool CanExecute(object parameter) => canExecute == null || canExecute();
-        public void Execute(object parameter) { if (CanExecute(parameter)) execute(); }
+        public void Execute(object parameter) { if (canExecute == null || canExecute()) execute(); }
     }
 }

@@ -14,7 +14,6 @@ namespace Gravity.DataBinding
 {
     public interface IBinding
     {
-        void UpdateTarget();
         void UpdateSource();
     }
 
@@ -59,7 +58,7 @@ namespace Gravity.DataBinding
             if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == sourceProperty) UpdateTarget();
         }
 
-        public void UpdateTarget() { if (source != null) Set(target, targetProperty, Get(source, sourceProperty)); }
+        void UpdateTarget() { if (source != null) Set(target, targetProperty, Get(source, sourceProperty)); }
         public void UpdateSource() { if (source != null) Set(source, sourceProperty, Get(target, targetProperty)); }
 
         static object Get(object o, string property) => property == null ? o : o.GetType().GetProperty(property)?.GetValue(o);

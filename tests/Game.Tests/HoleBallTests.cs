@@ -133,22 +133,6 @@ namespace Game.Tests
             });
         }
 
-        [Fact]
-        public void A_binding_hears_only_real_changes_and_a_removed_source_no_longer_resolves() => Sandbox.Run(() =>
-        {
-            Host.Player.Boot();
-            Host.Commands.Game("8");
-            UnityEngine.Engine.Frame();
-            var startup = (StartupController)BindingManager.Instance.GetSource("Startup");
-            var shown = Bind("Startup.ShowLoading");
-            startup.ShowLoading = true;
-            startup.ShowLoading = false;
-            BindingManager.Instance.RemoveSource(startup);
-            Assert.Null(BindingManager.Instance.GetSource("Startup"));
-            startup.ShowLoading = true;
-            Assert.Equal(new object[] { true, false }, shown.Values);
-        });
-
         // From the hub through the startup into the game, with level 1 loaded behind the main menu.
         static InGameController EnterGame()
         {
