@@ -1,8 +1,7 @@
 // Stand-in for the Caltevia template's scene flow (PianoGame): ProjectConstants.Scenes names the
-// template's screens; SSSceneManager calls OnFirstSceneLoad once when it starts; SceneManager records
-// and logs the screen and the popups opened (it loads no Unity scene: the template's screens are not
-// part of this project).
-using System.Collections.Generic;
+// template's screens; SSSceneManager calls OnFirstSceneLoad once when it starts; SceneManager logs the
+// screen and the popups opened (it loads no Unity scene: the template's screens are not part of this
+// project).
 using UnityEngine;
 
 namespace Caltevia
@@ -28,22 +27,8 @@ namespace Caltevia
 
     public class SceneManager : MonoSingleton<SceneManager>
     {
-        /// <summary>The screen last opened with OpenScene, null before any.</summary>
-        public ProjectConstants.Scenes? CurrentScene { get; private set; }
-        /// <summary>The popups opened over the current screen, oldest first.</summary>
-        public readonly List<ProjectConstants.Scenes> OpenPopups = new List<ProjectConstants.Scenes>();
+        public void OpenScene(ProjectConstants.Scenes scene) => Debug.Log("Caltevia.SceneManager: open scene " + scene);
 
-        public void OpenScene(ProjectConstants.Scenes scene)
-        {
-            CurrentScene = scene;
-            OpenPopups.Clear();
-            Debug.Log("Caltevia.SceneManager: open scene " + scene);
-        }
-
-        public void OpenPopup(ProjectConstants.Scenes popup)
-        {
-            OpenPopups.Add(popup);
-            Debug.Log("Caltevia.SceneManager: open popup " + popup);
-        }
+        public void OpenPopup(ProjectConstants.Scenes popup) => Debug.Log("Caltevia.SceneManager: open popup " + popup);
     }
 }

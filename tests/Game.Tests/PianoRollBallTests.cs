@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -8,21 +10,27 @@ namespace Game.Tests
     // PianoGame (7) and RollBall (4), opened through the hub's own entry (the host's "game N").
     public class PianoRollBallTests
     {
-        static void OpenFromHub(string id)
+        // Returns the player's log from the hub on: the hub turns the log off outside its test channels, so it is
+        // turned on again here; the template's scene manager logs each screen and popup it opens.
+        static StringWriter OpenFromHub(string id)
         {
             Player.Boot();
+            var log = new StringWriter();
+            Debug.Output = log;
+            Debug.unityLogger.logEnabled = true;
             Commands.Game(id);
             Engine.Seconds(0.3f);
+            return log;
         }
 
-        static Caltevia.SceneManager Screens => Caltevia.MonoSingleton<Caltevia.SceneManager>.Instance;
+        static int Lines(StringWriter log, string line) => log.ToString().Split('\n').Count(l => l.Trim() == line);
 
         [Fact]
         public void PianoGame_opens_on_its_splash_screen_and_its_home_button_returns_to_the_hub() => Sandbox.Run(() =>
         {
-            OpenFromHub("7");
+            var log = OpenFromHub("7");
             Assert.Equal("ScenesManager", SceneManager.GetActiveScene().name);
-            Assert.Equal(Caltevia.ProjectConstants.Scenes.SplashScreen, Screens.CurrentScene);
+            Assert.Equal(1, Lines(log, "Caltevia.SceneManager: open scene SplashScreen"));
 
             Commands.Click("Top/ReturnHome/n0");
             Engine.Frames(2);
@@ -33,16 +41,17 @@ namespace Game.Tests
         [Fact]
         public void A_popup_button_opens_its_popup_only_when_the_home_video_is_ready() => Sandbox.Run(() =>
         {
-            OpenFromHub("7");
+            var log = OpenFromHub("7");
             Commands.Click("Canvas/LivesButton");
             Commands.Sdk("home_mfzs_ready_success");
-            Assert.Equal(new[] { Caltevia.ProjectConstants.Scenes.LivesPopup }, Screens.OpenPopups);
+            Assert.Equal(1, Lines(log, "Caltevia.SceneManager: open popup LivesPopup"));
 
             // A video that is not ready ends the request: a later readiness opens nothing.
             Commands.Click("Canvas/IAPButton");
             Commands.Sdk("home_mfzs_ready_fail");
             Commands.Sdk("home_mfzs_ready_success");
-            Assert.Single(Screens.OpenPopups);
+            Assert.Equal(0, Lines(log, "Caltevia.SceneManager: open popup IAP"));
+            Assert.Equal(1, Lines(log, "Caltevia.SceneManager: open popup LivesPopup"));
         });
 
         [Fact]
