@@ -1,8 +1,8 @@
 // Stand-ins for the HyperCasual template's screens that src/ActivePopup.cs and src/AdButtonManager.cs
 // call (global SkinUI, ResultUI, TitleUI). Template code that nothing in the project opens: plain state
 // that lets those files compile and run. SkinUI maps an achievement to the skin it unlocks; ResultUI
-// keeps the result screen's gold (doubled, multiplied by five, paid) and whether its gift button shows;
-// TitleUI keeps whether a rewarded video is ready and counts the videos opened.
+// keeps the result screen's gold (doubled, multiplied by five) and logs its payment; TitleUI has no
+// rewarded video ready (the template's ad service is not part of the project) and logs a video opened.
 using System.Collections.Generic;
 using HyperCasual;
 using HyperCasual.User;
@@ -27,21 +27,16 @@ public class SkinUI : SingletonMonoBehaviour<SkinUI>
 public class ResultUI : SingletonMonoBehaviour<ResultUI>
 {
     public int gold;
-    public int paidGold;
-    public bool giftButtonShown;
 
     public void Doublegoldcoins() { gold *= 2; Debug.Log("ResultUI: gold x2 = " + gold); }
     public void Fivegoldcoins() { gold *= 5; Debug.Log("ResultUI: gold x5 = " + gold); }
     /// <summary>Pays the result's gold.</summary>
-    public void SetGold() { paidGold += gold; Debug.Log("ResultUI: gold paid " + gold); }
-    public void SetGiftButton(bool value) => giftButtonShown = value;
+    public void SetGold() => Debug.Log("ResultUI: gold paid " + gold);
+    public void SetGiftButton(bool value) { }
 }
 
 public class TitleUI : SingletonMonoBehaviour<TitleUI>
 {
-    public bool adReady;
-    public int videosOpened;
-
-    public bool isAdReady() => adReady;
-    public void OpenVideo() { videosOpened++; Debug.Log("TitleUI: open video"); }
+    public bool isAdReady() => false;
+    public void OpenVideo() => Debug.Log("TitleUI: open video");
 }
