@@ -76,7 +76,7 @@ namespace UnityEngine.UI
         public bool interactable = true;
 
         // Why a tap does not reach it, as Unity's event system sees it (null when it does): it is inactive or not
-        // interactable, or a CanvasGroup on it or above it, up to one that ignores its parents, does not block
+        // interactable, or a CanvasGroup on it or above it does not block
         // raycasts or is not interactable.
         internal string Refusal()
         {
@@ -88,7 +88,6 @@ namespace UnityEngine.UI
                 if (g == null || !g.enabled) continue;
                 if (!g.blocksRaycasts) return "under " + g.name + ", whose CanvasGroup does not block raycasts";
                 if (!g.interactable) return "under " + g.name + ", whose CanvasGroup is not interactable";
-                if (g.ignoreParentGroups) break;
             }
             return null;
         }
