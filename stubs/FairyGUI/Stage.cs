@@ -31,7 +31,7 @@ namespace FairyGUI
         internal static void Ensure()
         {
             if (root) return;
-            root = new GameObject("[FairyGUI.Stage]") { hideFlags = HideFlags.HideInHierarchy };
+            root = new GameObject("[FairyGUI.Stage]");
             root.AddComponent<StageTicker>();
             UnityEngine.Object.DontDestroyOnLoad(root);
         }
@@ -44,7 +44,6 @@ namespace FairyGUI
             var cam = camera.AddComponent<Camera>();
             cam.orthographic = true;
             cam.depth = 1;
-            cam.clearFlags = CameraClearFlags.Depth;
             UnityEngine.Object.DontDestroyOnLoad(camera);
         }
 

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's assets and their loading: Resources.Load (TextAssets from the Resources folder
 // beside the program, prefabs and assets the host registers, blank placeholders named after the path for
 // missing art), AssetBundle.LoadFromFile (a bundle file on disk; its scenes are the ones the host registered
-// under the file's name), TextAsset, Texture, Sprite, AudioClip, Material, Shader, Mesh.
+// under the file's name), TextAsset, Texture, Sprite, AudioClip, Material, Shader.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,12 +49,6 @@ namespace UnityEngine
     public class Shader : Object
     {
         public static Shader Find(string name) => new Shader { name = name };
-    }
-
-    public class Mesh : Object
-    {
-        public Vector3[] vertices = new Vector3[0];
-        public int[] triangles = new int[0];
     }
 
     public class Material : Object

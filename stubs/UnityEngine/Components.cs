@@ -24,7 +24,6 @@ namespace UnityEngine
         public void Clear() { }
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
     public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
 
     public class Camera : Behaviour
@@ -33,7 +32,6 @@ namespace UnityEngine
         public float depth, fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f, farClipPlane = 1000f, aspect = 640f / 1136f;
         public bool orthographic;
         public Color backgroundColor = Color.black;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public int cullingMask = -1;
         public DepthTextureMode depthTextureMode;
 
@@ -128,10 +126,6 @@ namespace UnityEngine
     {
         public static float volume = 1f;
     }
-
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public class Font : Object { }
 
     public class TextMesh : Component
     {
