@@ -87,8 +87,7 @@ namespace Host
             var go = GameObject.Find(path) ?? throw new ArgumentException("nothing named " + path + " in the UI or the scene");
             var tap = (UnityEngine.UI.Selectable)go.GetComponent<UnityEngine.UI.Toggle>() ?? go.GetComponent<UnityEngine.UI.Button>()
                 ?? throw new ArgumentException(path + " has no Button");
-            if (tap.Refusal() is string why) throw new InvalidOperationException(path + " is " + why);
-            if (tap is UnityEngine.UI.Toggle toggle) toggle.Press(); else ((UnityEngine.UI.Button)tap).Press();
+            if (tap.Press() is string why) throw new InvalidOperationException(path + " is " + why);
         }
 
         public static GObject FindUi(string path)

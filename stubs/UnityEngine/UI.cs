@@ -76,9 +76,8 @@ namespace UnityEngine.UI
         public bool interactable = true;
 
         // Why a tap does not reach it, as Unity's event system sees it (null when it does): it is inactive or not
-        // interactable, or a CanvasGroup on it or above it does not block
-        // raycasts or is not interactable.
-        internal string Refusal()
+        // interactable, or a CanvasGroup on it or above it does not block raycasts or is not interactable.
+        string Refusal()
         {
             if (!isActiveAndEnabled) return "inactive";
             if (!interactable) return "not interactable";
@@ -91,16 +90,24 @@ namespace UnityEngine.UI
             }
             return null;
         }
+
+        /// <summary>A tap, as the event system delivers it: the reason it is refused, or null once it has acted.</summary>
+        internal string Press()
+        {
+            string why = Refusal();
+            if (why == null) Pressed();
+            return why;
+        }
+
+        protected virtual void Pressed() { }
     }
 
     public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        /// <summary>A tap on the button, as the event system delivers it.</summary>
-        public void Press()
+        protected override void Pressed()
         {
-            if (Refusal() != null) return;
             EventSystem.current?.SetSelectedGameObject(gameObject);
             onClick.Invoke();
         }
@@ -113,10 +120,9 @@ namespace UnityEngine.UI
         public ToggleGroup group;
         bool on;
         public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(on); } }
-        /// <summary>A tap on the toggle: it flips; in a group it turns on and the group's others turn off.</summary>
-        public void Press()
+        // A tap on the toggle: it flips; in a group it turns on and the group's others turn off.
+        protected override void Pressed()
         {
-            if (Refusal() != null) return;
             if (group == null || isOn) { if (group == null) isOn = !isOn; return; }
             foreach (var t in FindObjectsOfType<Toggle>()) if (t != this && t.group == group) t.isOn = false;
             isOn = true;
