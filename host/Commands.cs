@@ -75,13 +75,7 @@ namespace Host
             var g = FindUi(path);
             if (g != null)
             {
-                for (GObject o = g; o != null; o = o.Up)
-                {
-                    string which = o == g ? path + " is" : path + " is under " + o.name + ", which is";
-                    if (!o.visible || !o.touchable) throw new InvalidOperationException(which + " hidden or not touchable");
-                    if (o.group != null && !o.group.IsGroupShown()) throw new InvalidOperationException(which + " hidden with its group " + o.group.name);
-                }
-                if (!g.SimulateClick()) throw new InvalidOperationException(path + " is not on the stage");
+                if (g.SimulateClick() is string refused) throw new InvalidOperationException(path + " " + refused);
                 return;
             }
             var go = GameObject.Find(path) ?? throw new ArgumentException("nothing named " + path + " in the UI or the scene");

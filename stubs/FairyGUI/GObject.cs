@@ -145,15 +145,6 @@ namespace FairyGUI
             }
         }
 
-        // Visible on screen: it, its groups and all its ancestors are visible, and it is on the stage.
-        public bool IsShown()
-        {
-            if (!onStage) return false;
-            for (GObject o = this; o != null; o = o.Up)
-                if (!o.visible || o.groupRef != null && !o.groupRef.IsGroupShown()) return false;
-            return true;
-        }
-
         public void AddRelation(GObject target, RelationType relationType)
         {
             if (target == null || target == this) return;
@@ -205,15 +196,21 @@ namespace FairyGUI
 
         // What a tap on this object does: touch begin and end, a check button flips, then the click goes to
         // the object and bubbles up its ancestors; passing through a list it also fires the list's onClickItem
-        // with the item. False (and nothing happens) when the object is not shown or not touchable.
-        public bool SimulateClick()
+        // with the item. Null once it has acted; else why nothing happens: it or an ancestor is hidden (itself or
+        // with its group) or not touchable, or it is not on the stage.
+        public string SimulateClick()
         {
-            if (!IsShown()) return false;
-            for (GObject o = this; o != null; o = o.Up) if (!o.touchable) return false;
+            for (GObject o = this; o != null; o = o.Up)
+            {
+                string which = o == this ? "is" : "is under " + o.name + ", which is";
+                if (!o.visible || !o.touchable) return which + " hidden or not touchable";
+                if (o.groupRef != null && !o.groupRef.IsGroupShown()) return which + " hidden with its group " + o.groupRef.name;
+            }
+            if (!onStage) return "is not on the stage";
             TouchBegin();
             TouchEnd();
             Click();
-            return true;
+            return null;
         }
 
         internal void TouchBegin() => Bubble(o => o._onTouchBegin);
