@@ -204,16 +204,21 @@ namespace Game.Tests
             Assert.False(skins.GetChild(3).gameObject.activeSelf);
         });
 
-        [Fact]
-        public void A_prop_offered_on_the_menu_is_unlocked_by_video() => Sandbox.Run(() =>
+        // With a prop video ready, a crash and back to the menu, whose power-up offer this seed draws.
+        static void OfferProp()
         {
             Enter();
             Host.Commands.Sdk("dj_mfzs_ready_success");
             Crash();
-            // This seed draws the power-up offer when the menu comes back.
             UnityEngine.Random.InitState(2);
             Click("Sprite/FailUI/backHome");
             Engine.Frames(3);
+        }
+
+        [Fact]
+        public void A_prop_offered_on_the_menu_is_unlocked_by_video() => Sandbox.Run(() =>
+        {
+            OfferProp();
             Assert.Equal(1, Ui("Top/Prop").asCom.GetController("DaoJu").selectedIndex);
             Assert.Equal(0f, Time.timeScale);
 
@@ -247,12 +252,7 @@ namespace Game.Tests
         [Fact]
         public void A_failed_prop_video_reports_the_prop_pressed() => Sandbox.Run(() =>
         {
-            Enter();
-            Host.Commands.Sdk("dj_mfzs_ready_success");
-            Crash();
-            UnityEngine.Random.InitState(2);
-            Click("Sprite/FailUI/backHome");
-            Engine.Frames(3);
+            OfferProp();
             string failed = null;
             EventManager.GetInstance.AddEventListener("SaveAssimilate_fail", _ => failed = "magnet");
             EventManager.GetInstance.AddEventListener("SaveSprint_fail", _ => failed = "sprint");
