@@ -37,6 +37,18 @@ public class ButtonCanvas : MonoBehaviour
     {
         skinPanel.GetComponent<SkinManager_HitBall>().SetDefaultSkin();
         setBallSkin(PlayerPrefs.GetInt("CurUseSkinIndex", 0));
+        EventManager.GetInstance.AddEventListener("BackMenu", BackMenu);
+    }
+
+    void OnDestroy()
+    {
+        EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
+    }
+
+    //合集退出框的退出，和结算界面的主页按钮一样回合集
+    void BackMenu(object _data)
+    {
+        homeBtnClick();
     }
 
     void Update()

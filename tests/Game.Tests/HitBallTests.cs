@@ -265,5 +265,22 @@ namespace Game.Tests
             Assert.Equal("游戏开局+10球", Lang.S("YXKJ") + "+10" + Lang.S("Q"));
             Assert.Equal("NOKEY", Lang.S("NOKEY"));                     // a key the table lacks reads as itself
         });
+
+        [Fact]
+        public void The_exit_dialog_exit_button_during_play_goes_back_to_the_hub_each_time() => Sandbox.Run(() =>
+        {
+            Player.Boot();
+            var commands = new Commands(System.IO.TextWriter.Null);
+            for (int visit = 0; visit < 2; visit++)
+            {
+                Enter();
+                Play();
+                commands.Run("key Escape");
+                commands.Run("click ExitUI2/exitBtn");
+                Engine.Frames(3);
+                Assert.Equal(Player.FirstScene, UnityEngine.SceneManagement.SceneManager.GetActiveScene().path);
+                Assert.Equal(1f, Time.timeScale);
+            }
+        });
     }
 }

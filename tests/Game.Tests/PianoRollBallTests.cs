@@ -67,5 +67,20 @@ namespace Game.Tests
             Assert.False(onclick.UI.activeSelf);
             Assert.NotNull(Commands.FindUi("ExitUI2"));
         });
+
+        [Fact]
+        public void The_exit_dialog_exit_button_takes_RollBall_back_to_the_hub() => Sandbox.Run(() =>
+        {
+            OpenFromHub("4");
+            var commands = new Commands(System.IO.TextWriter.Null);
+            commands.Run("key Escape");
+            commands.Run("click ExitUI2/exitBtn");
+            Engine.Frames(3);
+            Assert.Equal(Player.FirstScene, SceneManager.GetActiveScene().path);
+            Assert.Null(Object.FindObjectOfType<UIManager_RollBall>());
+
+            Commands.Game("5");
+            Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+        });
     }
 }
