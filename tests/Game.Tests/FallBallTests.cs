@@ -268,12 +268,18 @@ namespace Game.Tests
             var page = Ui("Sprite/SkinUI").asCom.GetController("c1");
             Click("Sprite/SkinUI/list/tb_3");
             Assert.Equal(2, page.selectedIndex); // not enough diamonds
+            Assert.Equal((true, false), (Ui("Sprite/SkinUI/NotEnoughTip").visible, Ui("Sprite/SkinUI/skinTipUI").visible));
             Click("Sprite/SkinUI/NotEnoughTip/btn_close");
+            Assert.False(Ui("Sprite/SkinUI/NotEnoughTip").visible);
             Click("Sprite/SkinUI/list/tb_1");
             Assert.Equal(1, page.selectedIndex);
+            Assert.Equal((false, true), (Ui("Sprite/SkinUI/NotEnoughTip").visible, Ui("Sprite/SkinUI/skinTipUI").visible));
             Assert.Equal("500", Ui("Sprite/SkinUI/skinTipUI/tex_diamondNum").text);
             Click("Sprite/SkinUI/skinTipUI/btn_unLock");
             Assert.Equal((700, 1, 1000), (Pref("diamondNum"), Pref("itemIndex1"), Pref("nextSkinDiamond")));
+            // The unlock panel goes with its page, so a second tap buys nothing.
+            Assert.Contains("hidden", Assert.Throws<System.InvalidOperationException>(() => Click("Sprite/SkinUI/skinTipUI/btn_unLock")).Message);
+            Assert.Equal(700, Pref("diamondNum"));
             Assert.True(Ui("Sprite/SkinUI/list/tb_1/tex_hadIt").visible);
             Assert.Equal("700", Ui("Sprite/GameUI/tex_diamondNum").text);
 

@@ -181,10 +181,14 @@ namespace Game.Tests
             Click("Sprite/SaveSkin/n95/#2");
             Assert.Equal("700", Ui("Sprite/SaveSkin/n98").text);
             Assert.Equal(0, Ui("Sprite/SaveSkin").asCom.GetController("SaveSkinCo").selectedIndex);
+            // A skin not bought has no use buttons.
+            Assert.Contains("hidden", Assert.Throws<System.InvalidOperationException>(() => Click("Sprite/SaveSkin/n111")).Message);
+            Assert.False(Ui("Sprite/SaveSkin/n119").visible);
 
             Click("Sprite/SaveSkin/n110/#0");
             Assert.Equal("0&0&1&0&0&2&0", PlayerPrefs.GetString("SaveSkinData"));
             Assert.False(Ui("Sprite/SaveSkin/n110").visible);
+            Assert.True(Ui("Sprite/SaveSkin/n111").visible);
             Assert.Equal(300, PlayerPrefs.GetInt("SaveDiamondNum"));
             Assert.Equal("300", Ui("Top/Diamond/n5").text);
             Click("Sprite/SaveSkin/n111");
