@@ -381,7 +381,13 @@ public class AndroidManager : MonoBehaviour
         if (Application.platform == RuntimePlatform.Android)
         {
             if (m_curActivity == null) return;
-            m_curActivity.Call("TJCustomEvent", eventId, attributes);
+            // The bridge passes no C# dictionary, so the attributes go over as a java.util.HashMap.
+            AndroidJavaObject map = new AndroidJavaObject("java.util.HashMap");
+            foreach (KeyValuePair<string, string> attribute in attributes)
+            {
+                map.Call<string>("put", attribute.Key, attribute.Value);
+            }
+            m_curActivity.Call("TJCustomEvent", eventId, map);
         }
 
         
