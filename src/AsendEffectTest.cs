@@ -24,7 +24,7 @@ public class AsendEffectTest : BindableMonoBehaviour
         set
         {
             // The count-up starts only when the value really changes through the setter; Add
-            // changes the field directly and starts nothing.
+            // goes through the setter.
             if (this.SetProperty(ref number, value, "Number"))
             {
                 StartCoroutine(DoShowTextAsend());
@@ -49,7 +49,7 @@ public class AsendEffectTest : BindableMonoBehaviour
     }
     private void Add()
     {
-        number += 10;
+        Number += 10;
     }
     private void Destroy()
     {
