@@ -44,7 +44,12 @@ public class AudioManger:MonoBehaviour
         {
             if (_instance == null)
             {
-                _instance = new AudioManger();
+                // Before Awake has set it, the copy already in the scene is looked up.
+                _instance = FindObjectOfType<AudioManger>();
+                if (_instance == null)
+                {
+                    _instance = new AudioManger();
+                }
             }
             return _instance;
         }
