@@ -121,7 +121,7 @@ namespace AxeHit {
 				aS.Play ();
 			}
 
-			else if (other.gameObject.tag == "Target" || other.gameObject.tag == "Danger") {
+			else if ((other.gameObject.tag == "Target" || other.gameObject.tag == "Danger") && !hit) {
 				hit = true;
 				transform.localScale = new Vector3 (1, 1, 1);
 				if (other.gameObject.tag == "Danger") {
@@ -164,7 +164,9 @@ namespace AxeHit {
 						// Clearing the tag, and the grandparent's tag, keeps the falling pieces
 						// from triggering further hits.
 						rbChildren[i].tag = "Untagged";
-						rbChildren[i].transform.parent.transform.parent.tag = "Untagged";
+						if (rbChildren[i].transform.parent.transform.parent != null) {
+							rbChildren[i].transform.parent.transform.parent.tag = "Untagged";
+						}
 						float upForce = Random.Range (shatterUpForce.x, shatterUpForce.y);
 						float frontForce = Random.Range (shatterFrontForce.x, shatterFrontForce.y);
 						float expForce = Random.Range (explosionForce.x, explosionForce.y);
@@ -202,7 +204,7 @@ namespace AxeHit {
 
 			}
 
-			if (other.gameObject.tag == "Boss") {
+			if (other.gameObject.tag == "Boss" && !hit) {
 				print ("BossHit");
 				// Each hit subtracts the boss's damage from health; the slider mirrors health and
 				// hides at exactly 0.
