@@ -213,7 +213,7 @@ namespace AxeHit
         /// </summary>
         public static int CashFens(float cash)
         {
-            return Mathf.FloorToInt(cash * 100);
+            return (int)System.Math.Floor((decimal)cash * 100m);
         }
 
         public static int CoinToCashFens(int coin)
