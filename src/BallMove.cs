@@ -897,8 +897,8 @@ public class BallMove : MonoBehaviour
 
     }
     /// <summary>
-    /// A direction is picked at random. The ray uses the ball's local axes because of
-    /// TransformDirection. If the hit object is exactly one cell away, every tile is painted
+    /// A direction is picked at random. The ray uses world axes, the same as the offset below.
+    /// If the hit object is exactly one cell away, every tile is painted
     /// through btn_Tip.
     /// </summary>
     public void btn_Tip1()
@@ -921,7 +921,7 @@ public class BallMove : MonoBehaviour
                 break;
         }
         RaycastHit hit;
-        if (Physics.Raycast(transform.position, transform.TransformDirection(dir), out hit, Mathf.Infinity))
+        if (Physics.Raycast(transform.position, dir, out hit, Mathf.Infinity))
         {
             hitGameObjPos = hit.transform.position - dir;
             if (hit.transform.position - transform.position - dir == Vector3.zero)
