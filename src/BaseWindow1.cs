@@ -118,13 +118,14 @@ public class BaseWindow1: BaseSprite1
     private GTweener tweenerAnim;
 
     /// <summary>
-    /// Scales the window to zero over 0.2 s. If win is null, the callback is never invoked, so
-    /// Close would never dispose the window.
+    /// Scales the window to zero over 0.2 s. If win is null, the callback is invoked at once
+    /// without any animation.
     /// </summary>
     public virtual void OnHide(EventDelegate.Callback callback = null)
     {
         if(win == null)
         {
+            callback?.Invoke();
             return;
         }
         this.win.SetPivot(0.5f, 0.5f);
