@@ -224,6 +224,7 @@ public class CliderListener : MonoBehaviour
         // cannot hit the ball, and it is destroyed 0.3 s later.
         sequence.AppendInterval(0.02f).OnComplete(() =>
         {
+            if (!child) { return; }
             Transform cameraObj = GameObject.Find("GameCamera").transform;
             if (cameraObj)
             { 
