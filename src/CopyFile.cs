@@ -113,8 +113,20 @@ public class CopyFile : MonoBehaviour
         HttpWebRequest request;
         request = (HttpWebRequest)WebRequest.Create("http://a.bundles.example/Unity/hj/v1/rollball.unity3d");
         request.Method = "GET";     
-        HttpWebResponse res = (HttpWebResponse)request.GetResponse();
-        Debug.Log(res.ContentLength + "}{}{{}{}{}{}{}{}{}sdasdadasadasdadadadadasdasdad{}{}{}");
+        request.BeginGetResponse(ar =>
+        {
+            try
+            {
+                using (HttpWebResponse res = (HttpWebResponse)request.EndGetResponse(ar))
+                {
+                    Debug.Log(res.ContentLength + "}{}{{}{}{}{}{}{}{}sdasdadasadasdadadadadasdasdad{}{}{}");
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }, null);
     }
 
   
