@@ -12,8 +12,12 @@ public class CountDown : MonoBehaviour
         },true);
     }
 
+    private bool counted;
+
     void Count()
     {
+        if (counted) return;
+        counted = true;
         Debug.Log("倒计时完成发送事件");
         EventManager.GetInstance.DispatchEvent("ChengGong");
         Destroy(this.gameObject.GetComponent<CountDown>());
