@@ -304,9 +304,11 @@ public class DiamondUI : BaseSprite
         // BackMenu tears down the view and its listeners, then restores time scale paused by
         // dialogs.
         dispose();
-        // "DiamondText", "SetXiIndex" and "UpdateAbsorb" are not removed here, so they outlive the
-        // view.
+        // The listeners added for this view are removed here.
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
+        EventManager.GetInstance.RemoveEventListener("DiamondText", DiamondText);
+        EventManager.GetInstance.RemoveEventListener("SetXiIndex", SetXiIndex);
+        EventManager.GetInstance.RemoveEventListener("UpdateAbsorb", UpdateAbsorb);
         EventManager.GetInstance.RemoveEventListener("SaveAssimilate_succeed", SaveAssimilate_succeed);
         EventManager.GetInstance.RemoveEventListener("SaveAssimilate_fail", SaveAssimilate_fail);
         EventManager.GetInstance.RemoveEventListener("SaveSprint_succeed", SaveSprint_succeed);
