@@ -13,9 +13,8 @@ public class ExitLayer : MonoBehaviour
         {
             if (_instance == null)
             {
-                // A MonoBehaviour made with new has no GameObject, so Instance is only usable
-                // after Awake has set it.
-                _instance = new ExitLayer();
+                // Before Awake has set it, the layer already present in the scene is looked up.
+                _instance = FindObjectOfType<ExitLayer>();
             }
             return _instance;
         }
