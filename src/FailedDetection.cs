@@ -78,6 +78,10 @@ public class FailedDetection : MonoBehaviour
             Debug.Log("失败.");
         }
     }
+    private void OnDestroy()
+    {
+        EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_ready_success", level_fail_mfzs_ready_success);
+    }
      private void level_fail_mfzs_ready_success(object ob)
     {
         ADManager.Instance.TJCustomEvent("onVideoShow", "yqrd_AD_revive");
