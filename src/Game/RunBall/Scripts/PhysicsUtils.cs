@@ -22,14 +22,14 @@ namespace Game.RunBall.Scripts
             {
                 Ray ray = new Ray(new Vector3(), new Vector3());
                 ray.origin = new Vector3(startPoint.x + i, 0, startPoint.z);
-                ray.direction = new Vector3(startPoint.x + i, 0, 120f);
+                ray.direction = new Vector3(0, 0, 120f);
 
                 for (int j = 0; j < boxArr.Count; j++)
                 {
-                    (boxArr[j] as BoxCollider).Raycast(ray, out _outHitInfo, 120f);
+                    bool hit = (boxArr[j] as BoxCollider).Raycast(ray, out _outHitInfo, 120f);
                     // Distance is compared after being multiplied by 120, so depth is measured in
                     // those scaled units, not in world units.
-                    if ((_outHitInfo.distance != -1f) && (_outHitInfo.distance * 120f <= depth))
+                    if (hit && (_outHitInfo.distance * 120f <= depth))
                     {
                         if (arr.Count == 0)
                         {
