@@ -277,6 +277,7 @@ namespace Game.RunBall.Scripts{
 
 
             // Jump and Speed pads take precedence over lane searching.
+            moveLRPos = gameObject.transform.Find("GameObject").transform.localPosition;
             if (CheckSpecial(other) == true) return;
 
             checkBoxArr.Clear();
