@@ -136,6 +136,7 @@ public class GameLogin : BindableMonoBehaviour, ITask
     /// </summary>
     private void ChangeToOffline()
     {
+        StopTimeout();
         CurrentState = State.EnterGame;
         LocalServerService.Instance.BeginGame();
 
@@ -160,8 +161,9 @@ public class GameLogin : BindableMonoBehaviour, ITask
     }
 
     /// <summary>
-    /// The timeout armed here is cleared only by StopTimeout in the login Success branch. While it
-    /// runs, a reply taking over NetworkTimeout (10 s) at any later step sends the game offline.
+    /// The timeout armed here is cleared by StopTimeout in the login Success branch or on going
+    /// offline. While it runs, a reply taking over NetworkTimeout (10 s) at any later step sends
+    /// the game offline.
     /// </summary>
     private void OnConnected()
     {
