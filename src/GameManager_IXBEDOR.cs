@@ -199,6 +199,12 @@ public class GameManager_IXBEDOR : MonoBehaviour
                 else {
                     isWrongPos = false;
                 }
+                if (isWrongPos && cycleCount > cycleCountTopLimit &&
+                    !Gobj.Any(g => Mathf.Abs(ballPos.x - g.transform.position.x) >= EnemyToBallDis &&
+                                   Mathf.Abs(ballPos.z - g.transform.position.z) >= EnemyToBallDis))
+                {
+                    isWrongPos = false;
+                }
                 Debug.Log("isWrongPos" + isWrongPos);
             }
 
