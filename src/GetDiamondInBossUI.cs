@@ -144,6 +144,7 @@ public class GetDiamondInBossUI : BaseSprite
     private void BackMenu(object _data)
     {
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
+        removeEvent();
         dispose();
         ADManager.Instance.CloseAd("banner");
         ADManager.Instance.OpenAd("game_out");
@@ -287,6 +288,7 @@ public class GetDiamondInBossUI : BaseSprite
         clearTimer(IsAdready);
         dispose();
         removeEvent();
+        EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
     }
 
     private void ShowWin(object para)
