@@ -97,9 +97,8 @@ public class GetGiftUI : MonoBehaviour {
         if (indexs == 2) {
             controller.selectedIndex = 1;
             (mainCom.GetChild("img2") as GLoader).url = UIPackage.GetItemURL("MainView", "tb_dzs");
-            // The shown amount and the stored amount use different formulas. Example:
-            // winTotaldiamondNum = 5 and diamondWatchVDNum = 3 show 6 but add 15.
-            mainCom.GetChild("tex_diamondNum").asTextField.text = ((GameManager.winTotaldiamondNum - 2) * 2) + "";
+            // The shown amount is the same amount that is added to the stored balance.
+            mainCom.GetChild("tex_diamondNum").asTextField.text = (GameManager.winTotaldiamondNum * GameManager.diamondWatchVDNum) + "";
 
             PlayerPrefs.SetInt("diamondNum", PlayerPrefs.GetInt("diamondNum") +
                                              GameManager.winTotaldiamondNum * GameManager.diamondWatchVDNum);

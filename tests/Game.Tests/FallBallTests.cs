@@ -188,6 +188,22 @@ namespace Game.Tests
         });
 
         [Fact]
+        public void A_diamond_gift_shows_the_diamonds_it_adds() => Sandbox.Run(() =>
+        {
+            Enter();
+            Sdk("dj_mfzs_ready_success");
+            PlayToTreasure();
+            Random.InitState(1); // 2: the free card screen
+            Engine.Seconds(5f);
+            Click("Sprite/FreeCardUI/n5");
+            int diamonds = Pref("diamondNum");
+            Random.InitState(0); // gift 2: diamonds
+            Sdk("dj_mfzs_video_success");
+            Assert.Equal(1, Ui("Sprite/GetGiftUI").asCom.GetController("c1").selectedIndex);
+            Assert.Equal((Pref("diamondNum") - diamonds).ToString(), Ui("Sprite/GetGiftUI/tex_diamondNum").text);
+        });
+
+        [Fact]
         public void A_stop_block_ends_the_run_the_video_revives_once_then_the_fail_screen_offers_a_reward_and_replays() => Sandbox.Run(() =>
         {
             Enter();
