@@ -56,7 +56,7 @@ public abstract class HongbaoWin : BaseWindow1
             AddEventListener(adName + "_video_fail", played_video_fail);
         }
 
-        // This listener is not removed in doClose.
+        // doClose removes this listener.
         EventManager.GetInstance.AddEventListener("ShowExit2", ShowExit);
     }
 
@@ -91,6 +91,7 @@ public abstract class HongbaoWin : BaseWindow1
 
     public void doClose()
     {
+        EventManager.GetInstance.RemoveEventListener("ShowExit2", ShowExit);
         // Subclass and caller callbacks receive whether the video reward was claimed.
         actClose?.Invoke(isOpened);
         btnClose.visible = false;

@@ -213,6 +213,13 @@ namespace Game.Tests
             Engine.Seconds(2.5f);
             Assert.False(hb);
             Assert.Equal(1, PlayerPrefs.GetInt("AXE_HIT_Passed"));
+
+            // The closed packet no longer answers the exit dialog.
+            int errors = 0;
+            Engine.OnException += _ => errors++;
+            new Host.Commands(System.IO.TextWriter.Null).Run("key Escape");
+            Assert.NotNull(Host.Commands.FindUi("ExitUI2"));
+            Assert.Equal(0, errors);
         });
 
         [Fact]
