@@ -29,6 +29,9 @@ public class HttpDownLoad
 
             //创建文件流
             FileStream file = new FileStream(savePath + "/" + FileExt, FileMode.OpenOrCreate, FileAccess.Write);
+            Stream stream = null;
+            try
+            {
 
             //已接受的数据长度
             long receivedLength = file.Length;
@@ -48,7 +51,7 @@ public class HttpDownLoad
                 req.AddRange((int)receivedLength);
 
                 //获取数据流
-                Stream stream = req.GetResponse().GetResponseStream();
+                stream = req.GetResponse().GetResponseStream();
                 byte[] bytes = new byte[1024];
                 int size = stream.Read(bytes, 0, bytes.Length);
                 while (size > 0)
@@ -73,8 +76,23 @@ public class HttpDownLoad
 
 
 
-            file.Close();
-            file.Dispose();
+            }
+            catch (Exception e)
+            {
+                if (!isStop)
+                {
+                    Debug.LogError(e);
+                }
+            }
+            finally
+            {
+                if (stream != null)
+                {
+                    stream.Close();
+                }
+                file.Close();
+                file.Dispose();
+            }
 
             if (this.progress == 1)
             {
@@ -100,9 +118,10 @@ public class HttpDownLoad
     {
         HttpWebRequest req = WebRequest.Create(url) as HttpWebRequest;
         req.Method = "HEAD";
-        HttpWebResponse res = req.GetResponse() as HttpWebResponse;
-
-        return res.ContentLength;
+        using (HttpWebResponse res = req.GetResponse() as HttpWebResponse)
+        {
+            return res.ContentLength;
+        }
     }
 
     /// <summary>
