@@ -67,14 +67,14 @@ public class IconPushManager : BaseSprite
                 if (icon1 != null)
                 {
                     icon1.visible = true;
-                    icon2.visible = false;
+                    if (icon2 != null) icon2.visible = false;
                     bottomUI.visible = true;  
                     Debug.Log("22222222222222222222222222222222222");
                 }
                 else if (icon2 != null)
                 {
                     icon2.visible = true;
-                    icon1.visible = false;
+                    if (icon1 != null) icon1.visible = false;
                     bottomUI.visible = true;
                     Debug.Log("33333333333333333333333333333333333333");
                 }
@@ -101,7 +101,7 @@ public class IconPushManager : BaseSprite
             }
             else if (iconCount <= 4)
             {
-                if (bottomUI != null)
+                if (bottomUI != null && iconCount >= 4)
                 {
                     bottomUI.visible = true;
                 }
@@ -189,7 +189,7 @@ public class IconPushManager : BaseSprite
     {
         Debug.Log("1111111111111111");
 
-        if (iconCount >= 4)
+        if (iconCount >= 4 && bottomUI != null)
         {
             for (int i = 0; i < bottomUI.GetChild("list").asList.numChildren; i++)
             {
