@@ -759,12 +759,17 @@ public class InGameController : BindableMonoBehaviour
 
         
         string[] times = timeCounter.Split(':');
-        // Parses int fields from both "mm:ss:cc" strings. A non-numeric stored time throws
-        // FormatException.
+        // Parses int fields from both "mm:ss:cc" strings. A non-numeric stored time is treated as
+        // no record.
         string[] historys = levelItem.TimeConsume.Split(':');
 
         int h = int.Parse(times[0]), m = int.Parse(times[1]), s = int.Parse(times[2]);
-        int himes = int.Parse(historys[0]), hints = int.Parse(historys[1]), hounts = int.Parse(historys[2]);
+        int himes, hints, hounts;
+        if (!int.TryParse(historys[0], out himes) || !int.TryParse(historys[1], out hints) || !int.TryParse(historys[2], out hounts))
+        {
+            SettleRewardAndSaveData();
+            return;
+        }
 
         // Saves only a strictly shorter time. For example, "01:15:50" beats "01:16:00" because 15
         // < 16. An equal or slower run keeps the old record.

@@ -389,6 +389,13 @@ namespace Game.Tests
             Assert.Equal((2, 2), (state.CurrentLevelID, state.ChooseLevelID));
             Assert.Equal("2", game.LevelNum);
             Assert.True(Shown("UICanvas/MainMenu"));
+
+            // A later win of the skipped level replaces the placeholder with its time.
+            ClientService.Instance.ServerService.SetCurrentLevel(1);
+            game.settleMentViewModel.WinOrLose = true;
+            game.TimeCounter = "00:05:10";
+            game.SettlementShow();
+            Assert.Equal("00:05:10", state.LevelItems[1].TimeConsume);
         });
 
         sealed class FloatEq : IEqualityComparer<float>
