@@ -634,10 +634,10 @@ public class InitGame : MonoBehaviour
                     if (currentPoint >= 200)
                     {
                         // Player speed rises by 5 per 100 units from 200 onward. At 300 the call
-                        // is setSpeed(80, 80). From 600 it stays at setSpeed(80, 90).
+                        // is setSpeed(70, 80). From 600 it stays at setSpeed(80, 90).
                         if (Mathf.Floor((currentPoint - 100) / 100) * 5 + 60 <= topSpeed)
                         {
-                            ball.GetComponent<My>().setSpeed((int)((currentPoint - 100) / 100 * 5 + 70), (int)(Mathf.Floor(((currentPoint - 100) / 100)) * 5 + 70));
+                            ball.GetComponent<My>().setSpeed((int)(Mathf.Floor((currentPoint - 100) / 100) * 5 + 60), (int)(Mathf.Floor(((currentPoint - 100) / 100)) * 5 + 70));
                         }
                         else
                         {

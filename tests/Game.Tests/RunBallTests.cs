@@ -122,7 +122,7 @@ namespace Game.Tests
             for (int i = 1; i < z.Length; i++) Assert.Equal(63, z[i] - z[i - 1]);
             Assert.True(z[4] > Ball.transform.position.z + 3 * 63);
             Assert.True(rivals > 0 && removed > 0);
-            Assert.InRange(Ball.speedMaxOri, 75, 77); // (distance - 100) / 100 * 5 + 70
+            Assert.Equal(65, Ball.speedMaxOri); // floor((distance - 100) / 100) * 5 + 60
             Assert.All(Object.FindObjectsOfType<Game.RunBall.Scripts.Player>(), p => Assert.Equal(55, p.speedMaxOri));
             Assert.Equal(0f, PlayerPrefs.GetFloat("run_point"));
         });
