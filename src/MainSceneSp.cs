@@ -672,7 +672,7 @@ public class MainSceneSp : BaseSprite
         // the order of gobj built in SetEvent. An id that is not listed returns null and is
         // skipped.
         int index = Array.IndexOf(arr, str);
-        if (index != -1)
+        if (index != -1 && index < gobj.Count)
         {
             return gobj[index];
         }
