@@ -43,6 +43,11 @@ public class MainSceneUI : MonoBehaviour
 	}
 
 	
+	void OnDestroy()
+	{
+		EventManager.GetInstance.RemoveEventListener("LoadScene", loadScene1);
+	}
+
 	void loadScene1(object _data)
 	{
 		sceneName = _data.ToString();
