@@ -87,7 +87,7 @@ public class MainUI_FallBall : MonoBehaviour
         {
             backBtn.visible = false;
         }
-        backBtn.onClick.Add(onBackMenu);
+        backBtn.onClick.Add(() => BackMenu(null));
         //显示皮肤红点
         hongDianImg = btn_pifu.GetChild("img_hongDian").asImage;
        
