@@ -32,12 +32,14 @@ public class MainUI_IXBEDOR : BaseSprite
         //检查是否有广告
         EventManager.GetInstance.RemoveEventListener(AdNames[0] + "_ready_success", home_mfzs_check_success);
         EventManager.GetInstance.RemoveEventListener(AdNames[0] + "_ready_fail", home_mfzs_check_fail);
+        EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
     }
     //准备播放广告并且广告已经加载成功
 
     private void home_mfzs_check_success(object _data)
     {
         Debug.Log("home_mfzs_check_success");
+        if (btn_zhuanPanInMain == null) return;
         btn_zhuanPanInMain.visible = true;
         ADManager.Instance.TJCustomEvent("onVideoShow", "ixbedor_AD_home");
     }
@@ -46,6 +48,7 @@ public class MainUI_IXBEDOR : BaseSprite
     private void home_mfzs_check_fail(object _data)
     {
         Debug.Log("home_mfzs_check_fail");
+        if (btn_zhuanPanInMain == null) return;
         btn_zhuanPanInMain.visible = false;
     }
 
