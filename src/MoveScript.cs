@@ -711,8 +711,8 @@ public class MoveScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs once per second. On reaching zero it also stops the sprint timer, because CancelInvoke
-    /// clears all invokes.
+    /// Runs once per second. On reaching zero it stops only its own timer, leaving the sprint timer
+    /// running.
     /// </summary>
     void StartTime()
     {
@@ -722,7 +722,7 @@ public class MoveScript : MonoBehaviour
         if (StartFloat <= 0)
         {
             EventManager.GetInstance.DispatchEvent("DiamondUITime", "false");
-            CancelInvoke();
+            CancelInvoke("StartTime");
             SetXiFuCar(0.66f);
         }
     }
@@ -757,7 +757,7 @@ public class MoveScript : MonoBehaviour
             }
             SaveDataManager.Instance.PlayerInvincible = false;
             EventManager.GetInstance.DispatchEvent("DiamondUISprint", "false");
-            CancelInvoke();
+            CancelInvoke("StartTimeSprint");
         }
     }
 
