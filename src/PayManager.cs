@@ -182,6 +182,7 @@ public class PayManager : MonoBehaviour
             JsonData jsonData = JsonMapper.ToObject(www.text);
             Time = jsonData["datetime"].ToString().Split(' ')[0];
             Debug.Log(Time);
+            PlayerPrefs.SetString("OpenRedSucceed", Time);
         }));
         Debug.Log("次数上限时间" + Time);
         PlayerPrefs.SetString("OpenRedSucceed", Time);
