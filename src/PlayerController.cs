@@ -179,12 +179,15 @@ public class PlayerController : MonoBehaviour {
     public void show() {
         Debug.Log("aaaaObstacleShow000");
         mainCamera = GameObject.Find("Main Camera");
-        douDongCamera = GameObject.Find("DouDongCamera");
-        if(douDongCamera.gameObject)
+        if (douDongCamera == null)
+            douDongCamera = GameObject.Find("DouDongCamera");
+        if(douDongCamera != null)
              douDongCamera.gameObject.SetActive(false);
 
-        tank = GameObject.Find("Cube");
-        tank.SetActive(false);
+        if (tank == null)
+            tank = GameObject.Find("Cube");
+        if (tank != null)
+            tank.SetActive(false);
         player = GameObject.Find("Player");//寻找user
         HuoPao1 = Resources.Load<GameObject>("cube1");
         HuoPao1 = Instantiate(HuoPao1, transform.position, Quaternion.Euler(new Vector3(90, 0, 180))) as GameObject;
