@@ -59,6 +59,8 @@ public class ReliveUI : BaseSprite
         // Stops the countdown and the 10 s fail timer so they cannot end the run while the ad
         // plays.
         clearAllTime();
+        EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_video_success", getReLive);
+        EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_video_fail", addTime);
         EventManager.GetInstance.AddEventListener("level_fail_mfzs_video_success", getReLive);
         EventManager.GetInstance.AddEventListener("level_fail_mfzs_video_fail", addTime);
         //开启广告显示判断是否播放视频观看
