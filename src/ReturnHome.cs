@@ -66,6 +66,7 @@ public class ReturnHome : BaseSprite
         else
         {
             Debug.Log("点击到了钢琴方块返回主页");
+            EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
             dispose();
             EventManager.GetInstance.DispatchEvent("OnBackMenu", null);
             ADManager.Dispose();
