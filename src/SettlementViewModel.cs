@@ -206,9 +206,14 @@ public class SettlementViewModel : BindableMonoBehaviour
     }
 
     /// <summary>
-    /// As a plain method named Destroy, Unity never calls it on its own, so the source and
-    /// listeners stay registered unless something calls it.
+    /// As a plain method named Destroy, Unity never calls it on its own; OnDestroy calls it so the
+    /// source and listeners are removed when this object is destroyed.
     /// </summary>
+    private void OnDestroy()
+    {
+        Destroy();
+    }
+
     private void Destroy()
     {
         BindingManager.Instance.RemoveSource(this);
