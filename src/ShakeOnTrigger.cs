@@ -12,9 +12,8 @@ public class ShakeOnTrigger : MonoBehaviour
     {
         _shakeInstance = EZCameraShake.CameraShaker.Instance.StartShake(2, 15, 2f);
         _shakeInstance.StartFadeOut(0);
-        // The instance may be removed once its fade-out ends, so a later StartFadeIn might not
-        // bring it back.
-        _shakeInstance.DeleteOnInactive = true;
+        // Keep the instance after its fade-out ends, so a later StartFadeIn can bring it back.
+        _shakeInstance.DeleteOnInactive = false;
     }
 
     void OnTriggerEnter(Collider c)
