@@ -149,6 +149,8 @@ public class SkinUI_FallBall : BaseSpriteFallBall
         savenextSkinDiamond(index);
         hasIt(list.GetChildAt(index).asCom);
         GameManager.itemClick = index;
+        hideAllimgGou();
+        showChoosed();
         Debug.Log("GameManager.itemClick"+ GameManager.itemClick);
     }
 
