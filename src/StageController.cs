@@ -53,6 +53,7 @@ public class StageController : MonoBehaviour
                     maxDelta = Vector2.Lerp(maxDelta, deltaPosition, Time.deltaTime * damping);
                 }else
                 {
+                    maxDelta = Vector2.Lerp(maxDelta, deltaPosition, Time.deltaTime * damping);
                     deltaPosition = maxDelta;
                     return;
                 }
