@@ -52,6 +52,7 @@ public class SuperLuckyData
     public const int DUIHUAN_CHARDS = 10;
 
     private int chancesUsed;
+    private bool timeKnown;
     private DateTime currDay = DateTime.Today;
     private static SuperLuckyData _inst;
     public Dictionary<SuperLuckyItemType, SuperLuckyItem> items = new Dictionary<SuperLuckyItemType, SuperLuckyItem>();
@@ -97,7 +98,7 @@ public class SuperLuckyData
     public void DoChouJiang(SuperLuckyItem item)
     {
         // When the day's chances are used up, the draw is ignored and no prize amount is stored.
-        if (chancesUsed >= CHANCES_PER_DAY)
+        if (!timeKnown || chancesUsed >= CHANCES_PER_DAY)
             return;
         chancesUsed += 1;
         items[item.type].amount += item.amount;
@@ -109,7 +110,7 @@ public class SuperLuckyData
         get
         {
             checkData();
-            return CHANCES_PER_DAY - chancesUsed;
+            return timeKnown ? CHANCES_PER_DAY - chancesUsed : 0;
         }
     }
 
@@ -147,6 +148,7 @@ public class SuperLuckyData
         DateTime reqToday;
         if (PayManager.TryGetTimeToday(out reqToday))
         {
+            timeKnown = true;
             // The count resets only when the server day moves past the stored day. A stored day
             // later than the server day keeps the used count.
             if (currDay < reqToday)
@@ -158,8 +160,8 @@ public class SuperLuckyData
         else
         {
             new TipFloatWin("没有获得时间戳");
-            // With no server time, every chance counts as used, so no spins are possible.
-            chancesUsed = CHANCES_PER_DAY;
+            // With no server time no spins are possible, and the used count stays as it was.
+            timeKnown = false;
         }
     }
 }
