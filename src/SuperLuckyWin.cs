@@ -65,6 +65,8 @@ public class SuperLuckyWin : BaseWindow1
             HongbaoMainUI.game = null;
         }
         EventManager.GetInstance.RemoveEventListener(MainEventName.MAIN_UPDATE_LJS, MAIN_UPDATE_LJS);
+        EventManager.GetInstance.RemoveEventListener("ShowExit2", ShowExit);
+        EventManager.GetInstance.RemoveEventListener("ShowExit", ShowExit);
         Close();
     }
 
