@@ -268,6 +268,10 @@ public class UIManager_IXBEDOR : MonoBehaviour {
         {
             guideUI.dispose();
         }
+        if (failUI != null)
+        {
+            failUI.dispose();
+        }
             EventManager.GetInstance.RemoveAllEvent();
     }
 
