@@ -74,7 +74,6 @@ public class EndlessReviveLayer : MonoBehaviour
     [SerializeField]
     private int m_timer = 9;
     public bool m_isOpenTimer;
-    private bool m_isShown;
     float m_intervalTime = 1;
     public Text m_higText;
     public Text m_curText;
@@ -134,7 +133,8 @@ public class EndlessReviveLayer : MonoBehaviour
         if (EndlessGameCtrl.Instance.m_reviveCount < EndlessGameCtrl.Instance.m_maxReviveCount)
         {
             m_isOpenTimer = true;
-            m_isShown = false;
+            // Shown once here, when the timer is opened.
+            ShowLayer();
             // Each new revive offer restarts the countdown at 9 seconds.
             m_timer = 9;
             m_timeTxt.text = m_timer.ToString();
@@ -155,12 +155,6 @@ public class EndlessReviveLayer : MonoBehaviour
     {
         if (m_isOpenTimer)
         {
-            // ShowLayer runs once each time the timer is opened.
-            if (!m_isShown)
-            {
-                ShowLayer();
-                m_isShown = true;
-            }
             sequence.Play();
             // Turns the timer background at 60 degrees per second, clockwise.
             m_timerBg.transform.localRotation *= Quaternion.Euler(0, 0, -60 * Time.deltaTime);

@@ -71,7 +71,8 @@ public class ReviveLayer : MonoBehaviour
         if (GameControll.Instance.m_reviveCount < GameControll.Instance.m_maxReviveCount)
         {
             m_isOpenTimer = true;
-            m_isShown = false;
+            // Shown once here, when the timer is turned on.
+            ShowLayer();
 
             m_timer = 9;
             m_timeTxt.text = m_timer.ToString();
@@ -87,7 +88,6 @@ public class ReviveLayer : MonoBehaviour
     float m_intervalTime = 1f;//定时器时间间隔，1秒
 
     public bool m_isOpenTimer;//开启复活定时器开关
-    private bool m_isShown;
     /// <summary>
     /// 刷新进度条
     /// </summary>
@@ -116,12 +116,6 @@ public class ReviveLayer : MonoBehaviour
 
         if (m_isOpenTimer)
         {
-            // ShowLayer runs once each time the timer is turned on.
-            if (!m_isShown)
-            {
-                ShowLayer();
-                m_isShown = true;
-            }
             sequence.Play();
             m_timerBg.transform.localRotation *= Quaternion.Euler(0, 0, -60 * Time.deltaTime);
 
