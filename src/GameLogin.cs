@@ -197,6 +197,7 @@ public class GameLogin : BindableMonoBehaviour, ITask
 
                 StopTimeout();
 
+                done = true;
                 break;
             }
             // An invalid token means this device has no account. One is created from the device
