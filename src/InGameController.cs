@@ -468,9 +468,10 @@ public class InGameController : BindableMonoBehaviour
             Gravity.ColorRoad.ClientService.Instance.ServerService.SetUserCollectionsItem("Gold", name);
         }
 
-        if (goldNames.Count > 0)
+        if (goldNames.Count > 0 && !settleMentViewModel.WinOrLose)
         {
-            // Each gold collected is credited at 50 here. For example, 3 golds gives 150.
+            // Each gold collected on a loss is credited at 50 here; a win already credited it at 40
+            // in SettlementShow. For example, 3 golds gives 150.
             int goldCount = goldNames.Count * 50;
             Gravity.ColorRoad.ClientService.Instance.ServerService.SetUserGold(goldCount);
         }

@@ -114,15 +114,7 @@ namespace Game.Tests
             });
             Sandbox.Run(() =>
             {
-                var listener = new TcpListener(IPAddress.Loopback, 0);
-                listener.Start();
-                int closedPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-                listener.Stop();
-                Host.Player.Boot();
-                Host.Commands.Game("8");
-                typeof(MasterServer).GetField("currentConfig", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(MasterServer.Instance,
-                    new MasterServer.Config { enableGameServer = true, gameServer = "127.0.0.1", gameServerPort = closedPort });
-                var login = Object.FindObjectOfType<GameLogin>();
+                var login = StartLoginWithNoServer();
                 UnityEngine.Engine.Seconds(4);
                 Assert.False(login.IsDone);
                 UnityEngine.Engine.Seconds(2);
@@ -131,6 +123,30 @@ namespace Game.Tests
                 UnityEngine.Engine.Frames(20);
                 Assert.Equal("Game/HoleBall/Scenes/MainMenu", ActiveScene);
             });
+            // The server's reply that the login succeeded (no server here, so its event is raised) ends the task online.
+            Sandbox.Run(() =>
+            {
+                var login = StartLoginWithNoServer();
+                UnityEngine.Engine.Seconds(1);
+                var reply = (System.Action<LoginResult, LoginReplyMessage>)typeof(ClientNetworkService)
+                    .GetField("ReplyLoginEvent", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ClientNetworkService.Instance);
+                reply(LoginResult.Success, null);
+                Assert.True(login.IsDone);
+                Assert.False(ConnectionController.Instance.DisableNetwork);
+            });
+        }
+
+        static GameLogin StartLoginWithNoServer()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int closedPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Host.Player.Boot();
+            Host.Commands.Game("8");
+            typeof(MasterServer).GetField("currentConfig", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(MasterServer.Instance,
+                new MasterServer.Config { enableGameServer = true, gameServer = "127.0.0.1", gameServerPort = closedPort });
+            return Object.FindObjectOfType<GameLogin>();
         }
 
         // From the hub through the startup into the game, with level 1 loaded behind the main menu.
@@ -212,6 +228,9 @@ namespace Game.Tests
             Assert.Equal("00:08:00", TextOf("UICanvas/SettlementMenu/LimitTime"));
             // First clear: the level's 100 gold and 40 for the gold picked up.
             Assert.Equal("140", TextOf("UICanvas/SettlementMenu/Gold"));
+            Assert.Equal(140, PlayerCharacter.Instance.PlayerMsg.Gold);
+            // Confirming the fragment keeps the gold credited once.
+            Tap("TopUICanvas/GetFragmentMessageBox/Confirm");
             Assert.Equal(140, PlayerCharacter.Instance.PlayerMsg.Gold);
             var state = SaveHelper.Load<StateMsg>(Path.Combine(Application.persistentDataPath, "State.json"), EncryptionService.Instance);
             Assert.Equal(settlement.TimeConsume, state.LevelItems[1].TimeConsume);
