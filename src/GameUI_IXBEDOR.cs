@@ -535,6 +535,7 @@ public class GameUI_IXBEDOR : BaseSprite
     private void BackMenu(object _data)
     {
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
+        removeEvent();
         dispose();
         ADManager.Instance.CloseAd("banner");
         ADManager.Instance.OpenAd("game_out");
@@ -648,6 +649,7 @@ public class GameUI_IXBEDOR : BaseSprite
         GameManager_IXBEDOR.isPlaying = false;
         dispose();
         removeEvent();
+        EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
     }
     public void showUI(object param)
     {

@@ -135,6 +135,7 @@ public class WinUI_IXBEDOR : BaseSprite {
 
         }
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
+        removeEvent();
         dispose();
         ADManager.Instance.CloseAd("banner");
         ADManager.Instance.OpenAd("game_out");
@@ -179,6 +180,7 @@ public class WinUI_IXBEDOR : BaseSprite {
         GameManager_IXBEDOR.isPlaying = false;
         dispose();
         removeEvent();
+        EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
     }
     #region 大奖 AdNames[0]  免费试玩首页福利(合并院) + 免费试玩大奖
 

@@ -194,6 +194,12 @@ namespace Game.Tests
             commands.Run("click ExitUI2/exitBtn");
             Engine.Seconds(0.3f);
             Assert.NotNull(Ui("Sprite/MainUI/n40"));    // the hub's game list
+            // A late video answer for a screen that is gone reaches none of its listeners.
+            int errors = 0;
+            Engine.OnException += _ => errors++;
+            PlayerPrefs.SetInt("watchAwardNum", 2);
+            Host.Commands.Sdk("dj_mfzs_video_success");
+            Assert.Equal((0, 2), (errors, PlayerPrefs.GetInt("watchAwardNum")));
 
             Host.Commands.Game("9");
             Engine.Seconds(1.4f);
@@ -205,6 +211,8 @@ namespace Game.Tests
             Engine.Seconds(0.3f);
             Assert.NotNull(Ui("Sprite/MainUI/n40"));
             Assert.Equal(1, PlayerPrefs.GetInt("LevelIXBEDOR"));
+            Host.Commands.Sdk("dj_mfzs_video_success");
+            Assert.Equal(2, PlayerPrefs.GetInt("watchAwardNum"));
         });
 
         [Fact]
