@@ -236,6 +236,8 @@ public class PropUI : BaseSprite
         // popup.
         Time.timeScale = 1;
         dispose();
+        EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
+        EventManager.GetInstance.RemoveEventListener("BackMenuProp", BackMenuProp);
     
         Debug.Log("关闭");
         // For SkinIndex 2, closing stops here and SaveStartlevel is not written.
@@ -253,11 +255,13 @@ public class PropUI : BaseSprite
         Time.timeScale = 1;
         dispose();
         EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
+        EventManager.GetInstance.RemoveEventListener("BackMenuProp", BackMenuProp);
     }
     private void BackMenuProp(object obj)
     {
         Time.timeScale = 1;
         dispose();
         EventManager.GetInstance.RemoveEventListener("BackMenuProp", BackMenuProp);
+        EventManager.GetInstance.RemoveEventListener("BackMenu", BackMenu);
     }
 }
