@@ -57,7 +57,11 @@ public class BaseVo1
     {
         for (int i = callbackList.Count - 1; i >= 0; i--)
         {
-            RemoveEventListener(callbackList[i].ArgName, callbackList[i].CallBack);
+            EventArg arg = callbackList[i];
+            foreach (Event_CallBack listener in arg.CallBack.GetInvocationList())
+            {
+                RemoveEventListener(arg.ArgName, listener);
+            }
         }
     }
 }

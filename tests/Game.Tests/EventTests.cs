@@ -41,15 +41,17 @@ namespace Game.Tests
         [Fact]
         public void BaseVo1_registers_every_listener_of_an_event_and_its_dispose_removes_them() => Sandbox.Run(() =>
         {
-            int a = 0, b = 0;
+            int a = 0, b = 0, other = 0;
             var vo = new BaseVo1();
             vo.AddEventListener("ShowExit2", _ => a++);
+            EventManager.GetInstance.AddEventListener("ShowExit2", _ => other++);
             vo.AddEventListener("ShowExit2", _ => b++);
             vo.DispatchEvent("ShowExit2");
             Assert.Equal((1, 1), (a, b));
+            // Another's listener between them stays.
             vo.Dispose();
             EventManager.GetInstance.DispatchEvent("ShowExit2");
-            Assert.Equal((1, 1), (a, b));
+            Assert.Equal((1, 1, 2), (a, b, other));
         });
     }
 }
